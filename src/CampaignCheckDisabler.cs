@@ -1,0 +1,30 @@
+using Assets.Scripts.Core;
+using Assets.Scripts.Data.Campaign;
+using Assets.Scripts.Data.Campaign.IDs;
+using UnityEngine;
+
+/// <summary>
+/// Hides this object while the current campaign is earlier than HideBeforeCampaign.
+/// </summary>
+public class CampaignCheckDisabler : MonoBehaviour {
+
+    public CampaignIDs.ID HideBeforeCampaign;
+
+        private void OnEnable()
+        {
+            string campaignID;
+            string matchID;
+            Singleton<CampaignsManager>.Instance.GetCurrentMatch(out campaignID, out matchID);
+            string HideString = CampaignIDs.ToString(HideBeforeCampaign);
+            // Only the last character of each ID is compared, and it must be a digit or int.Parse
+            // throws; an ID ending in "3" gives 3.
+            int HideNumber = int.Parse(HideString[HideString.Length - 1].ToString());
+            int CampNumber = int.Parse(campaignID[campaignID.Length - 1].ToString());
+            if (CampNumber < HideNumber)
+            {
+                // Nothing here shows the object again, and OnEnable does not run while it is
+                // inactive.
+                gameObject.SetActive(false);
+            }
+        }
+}

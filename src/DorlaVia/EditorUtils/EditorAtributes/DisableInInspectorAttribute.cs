@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+namespace DorlaVia.EditorUtils.EditorAtributes
+{
+    /// <summary>
+    /// Can be placed on a whole class or struct as well as on a single field or property.
+    /// </summary>
+    [AttributeUsage(
+        AttributeTargets.Field |
+        AttributeTargets.Property |
+        AttributeTargets.Class |
+        AttributeTargets.Struct
+    )]
+    public class DisableInInspectorAttribute : PropertyAttribute
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace DorlaVia.EditorUtils.EditorAtributes
+{
+    /// <summary>
+    /// Only valid on properties. Plain attribute, so Unity's property drawers do not pick it up by
+    /// themselves.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class ExposePropertyAttribute : Attribute { }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace DorlaVia.EditorUtils.EditorAtributes
+{
+    public enum HelpBoxMessageType
+    {
+        /// <summary>
+        /// None is 0 and is the default message type.
+        /// </summary>
+        None,
+        Info,
+        Warning,
+        Error
+    }
+}

@@ -1,0 +1,10 @@
+namespace Events
+{
+    /// <summary>
+    /// Event that asks for a channel to be opened.
+    /// </summary>
+    public enum OpenChannelEvent : int
+    {
+        OpenChannel,
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using Assets.Scripts.SoccerMatchManager.RobotNames;
+using UnityEngine;
+
+namespace Assets.ExternalAssets.DorlaVia.CupSystem.League
+{
+    /// <summary>
+    /// Asset listing every cup group so groups are set up in the editor, not in code.
+    /// </summary>
+    [CreateAssetMenu(fileName = "CupGroupDefinitions", menuName = "DorlaVia/League Cup/Cup Group Definitions")]
+    public class CupGroupDefinitions : ScriptableObject
+    {
+        public List<CupGroupDefinition> List;
+    }
+}

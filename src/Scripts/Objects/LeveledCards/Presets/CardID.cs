@@ -1,0 +1,61 @@
+namespace Assets.Scripts.Objects.LeveledCards.Presets
+{
+    /// <summary>
+    /// Undefined is 0, so an unset CardID reads as Undefined. The animals run from 1 to 50, and
+    /// appending new ones keeps existing numbers.
+    /// </summary>
+    public enum CardID
+    {
+        Undefined = 0,
+        Lion,
+        Tiger,
+        Fox,
+        Fly,
+        Rhino,
+        Crocodile,
+        Eagle,
+        Frog,
+        Raccoon,
+        Dog,
+        Panda,
+        Panther,
+        Rabbit,
+        Penguin,
+        Salamander,
+        Turtle,
+        Cow,
+        Beaver,
+        Chameleon,
+        Cat,
+        Giraffe,
+        Monkey,
+        Squirell,
+        Moose,
+        Gorilla,
+        Mammoth,
+        Toucan,
+        Zebra,
+        Owl,
+        Hyena,
+        Bear,
+        Sheep,
+        Donkey,
+        Hippo,
+        Elephant,
+        Duck,
+        Horse,
+        Goat,
+        Rat,
+        Pig,
+        Snake,
+        Parrot,
+        Shark,
+        Bee,
+        Hedgehog,
+        Skunk,
+        Unicorn,
+        Dragon,
+        Phoenix,
+        Sphinx
+    }
+}

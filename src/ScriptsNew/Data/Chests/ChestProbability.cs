@@ -1,0 +1,15 @@
+using System;
+
+namespace Assets.ScriptsNew.Data.Chests
+{
+    /// <summary>
+    /// One weighted entry for choosing a chest by ID and secondary ID.
+    /// </summary>
+    [Serializable]
+    public class ChestProbability
+    {
+        public float Weight;
+        public ChestID ChestID;
+        public ChestSecondaryID ChestSecondaryID;
+    }
+}
