@@ -1,7 +1,7 @@
 using System;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Dough;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Data.Cards;
 using Assets.Scripts.Objects.LeveledCards;

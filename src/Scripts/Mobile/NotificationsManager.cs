@@ -1,6 +1,6 @@
 using System;
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Data;
 using Assets.Scripts.Data.ConditionalReward;

@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.View.Window;
 

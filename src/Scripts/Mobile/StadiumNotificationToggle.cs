@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 
 namespace Assets.Scripts.Mobile
 {

@@ -2,7 +2,7 @@ using Assets.ExternalAssets.DorlaVia.CampaignSystem.SoccerSystem;
 using Assets.Scripts.AI.Soccer;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.EditorUtils.EditorAtributes;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.Graphic;
 using Assets.Scripts.Core.Protection;
 using Assets.Scripts.Core.Utils;

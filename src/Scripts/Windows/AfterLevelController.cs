@@ -16,7 +16,7 @@ using Assets.ExternalAssets.DorlaVia.CampaignSystem.SoccerSystem;
 using Assets.Scripts;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.EditorUtils.EditorAtributes;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Dough.Rewarding;
 using Assets.Scripts.Core.Graphic;

@@ -4,7 +4,7 @@ using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Dough.Managers;
 using Assets.Scripts.Data;
 using Assets.Scripts.Data.Cards;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Graphic;
 using Assets.Scripts.Mobile;
 using Assets.Scripts.Objects.Chests;

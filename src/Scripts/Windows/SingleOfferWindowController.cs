@@ -7,7 +7,7 @@ using Assets.Scripts.Core.Dough.View;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Data;
 using Assets.Scripts.Windows.Extensions;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Utils;
 using Assets.Scripts.Mobile;
 using Assets.Scripts.Utils.Analytics;

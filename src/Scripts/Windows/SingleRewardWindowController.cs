@@ -1,5 +1,5 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Mobile;
 using Assets.Scripts.Utils;

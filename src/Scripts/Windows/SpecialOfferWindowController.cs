@@ -6,7 +6,7 @@ using Assets.Scripts.Core.Helpers;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Data;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Data.Offers;
 using Assets.Scripts.Graphic.Offers;
 using Assets.Scripts.Utils.Analytics;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace DorlaVia.EditorUtils.EditorAtributes
+namespace Assets.Scripts.Core.EditorUtils.EditorAtributes
 {
     /// <summary>
     /// Sample component that shows each inspector marker on a field and on methods, so the

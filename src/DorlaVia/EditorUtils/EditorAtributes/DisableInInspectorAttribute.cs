@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace DorlaVia.EditorUtils.EditorAtributes
+namespace Assets.Scripts.Core.EditorUtils.EditorAtributes
 {
     /// <summary>
     /// Can be placed on a whole class or struct as well as on a single field or property.

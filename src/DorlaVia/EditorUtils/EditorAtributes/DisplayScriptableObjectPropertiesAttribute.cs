@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace DorlaVia.EditorUtils.EditorAtributes
+namespace Assets.Scripts.Core.EditorUtils.EditorAtributes
 {
     /// <summary>
     /// Marker only. It carries no data, and its meaning comes from whatever drawer reads it.

@@ -1,6 +1,6 @@
 using System;
 
-namespace DorlaVia.EditorUtils.EditorAtributes
+namespace Assets.Scripts.Core.EditorUtils.EditorAtributes
 {
     /// <summary>
     /// Only valid on properties. Plain attribute, so Unity's property drawers do not pick it up by

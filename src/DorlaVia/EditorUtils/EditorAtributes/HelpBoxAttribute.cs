@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace DorlaVia.EditorUtils.EditorAtributes
+namespace Assets.Scripts.Core.EditorUtils.EditorAtributes
 {
     /// <summary>
     /// Field-only marker. Inherited so that overriding classes keep the help text.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace DorlaVia.EditorUtils.EditorAtributes
+namespace Assets.Scripts.Core.EditorUtils.EditorAtributes
 {
     public enum HelpBoxMessageType
     {

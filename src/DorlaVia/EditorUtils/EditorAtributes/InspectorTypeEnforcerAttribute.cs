@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace DorlaVia.EditorUtils.EditorAtributes
+namespace Assets.Scripts.Core.EditorUtils.EditorAtributes
 {
     /// <summary>
     /// Holds the type that a field's assigned value is meant to match. The check is done by

@@ -1,6 +1,6 @@
 using System;
 
-namespace DorlaVia.EditorUtils.EditorAtributes
+namespace Assets.Scripts.Core.EditorUtils.EditorAtributes
 {
     /// <summary>
     /// Turns a method into an inspector button. Each constructor overload fills more fields, and

@@ -1,6 +1,6 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Controller.Sound;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Objects;

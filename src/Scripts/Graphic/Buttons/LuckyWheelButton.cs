@@ -4,7 +4,7 @@ using Assets.Scripts.Core.Helpers;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Timers;
 using UnityEngine;
 using UnityEngine.UI;

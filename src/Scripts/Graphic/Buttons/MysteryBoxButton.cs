@@ -1,9 +1,9 @@
 using Assets.Scripts.Core.Controller.Sound;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.Graphic;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Timers;
 using Assets.Scripts.Windows;
 using UnityEngine;

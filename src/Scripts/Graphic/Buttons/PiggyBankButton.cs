@@ -1,7 +1,7 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Controller.Sound;
 using Assets.Scripts.Core.Dough.View;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Objects;

@@ -7,7 +7,7 @@ using Assets.Scripts.Screens.AlbumScreen;
 using Assets.Scripts.Utils.Analytics;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.View.Window;
-using Assets.Scripts.Windows.UpgradeCardController;
+using static Assets.Scripts.Windows.UpgradeCardController;
 using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,7 @@ using Assets.Scripts.Graphic.LeveledCards.Player;
 using Assets.Scripts.Objects.LeveledCards;
 using Assets.Scripts.Objects.LeveledCards.Presets;
 using Assets.Scripts.Screens.AlbumScreen;
-using Assets.Scripts.Windows.UpgradeCardController;
+using static Assets.Scripts.Windows.UpgradeCardController;
 using I2.Loc;
 using System;
 using System.Collections;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core.Dough;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;

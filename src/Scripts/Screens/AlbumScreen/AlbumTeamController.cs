@@ -1,8 +1,8 @@
 using System;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Graphic.Team;
 using Assets.Scripts.Objects.LeveledCards;
-using Assets.Scripts.Objects.LeveledCards.CardUpgradeConstants;
+using static Assets.Scripts.Objects.LeveledCards.CardUpgradeConstants;
 using Assets.Scripts.Objects.LeveledCards.Presets;
 using strange.extensions.signal.impl;
 using Assets.Scripts.Data;

@@ -1,5 +1,5 @@
 using System.Collections;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Graphic.LeveledCards;
 using Assets.Scripts.Graphic.Team;
 using Assets.Scripts.Objects.LeveledCards.Presets;

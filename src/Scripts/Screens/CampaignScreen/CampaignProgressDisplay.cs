@@ -1,5 +1,5 @@
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Reward;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Data;
 using Assets.Scripts.Graphic;
 using Assets.Scripts.Graphic.MenuElements.Rewards;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Windows;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Windows.Tutorial;
 using Assets.Scripts.SoccerMatchManager;
 using Assets.Scripts.Core;

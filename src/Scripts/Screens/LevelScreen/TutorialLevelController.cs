@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Localization;
 using Assets.Scripts.Utils.Analytics;
 using Assets.Scripts.Utils.Firebase;

@@ -1,4 +1,4 @@
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core;
 using UnityEngine;
 using Assets.Scripts.SoccerMatchManager;

@@ -4,7 +4,7 @@ using Assets.ExternalAssets.DorlaVia.CampaignSystem.SoccerSystem;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Analytics;
 using Assets.Scripts.Core.Dough;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.Graphic;
 using Assets.Scripts.Core.View;
 using Assets.Scripts.Core.View.Screen;

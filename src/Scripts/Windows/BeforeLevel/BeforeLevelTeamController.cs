@@ -5,11 +5,11 @@ namespace Assets.Scripts.Windows.BeforeLevel
     using System.Collections.Generic;
     using System.Linq;
     using Core.Dough;
-    using Core.Game;
+    using static Core.Game;
     using Core.View.Screen;
     using Core.View.Window;
     using Data;
-    using Data.GlobalData;
+    using static Data.GlobalData;
     using Graphic.Team;
     using Objects;
     using Objects.LeveledCards;

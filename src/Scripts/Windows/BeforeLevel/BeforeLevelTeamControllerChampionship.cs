@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Windows.BeforeLevel
 {
-    using Data.GlobalData;
+    using static Data.GlobalData;
     using UnityEngine;
 
     public class BeforeLevelTeamControllerChampionship : BeforeLevelTeamController

@@ -3,7 +3,7 @@ namespace Assets.Scripts.Windows.BeforeLevel
     using System;
     using System.CodeDom;
     using System.Collections;
-    using Data.GlobalData;
+    using static Data.GlobalData;
     using Graphic.LeveledCards;
     using Graphic.Team;
     using Objects;

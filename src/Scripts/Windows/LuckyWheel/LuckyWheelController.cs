@@ -1,10 +1,10 @@
 using Assets.Scripts.Core.Dough;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.Helpers;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Graphic.Buttons;
 using Assets.Scripts.Mobile;
 using Assets.Scripts.Objects.LuckyWheel;

@@ -1,6 +1,6 @@
 using Assets.Scripts.Core.Saving;
-using Assets.Scripts.Data.GlobalData;
-using Assets.Scripts.Core.Game;
+using static Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Core.Game;
 using System;
 using Assets.Scripts.Core.View.Screen;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Match;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.SoccerMatchManager;
 using System;
 using Assets.Scripts.Objects.LevelObjects;

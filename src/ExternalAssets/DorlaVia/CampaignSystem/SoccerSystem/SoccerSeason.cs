@@ -2,7 +2,7 @@ using Assets.ExternalAssets.DorlaVia.CampaignSystem.Season;
 using Assets.Scripts.AI.Soccer;
 using Assets.Scripts.Core.Saving;
 using Assets.Scripts.Data.ConditionalReward;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Info;
 using Assets.Scripts.Objects.Chests;
 using Assets.Scripts.Objects.LeveledCards.Presets;

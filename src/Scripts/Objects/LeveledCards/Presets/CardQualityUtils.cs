@@ -1,5 +1,5 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 
 namespace Assets.Scripts.Objects.LeveledCards.Presets
 {

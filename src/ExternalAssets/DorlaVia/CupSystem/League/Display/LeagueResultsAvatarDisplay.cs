@@ -1,6 +1,6 @@
 using Assets.ExternalAssets.DorlaVia.CupSystem.Teams;
 using Assets.Scripts.Core;
-using Assets.Scripts.Data.GlobalData;
+using static Assets.Scripts.Data.GlobalData;
 using Assets.Scripts.Graphic.LeveledCards.Player;
 using Assets.Scripts.Objects.LeveledCards.Presets;
 using Assets.Scripts.Objects.Player;
