@@ -151,7 +151,7 @@ public class LuckyWheelReward : MonoBehaviour
 
         // Currency rewards are claimed first; cards and spins reach the checks below only when the
         // mapping returns None for them.
-        if (currency != CurrencyID.None)
+        if (currency != CurrencyID.Undefined)
         {
             var reward = new CurrencyAmount(currency, _reward.count);
             Currency.Instance.AddCurrency(reward);

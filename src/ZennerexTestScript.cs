@@ -1,4 +1,5 @@
 using Assets.Scripts.Core.Dough.Rewarding;
+using Assets.Scripts.Data.ConditionalReward;
 using UnityEngine;
 
 /// <summary>

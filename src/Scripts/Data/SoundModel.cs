@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Core.Saving;
-using Assets.Scripts.Debug;
 using UnityEngine;
 using System.Reflection;
 

@@ -20,6 +20,7 @@ namespace Assets.Scripts.Mobile
         public CurrencyDisplay CurrencyDisplay;
         public Button VideoButton;
         public MultiReward MultiReward;
+        public string DefaultMultirewardID;
 
         private string _rewardBonusVideoID;
         private bool _rewarded;

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Data.ConditionalReward
     }
 
     [Serializable]
-    public abstract class AConditionalReward : IConditionalReward
+    public abstract class AConditionalReward : IConditionalReward, Core.Dough.Rewarding.IConditionalReward
     {
         /// <summary>
         /// Percent chance from 0 to 100; values of 100 or more always pay out.
@@ -92,6 +92,15 @@ namespace Assets.Scripts.Data.ConditionalReward
                 default:
                     throw new ArgumentOutOfRangeException();
             }
+        }
+
+        /// <summary>
+        /// The currencies only: any cards the tree gives are dropped.
+        /// </summary>
+        public void GenerateCurrencyAmounts(ref List<CurrencyAmount> currencyAmounts, bool useProbability = true)
+        {
+            List<CardAmount> cardAmounts = new List<CardAmount>();
+            GenerateRewards(ref currencyAmounts, ref cardAmounts, useProbability);
         }
 
         internal abstract IConditionalReward GetRewardsAt(int index);

@@ -213,7 +213,7 @@ namespace Assets.Scripts.Windows.Extensions
 
         private void OnCurrencyChange(CurrencyID currencyID, long newValue, long difference, Vector3 position)
         {
-            if (difference == 0 || currencyID == CurrencyID.Null)
+            if (difference == 0 || currencyID == CurrencyID.Undefined)
             {
                 return;
             }
