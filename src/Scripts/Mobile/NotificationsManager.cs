@@ -5,7 +5,6 @@ using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Data;
 using Assets.Scripts.Data.ConditionalReward;
 using Assets.Scripts.Localization;
-using Assets.Scripts.Mobile.Dynamic_Notifications;
 using Assets.Scripts.Objects.Buldings;
 using Assets.Scripts.Screens.StadiumScreen;
 using Assets.Scripts.Timers;

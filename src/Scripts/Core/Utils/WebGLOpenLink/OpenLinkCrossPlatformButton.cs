@@ -20,7 +20,7 @@ namespace Assets.Scripts.Core.Utils.WebGLOpenLink
 
         protected virtual void GALog(string linkOrID)
         {
-            GAWrapper.Instance.LogLinkClick(linkOrID);
+            GAWrapper.Instance.LogLinkClick(linkOrID, false);
         }
     }
 }
