@@ -125,12 +125,12 @@ namespace Assets.Scripts.Graphic.LeveledCards
         }
 
         /// <summary>
-        /// Does nothing for CardID.NA. Each optional field is checked for null, so one prefab
+        /// Does nothing for CardID.Undefined. Each optional field is checked for null, so one prefab
         /// variant can leave parts of the panel unassigned.
         /// </summary>
         protected virtual void UpdateGraphic()
         {
-            if (CurrentCardID != CardID.NA)
+            if (CurrentCardID != CardID.Undefined)
             {
                 CardDefinition cardDefinition = Singleton<LeveledCardPresets>.Instance.GetCardDefinition(CurrentCardID);
                 CardData cardData = CardData.GetCachedCardData(CurrentCardID);

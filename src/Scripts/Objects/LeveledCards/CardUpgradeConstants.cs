@@ -3,7 +3,6 @@ using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Helpers;
 using Assets.Scripts.Data.Cards;
 using Assets.Scripts.Objects.LeveledCards.Presets;
-using Assets.Scripts.Objects.Skills;
 
 namespace Assets.Scripts.Objects.LeveledCards
 {
@@ -656,7 +655,7 @@ namespace Assets.Scripts.Objects.LeveledCards
 
         public static int UpgradeCost(CardID cardID)
 	    {
-            if (cardID == CardID.None) return 1000000;
+            if (cardID == CardID.Undefined) return 1000000;
 
             var cData = CardData.GetCachedCardData(cardID);
             if (cData == null) return 1000000;
@@ -689,7 +688,7 @@ namespace Assets.Scripts.Objects.LeveledCards
 
         public static int UpgradeTime(CardID cardID)
         {
-            if (cardID == CardID.None) return 1000000;
+            if (cardID == CardID.Undefined) return 1000000;
 
             var cData = CardData.GetCachedCardData(cardID);
             if (cData == null) return 1000000;

@@ -442,7 +442,7 @@ namespace Assets.Scripts.Windows.BeforeLevel {
             if (eventID == UpgradeCardController.PropagationEventName && param != null) { // coming from main menu
                 var cardID = (CardID) param;
 
-                if (cardID != CardID.None) {
+                if (cardID != CardID.Undefined) {
                     PlayerTeam.UpdateSlot(cardID);
                     PlayerTeam.UpdateTeamStats();
 

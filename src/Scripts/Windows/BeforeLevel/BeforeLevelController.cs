@@ -502,7 +502,7 @@ namespace Assets.Scripts.Windows.BeforeLevel
             if (eventID == UpgradeCardController.PropagationEventName && param != null)
             {
                 CardID levelingId = (CardID)param;
-                if (levelingId != CardID.NONE)
+                if (levelingId != CardID.Undefined)
                 {
                     PlayerTeam.UpdateSlot(levelingId);
                     PlayerTeam.UpdateTeamStats();

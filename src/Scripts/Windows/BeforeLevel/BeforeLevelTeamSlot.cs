@@ -66,7 +66,7 @@ namespace Assets.Scripts.Windows.BeforeLevel
 
         private void InitializeEnemySlot()
         {
-            if (EnemyID != CardID.Empty)
+            if (EnemyID != CardID.Undefined)
             {
                 // The opponent level is set before SetCard assigns the card, and this order is
                 // kept.
