@@ -1,6 +1,5 @@
-using Assets.Scripts.Core;
-using Assets.Scripts.Data.Campaign;
-using Assets.Scripts.Data.Campaign.IDs;
+using Assets.ExternalAssets.DorlaVia.CampaignSystem.IDs;
+using Assets.Scripts.SoccerMatchManager;
 using UnityEngine;
 
 /// <summary>
@@ -8,14 +7,14 @@ using UnityEngine;
 /// </summary>
 public class CampaignCheckDisabler : MonoBehaviour {
 
-    public CampaignIDs.ID HideBeforeCampaign;
+    public SeasonIDs.ID HideBeforeCampaign;
 
         private void OnEnable()
         {
             string campaignID;
             string matchID;
-            Singleton<CampaignsManager>.Instance.GetCurrentMatch(out campaignID, out matchID);
-            string HideString = CampaignIDs.ToString(HideBeforeCampaign);
+            SoccerCampaignsManager.Instance.GetCurrentMatch(out campaignID, out matchID);
+            string HideString = SeasonIDs.ToString(HideBeforeCampaign);
             // Only the last character of each ID is compared, and it must be a digit or int.Parse
             // throws; an ID ending in "3" gives 3.
             int HideNumber = int.Parse(HideString[HideString.Length - 1].ToString());

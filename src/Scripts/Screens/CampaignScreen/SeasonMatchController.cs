@@ -1,6 +1,7 @@
 using System;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.IDs;
+using ChangeType = Assets.ExternalAssets.DorlaVia.CampaignSystem.ChangeType;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Match;
 using Assets.Scripts.Screens.CampaignScreen.Display;
 using UnityEngine;

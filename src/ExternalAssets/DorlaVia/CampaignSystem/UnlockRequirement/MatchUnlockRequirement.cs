@@ -1,16 +1,13 @@
 using System;
-using Assets.ExternalAssets.DorlaVia.CampaignSystem.AdditionalRewards;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.IDs;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Match;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Season;
 using Assets.Scripts.Core.Helpers;
-using Assets.Scripts.Data.AdditionalReward;
-using Assets.Scripts.Objects.Scriptables;
 using UnityEngine;
-using ChangeType = Assets.ExternalAssets.DorlaVia.CampaignSystem.ChangeType.CampaignMatchChangeType;
 
 namespace Assets.ExternalAssets.DorlaVia.CampaignSystem.UnlockRequirement
 {
+    using ChangeType = Assets.ExternalAssets.DorlaVia.CampaignSystem.ChangeType.CampaignMatchChangeType;
     [System.Serializable]
     public class MatchUnlockRequirement : IUnlockRquirement
     {

@@ -3,10 +3,10 @@ using Assets.ExternalAssets.DorlaVia.CampaignSystem.Season;
 using Assets.Scripts.Core.Helpers;
 using UnityEngine;
 using System;
-using ChangeType = Assets.ExternalAssets.DorlaVia.CampaignSystem.ChangeType.CampaignChangeType;
 
 namespace Assets.ExternalAssets.DorlaVia.CampaignSystem.UnlockRequirement
 {
+    using ChangeType = Assets.ExternalAssets.DorlaVia.CampaignSystem.ChangeType.CampaignChangeType;
     [Serializable]
     public class SeasonStarRequirement : IUnlockRquirement
     {

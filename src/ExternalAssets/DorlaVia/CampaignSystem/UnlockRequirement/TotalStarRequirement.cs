@@ -1,15 +1,12 @@
 using System;
-using Assets.ExternalAssets.DorlaVia.CampaignSystem.AdditionalRewards;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.IDs;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Season;
 using Assets.Scripts.Core.Helpers;
-using Assets.Scripts.Data.AdditionalReward;
-using Assets.Scripts.Objects.Scriptables;
 using UnityEngine;
-using ChangeType = Assets.ExternalAssets.DorlaVia.CampaignSystem.ChangeType.CampaignGlobalChangeType;
 
 namespace Assets.ExternalAssets.DorlaVia.CampaignSystem.UnlockRequirement
 {
+    using ChangeType = Assets.ExternalAssets.DorlaVia.CampaignSystem.ChangeType.CampaignGlobalChangeType;
     [System.Serializable]
     public class TotalStarRequirement : IUnlockRquirement
     {
