@@ -215,7 +215,7 @@ namespace Assets.Scripts.Windows.BeforeLevel
             RearrangeSlots(selectedCardSlot, false);
         }
 
-        public void ShowSecondHintArrow(Graphic.LeveledCards.CardController cardController)
+        public void ShowSecondHintArrow(Assets.Scripts.Graphic.LeveledCards.CardController cardController)
         {
             if (IsCardUpgradable(cardController))
             {
@@ -316,7 +316,7 @@ namespace Assets.Scripts.Windows.BeforeLevel
             }
         }
 
-        private bool IsCardUpgradable(Graphic.LeveledCards.CardController cardController)
+        private bool IsCardUpgradable(Assets.Scripts.Graphic.LeveledCards.CardController cardController)
         {
             if (cardController.ReadyToUpgrade)
             {

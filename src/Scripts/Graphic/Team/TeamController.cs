@@ -1,10 +1,11 @@
-using Assets.ScriptsNew.Graphic.LeveledCards;
-using Assets.ScriptsNew.Objects.LeveledCards;
-using Assets.ScriptsNew.Objects.LeveledCards.Presets;
-using Assets.ScriptsNew.Screens.AlbumScreen;
+using System.Collections.Generic;
+using Assets.Scripts.Graphic.LeveledCards;
+using Assets.Scripts.Objects.LeveledCards;
+using Assets.Scripts.Objects.LeveledCards.Presets;
+using Assets.Scripts.Screens.AlbumScreen;
 using UnityEngine;
 
-namespace Assets.ScriptsNew.Screens
+namespace Assets.Scripts.Graphic.Team
 {
     public class TeamController : MonoBehaviour
     {
@@ -14,6 +15,34 @@ namespace Assets.ScriptsNew.Screens
         public TeamSlot GoalKeeperSlot;
 
         public TeamStats TeamStats;
+
+        /// <summary>
+        /// The four slots in the order attacker, midfielder, defender, goalkeeper.
+        /// </summary>
+        public TeamSlot[] TeamSlots
+        {
+            get { return new TeamSlot[] { AttackerSlot, MidfielderSlot, DefenderSlot, GoalKeeperSlot }; }
+        }
+
+        /// <summary>
+        /// The occupied slots, in the same order as TeamSlots.
+        /// </summary>
+        public TeamSlot[] OccupiedSlots
+        {
+            get
+            {
+                List<TeamSlot> occupiedSlots = new List<TeamSlot>();
+                TeamSlot[] teamSlots = TeamSlots;
+                for (int i = 0; i < teamSlots.Length; i++)
+                {
+                    if (teamSlots[i] != null && teamSlots[i].Occupied)
+                    {
+                        occupiedSlots.Add(teamSlots[i]);
+                    }
+                }
+                return occupiedSlots.ToArray();
+            }
+        }
 
         protected virtual void OnEnable()
         {
@@ -49,7 +78,7 @@ namespace Assets.ScriptsNew.Screens
         /// All four slot fields must be assigned here; unlike OnEnable, this method does not check
         /// them for null. Returns null when no occupied slot links cardID.
         /// </summary>
-        public CardController GetCardFromStack(CardID cardID)
+        public CardController GetCardFromTeam(CardID cardID)
         {
             CardController gameCard = null;
 
@@ -74,7 +103,7 @@ namespace Assets.ScriptsNew.Screens
             return gameCard;
         }
 
-        public CardController GetCardFromStack(PlayerClassTag playerClass)
+        public CardController GetCardFromTeam(PlayerClassTag playerClass)
         {
             CardController gameCard = null;
 
@@ -101,7 +130,7 @@ namespace Assets.ScriptsNew.Screens
         /// Index order is 0 attacker, 1 midfielder, 2 defender, 3 goalkeeper. Any other index, or
         /// an empty slot at a valid index, returns null.
         /// </summary>
-        public CardController GetCardFromStack(int index)
+        public CardController GetCardFromTeam(int index)
         {
             CardController gameCard = null;
 
@@ -122,6 +151,22 @@ namespace Assets.ScriptsNew.Screens
                 gameCard = GoalKeeperSlot.AttachedCard;
             }
             return gameCard;
+        }
+
+        /// <summary>
+        /// The occupied slot that holds the card, else null.
+        /// </summary>
+        public TeamSlot GetSlotByCardID(CardID cardID)
+        {
+            TeamSlot[] occupiedSlots = OccupiedSlots;
+            for (int i = 0; i < occupiedSlots.Length; i++)
+            {
+                if (occupiedSlots[i].AttachedCard != null && occupiedSlots[i].AttachedCard.LinkedCardID == cardID)
+                {
+                    return occupiedSlots[i];
+                }
+            }
+            return null;
         }
 
         public PlayerClassTag GetTeamCardPosition(CardID cardID)

@@ -7,7 +7,7 @@ namespace Assets.Scripts.Screens.CampaignScreen.Display
     /// Tab in the campaign strip whose background, status icon and clickability follow one of three
     /// states.
     /// </summary>
-    public class CampaignTabView : MonoBehaviour
+    public class SeasonTabView : MonoBehaviour
     {
         public Button Button;
         public Image Background;
