@@ -24,6 +24,7 @@ namespace Assets.ExternalAssets.DorlaVia.CampaignSystem.Season
 		[SerializeField]
 		private bool _completed;
 
+		[field: SerializeField]
 		public List<SeasonRewardSO> Rewards { get; set; }
 
 		private event Action<CampaignSOChangeType> ChangeEvent;

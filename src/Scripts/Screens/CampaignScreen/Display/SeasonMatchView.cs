@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts.Core.Graphic;
+using Assets.Scripts.Graphic.Player;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,7 +13,7 @@ namespace Assets.Scripts.Screens.CampaignScreen.Display
 	{
 		public Button Button;
 		public Text LevelNumberText;
-		public ToggleDisplayArray Stars;
+		public StarsController Stars;
 		public GameObject LockedGO;
 		public GameObject LatestGO;
 
@@ -55,7 +55,7 @@ namespace Assets.Scripts.Screens.CampaignScreen.Display
 		{
 			if (Stars != null)
 			{
-				Stars.SetContinuousToggledState(stars);
+				Stars.SetVisibleStars(stars);
 			}
 		}
 
