@@ -1,6 +1,5 @@
 using System.Collections;
 using Assets.Scripts.AI;
-using Assets.Scripts.Built_in_Components;
 using Assets.Scripts.Core.ExtensionMethods;
 using Assets.Scripts.Data;
 using Assets.Scripts.Objects.Player;

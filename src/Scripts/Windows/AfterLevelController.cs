@@ -23,7 +23,6 @@ using Assets.Scripts.Core.Graphic;
 using Assets.Scripts.Core.View;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
-using Assets.Scripts.Core.View.Window.Extensions;
 
 using Assets.Scripts.Data;
 using Assets.Scripts.Data.Offers;
@@ -39,7 +38,6 @@ using Assets.Scripts.Windows.Extensions;
 using Assets.Scripts.Screens.LevelScreen;
 using Assets.Scripts.Utils;
 using Assets.Scripts.Utils.I2Utils;
-using Assets.Scripts.Utils.UnityAssets;
 using Assets.Scripts.Mobile;
 
 namespace Assets.Scripts.Windows

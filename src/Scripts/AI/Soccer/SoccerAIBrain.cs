@@ -1,4 +1,5 @@
 using System;
+using Random = System.Random;
 using Assets.Scripts.Core.EditorUtils.EditorAtributes;
 using Assets.Scripts.Core.Helpers;
 using Assets.Scripts.Objects.Ability;

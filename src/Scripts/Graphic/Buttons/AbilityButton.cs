@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Controller.Sound;
 using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;

@@ -2,7 +2,6 @@ using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Objects.Branka;
-using Assets.Scripts.PersistentData;
 using Assets.Scripts.SoccerMatchManager;
 using Assets.Scripts.Utils;
 using UnityEngine;

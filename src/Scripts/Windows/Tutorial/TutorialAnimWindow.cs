@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.AudioSystem;
 using Assets.Scripts.Core;
 using Assets.Scripts.Utils.Analytics;
 using I2.Loc;
