@@ -30,10 +30,9 @@ namespace Assets.Scripts.SoccerMatchManager
         public AbilityCharger PlayerAbilityCharger2;
 
         /// <summary>
-        /// The scene's preset, kept when a level names none.
+        /// The scene's preset, used when a level names none.
         /// </summary>
-        [SerializeField]
-        private PowerUpPreset _powerUpPreset;
+        public PowerUpPreset DefaultPowerUpPreset;
         #endregion
 
         public int MaxActivePowerUps;
@@ -41,6 +40,7 @@ namespace Assets.Scripts.SoccerMatchManager
         public int CurrentLevel;
         public bool SpawningAllowed;
 
+        private PowerUpPreset _powerUpPreset;
         private readonly List<PowerUpController> _activePowerUps = new List<PowerUpController>();
         private float _spawnCountdown = -1f;
 
@@ -49,14 +49,8 @@ namespace Assets.Scripts.SoccerMatchManager
 
         public PowerUpPreset PowerUpPreset
         {
-            get { return _powerUpPreset; }
-            set
-            {
-                if (value != null)
-                {
-                    _powerUpPreset = value;
-                }
-            }
+            get { return _powerUpPreset != null ? _powerUpPreset : DefaultPowerUpPreset; }
+            set { _powerUpPreset = value; }
         }
 
         public PlayerController LastTouchPlayer { get; private set; }
@@ -114,7 +108,7 @@ namespace Assets.Scripts.SoccerMatchManager
         private GameObject InstantiateAbility(LevelCardSetup setup, PlayerController controller, AbilityCharger charger)
         {
             CardDefinition definition = Singleton<LeveledCardPresets>.Instance.GetCardDefinition(setup.CardID);
-            Ability ability = (_powerUpPreset != null && definition != null) ? _powerUpPreset.GetAbility(definition.DefaultAbility) : null;
+            Ability ability = (PowerUpPreset != null && definition != null) ? PowerUpPreset.GetAbility(definition.DefaultAbility) : null;
 
             if (ability == null || ability.AbilityPrefab == null)
             {
@@ -190,14 +184,15 @@ namespace Assets.Scripts.SoccerMatchManager
         #region Power-ups
         private void UpdateSpawning()
         {
-            if (!SpawningAllowed || _powerUpPreset == null || PowerUpPrefab == null)
+            PowerUpPreset preset = PowerUpPreset;
+            if (!SpawningAllowed || preset == null || PowerUpPrefab == null)
             {
                 return;
             }
 
             if (_spawnCountdown < 0f)
             {
-                _spawnCountdown = Random.Range(_powerUpPreset.MinSpawnDelay, _powerUpPreset.MaxSpawnDelay);
+                _spawnCountdown = Random.Range(preset.MinSpawnDelay, preset.MaxSpawnDelay);
             }
 
             _spawnCountdown -= Time.deltaTime;
@@ -212,14 +207,14 @@ namespace Assets.Scripts.SoccerMatchManager
                 return;
             }
 
-            Effect effect = _powerUpPreset.PickEffect();
+            Effect effect = preset.PickEffect();
             if (effect == null)
             {
                 return;
             }
 
-            float halfWidth = MatchManager.FieldWidth / 2f - _powerUpPreset.GoalLineMargin;
-            Vector3 position = new Vector3(Random.Range(-halfWidth, halfWidth), FloorY + Random.Range(_powerUpPreset.MinSpawnHeight, _powerUpPreset.MaxSpawnHeight), 0);
+            float halfWidth = MatchManager.FieldWidth / 2f - preset.GoalLineMargin;
+            Vector3 position = new Vector3(Random.Range(-halfWidth, halfWidth), FloorY + Random.Range(preset.MinSpawnHeight, preset.MaxSpawnHeight), 0);
 
             PowerUpController powerUp = Instantiate(PowerUpPrefab, transform);
             powerUp.FloorY = FloorY;
