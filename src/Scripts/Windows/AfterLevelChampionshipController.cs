@@ -117,7 +117,7 @@ namespace Assets.Scripts.Windows
 				ScreenID screen = ScreenUtils.ScreenIDToEnum(screenID);
 				if(screen != ScreenID.Undefined)
 				{
-					ScreenMgr.ChangeScreen(screen.ToStringID());
+					ScreenMgr.ChangeScreen(ScreenUtils.ToStringID(screen));
 					// The window closes after the screen change, and OnWindowClosed then switches
 					// to the championship screen.
 					CloseWindow();

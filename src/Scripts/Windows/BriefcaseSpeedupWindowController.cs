@@ -160,7 +160,7 @@ namespace Assets.Scripts.Windows
 			{
 				Singleton<GAWrapper>.Instance.LogShopScreenShow(NewShopWindowController.Tab.Diamonds.ToString(),
 					GetOpenedWindowDetail().WindowId.ToString());
-				GetOpenedWindowDetail().ShowShop(NewShopWindowController.Tab.Diamonds);
+				WindowExt.ShowShop(GetOpenedWindowDetail(), NewShopWindowController.Tab.Diamonds);
 			}
 			else
 			{			    

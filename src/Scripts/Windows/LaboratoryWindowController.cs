@@ -288,7 +288,7 @@ namespace Assets.Scripts.Windows
             {
                 SoundManager.PlaySFX(SoundModel.Instance.ButtonClick);
                 Singleton<GAWrapper>.Instance.LogShopScreenShow(NewShopWindowController.Tab.Coins.ToString(), GetOpenedWindowDetail().WindowId.ToString());
-                GetOpenedWindowDetail().ShowShop(NewShopWindowController.Tab.Coins);
+                WindowExt.ShowShop(GetOpenedWindowDetail(), NewShopWindowController.Tab.Coins);
             }
             else
             {

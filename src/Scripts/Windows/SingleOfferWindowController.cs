@@ -116,7 +116,7 @@ namespace Assets.Scripts.Windows
                     NewShopWindowController.Tab.Diamonds : NewShopWindowController.Tab.Coins;
 
                 Singleton<GAWrapper>.Instance.LogShopScreenShow(t.ToString(), GetOpenedWindowDetail().WindowId.ToString());
-                GetOpenedWindowDetail().ShowShop(t);
+                WindowExt.ShowShop(GetOpenedWindowDetail(), t);
             }
             else
             {

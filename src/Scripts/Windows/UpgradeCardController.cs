@@ -303,7 +303,7 @@ namespace Assets.Scripts.Windows
                 // Not enough coins opens the shop on the Coins tab of the parent window.
                 WindowDetail wd = WindowManager.GetParentWindowDetail(gameObject);
                 GAWrapper.Instance.LogShopScreenShow(NewShopWindowController.Tab.Coins.ToString(), wd.WindowId.ToString());
-                wd.ShowShop(NewShopWindowController.Tab.Coins);
+                WindowExt.ShowShop(wd, NewShopWindowController.Tab.Coins);
             }
         }
 

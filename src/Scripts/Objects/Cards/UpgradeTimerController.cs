@@ -209,7 +209,7 @@ namespace Assets.Scripts.Objects.Cards
         WindowDetail windowDetail = WindowManager.GetParentWindowDetail(gameObject);
         Singleton<GAWrapper>.Instance.LogShopScreenShow(NewShopWindowController.Tab.Diamonds.ToString(), windowDetail.WindowId.ToString());
 
-        windowDetail.ShowShop(NewShopWindowController.Tab.Diamonds);
+        WindowExt.ShowShop(windowDetail, NewShopWindowController.Tab.Diamonds);
       }
     }
 
@@ -275,7 +275,7 @@ namespace Assets.Scripts.Objects.Cards
           {
             WindowDetail windowDetail = WindowManager.GetParentWindowDetail(gameObject);
             Singleton<GAWrapper>.Instance.LogShopScreenShow(NewShopWindowController.Tab.Coins.ToString(), windowDetail != null ? windowDetail.WindowId.ToString() : null);
-            windowDetail.ShowShop(NewShopWindowController.Tab.Coins);
+            WindowExt.ShowShop(windowDetail, NewShopWindowController.Tab.Coins);
           }
         }
         else if (BtnAction == UpgradeAction.DispatchSignal)

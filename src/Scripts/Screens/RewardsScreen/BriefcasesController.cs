@@ -106,7 +106,7 @@ namespace Assets.Scripts.Screens.RewardsScreen
 					chest.ConditionalReward.GenerateRewards(ref rewards, ref rewardCards, true);
 					Currency.Instance.SpendCurrency(PurchasePrice);
 					SoundManager.PlaySFX(SoundModel.Instance.Coins);
-					WindowManager.Instance.OpenWindow(WindowID.ClaimBriefcaseWindow, windowParam: new ClaimChestParams(ChestID, ChestSecondaryID, rewards, rewardCards));
+					WindowManager.Instance.OpenWindow(WindowID.ClaimBriefcaseWindow, context: new ClaimChestParams(ChestID, ChestSecondaryID, rewards, rewardCards));
 				}
 				else
 				{

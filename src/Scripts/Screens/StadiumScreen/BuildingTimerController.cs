@@ -232,7 +232,7 @@ namespace Assets.Scripts.Screens.StadiumScreen
 				SoundManager.PlaySFX(SoundModel.Instance.ButtonClick, false, 0f, float.MaxValue, float.MaxValue);
 				WindowDetail wd = WindowManager.GetParentWindowDetail(gameObject);
 				Singleton<GAWrapper>.Instance.LogShopScreenShow(NewShopWindowController.Tab.Coins.ToString(), wd != null ? wd.WindowId.ToString() : null);
-				wd.ShowShop(NewShopWindowController.Tab.Coins);
+				WindowExt.ShowShop(wd, NewShopWindowController.Tab.Coins);
 			}
 		}
 
@@ -271,7 +271,7 @@ namespace Assets.Scripts.Screens.StadiumScreen
 			{
 				WindowDetail wd = WindowManager.GetParentWindowDetail(gameObject);
 				Singleton<GAWrapper>.Instance.LogShopScreenShow(NewShopWindowController.Tab.Diamonds.ToString(), wd.WindowId.ToString());
-				wd.ShowShop(NewShopWindowController.Tab.Diamonds);
+				WindowExt.ShowShop(wd, NewShopWindowController.Tab.Diamonds);
 			}
 		}
 

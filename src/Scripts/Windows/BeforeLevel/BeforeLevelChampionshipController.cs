@@ -505,7 +505,7 @@ namespace Assets.Scripts.Windows.BeforeLevel {
             SoundManager.PlaySFX(SoundModel.Instance.ButtonClick);
 
             if (ScreenMgr.CurrentScreenID != ScreenIDs.CHAMPIONSHIP_SCREEN) {
-                CloseWindow(cb: () => ScreenMgr.ChangeScreen(ScreenIDs.CHAMPIONSHIP_SCREEN));
+                CloseWindow(null, () => ScreenMgr.ChangeScreen(ScreenIDs.CHAMPIONSHIP_SCREEN));
             }
             else {
                 CloseWindow();

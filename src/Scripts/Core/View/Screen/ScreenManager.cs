@@ -301,7 +301,7 @@ namespace Assets.Scripts.Core.View.Screen
                 }
             }
 
-            // Screens with a preload setting other than AlwaysUnload are kept loaded and
+            // Screens with a preload setting other than UnloadOnExit are kept loaded and
             // remembered instead of unloaded.
             UnloadOldScreenIfNeeded(unloadActive);
 
@@ -377,7 +377,7 @@ namespace Assets.Scripts.Core.View.Screen
                 }
                 return;
             }
-            if (screenSettings.PreloadSetting == PreloadType.AlwaysUnload)
+            if (screenSettings.PreloadSetting == PreloadType.UnloadOnExit)
             {
                 if (unloadActive)
                 {

@@ -27,6 +27,8 @@ namespace Assets.Scripts.Core.View.Screen
 
         public static string Rewards = ScreenIDs.REWARDS_SCREEN;
 
+        public static string Championship = ScreenIDs.CHAMPIONSHIP_SCREEN;
+
         public static string Undefined = "UNDEF";
 
 
@@ -56,6 +58,7 @@ namespace Assets.Scripts.Core.View.Screen
             Album,
             Stadium,
             Rewards,
+            Championship,
             Undefined
         };
 

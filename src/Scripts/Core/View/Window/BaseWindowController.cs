@@ -1,8 +1,3 @@
-using Assets.Scripts.Content;
-using Assets.Scripts.Core.Model;
-using Assets.Scripts.Core.Model.Shop;
-using Assets.Scripts.Core.View.Base;
-using Assets.Scripts.UI.Panels;
 using Assets.Scripts.Windows.Extensions;
 using strange.extensions.signal.impl;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using Assets.Scripts.UI.Panels;
-
 namespace Assets.Scripts.Core.View.Window {
   /// <summary>
   /// Controller that does no setup and ignores the open context.

@@ -192,7 +192,7 @@ namespace Assets.Scripts.Core.View.Window
 		/// context reaches the controller only after the window is registered, stacked and focus
 		/// updated.
 		/// </summary>
-		public WindowDetail OpenWindow(WindowID windowId, [CanBeNull] WindowDetail parent, [CanBeNull] System.Object context = null, Action<WindowDetail, object> onClosedCallback = null, Action<WindowDetail> onOpenedCallback = null)
+		public WindowDetail OpenWindow(WindowID windowId, [CanBeNull] WindowDetail parent = null, [CanBeNull] System.Object context = null, Action<WindowDetail, object> onClosedCallback = null, Action<WindowDetail> onOpenedCallback = null)
 		{
 			WindowDetail windowDetail;
 
