@@ -255,7 +255,7 @@ namespace Assets.Scripts.Screens.AlbumScreen
             var card = Card.GetCachedCard(cardController.LinkedCardID);
             // Only a card that is cached, not in the team and in its default state makes the slots
             // open for a change.
-            if (card != null && !cardController.InTeam && cardController.State == CardController.CardState.Default)
+            if (card != null && !cardController.InTeam && cardController.State == CardState.Active)
             {
                 TeamController.EnableForChange(CardUpgradeConstants.GetLevelStats(card), card.Definition.ClassTag);
             }
@@ -276,7 +276,7 @@ namespace Assets.Scripts.Screens.AlbumScreen
 
         private void OnCardAction(CardController cardController, CardController.CardAction cardAction)
         {
-            if (cardAction == CardController.CardAction.Inject)
+            if (cardAction == CardController.CardAction.Use)
             {
                 var card = Card.GetCachedCard(cardController.LinkedCardID);
                 if (_cardToChange != null && card != null)
