@@ -3,15 +3,12 @@ using Assets.Scripts.Objects.LuckyWheel;
 using strange.extensions.signal.impl;
 using Assets.Scripts.Core;
 using UnityEngine;
-using Assets.Scripts.Screens.StadiumRewards;
 using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Screens.StadiumScreen;
 using Assets.Scripts.Objects.Buldings;
 using Assets.Scripts.Data;
-using Assets.Scripts.Popups;
-using Assets.Scripts.Localization.Helpers;
+using Assets.Scripts.Data.Timers;
 using Assets.Scripts.Core.View.Window;
-using Assets.Scripts.Core.View.Popup;
 using Assets.Scripts.Core.Helpers;
 
 namespace Assets.Scripts.Timers

@@ -6,7 +6,6 @@ using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Graphic.Rewards;
-using Assets.Scripts.PreferencesMaganements;
 using Assets.Scripts.SoccerMatchManager;
 using Assets.Scripts.Timers;
 using Assets.Scripts.Utils.Analytics;

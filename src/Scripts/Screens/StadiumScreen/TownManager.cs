@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Dough;
-using Assets.Scripts.PreferencesMaganements;
 using UnityEngine;
 
 namespace Assets.Scripts.Screens.StadiumScreen
