@@ -6,7 +6,6 @@ using Assets.Scripts.Data;
 using Assets.Scripts.Data.ConditionalReward;
 using Assets.Scripts.Objects.Chests;
 using Assets.Scripts.Objects.LeveledCards;
-using Assets.Scripts.Screens.Common_Popups.Chest;
 using Assets.Scripts.Utils.Analytics;
 
 namespace Assets.Scripts.Mobile

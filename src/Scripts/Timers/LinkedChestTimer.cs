@@ -6,7 +6,6 @@ using Assets.Scripts.Windows;
 using Assets.Scripts.Core.Helpers;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core;
-using Assets.Scripts.Data.SoccerObjects;
 using Assets.Scripts.Objects.Buldings;
 using Assets.Scripts.Objects.Chests;
 using System;
@@ -14,9 +13,6 @@ using Assets.Scripts.Screens.StadiumScreen;
 using strange.extensions.context.api;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Core.View.Window.Context;
-using Assets.Scripts.Popups.MissionReward;
-using Assets.Scripts.SceneManagment.NoQUAROVIO;
 
 namespace Assets.Scripts.Timers
 {
@@ -139,7 +135,7 @@ namespace Assets.Scripts.Timers
 
                 case TimerController.TimerState.NotRunning:
                     // Show a closed chest if it exists, otherwise an empty chest
-                    if (truhla.ChestID != ChestID.Nothing)
+                    if (truhla.ChestID != ChestID.Undefined)
                     {
                         // Only reached when the slot holds a chest, so the lookup has real IDs.
                         Chest chest = SoccerCurrency.SoccerInstance.GetChest(truhla.ChestID, truhla.ChestSecondaryID);
@@ -181,7 +177,7 @@ namespace Assets.Scripts.Timers
 
                 case TimerController.TimerState.Running:
                     // Show a closed chest
-                    if (truhla.ChestID != ChestID.Nothing)
+                    if (truhla.ChestID != ChestID.Undefined)
                     {
                         Chest chest = SoccerCurrency.SoccerInstance.GetChest(truhla.ChestID, truhla.ChestSecondaryID);
 
@@ -252,7 +248,7 @@ namespace Assets.Scripts.Timers
                         }
                     }
 
-                    if (truhla.ChestID != ChestID.Nothing)
+                    if (truhla.ChestID != ChestID.Undefined)
                     {
                         Chest chest = SoccerCurrency.SoccerInstance.GetChest(truhla.ChestID, truhla.ChestSecondaryID);
 

@@ -1,4 +1,5 @@
 using System;
+using Assets.Scripts.Objects.Chests;
 
 namespace Assets.ScriptsNew.Data.Chests
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Assets.ScriptsNew.Data.Chests
+namespace Assets.Scripts.Objects.Chests
 {
     /// <summary>
     /// One weighted entry for choosing a chest by ID and secondary ID.

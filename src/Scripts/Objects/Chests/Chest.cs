@@ -2,7 +2,7 @@ using Assets.Scripts.Data.ConditionalReward;
 using Assets.Scripts.Utils.I2Utils;
 using UnityEngine;
 
-namespace Assets.ScriptsNew.Data.Chests
+namespace Assets.Scripts.Objects.Chests
 {
     [CreateAssetMenu(fileName = "MultiCurrency", menuName = "DorlaVia/Currency/Chest")]
     public class Chest : MultiReward
