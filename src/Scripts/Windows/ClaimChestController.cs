@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Dough;
-using Assets.Scripts.Core.Dough.Managers;
+using Assets.Scripts.Core.EditorUtils.EditorAtributes;
 using Assets.Scripts.Data;
 using Assets.Scripts.Data.Cards;
 using static Assets.Scripts.Data.GlobalData;
