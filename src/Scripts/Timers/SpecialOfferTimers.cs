@@ -1,10 +1,8 @@
 namespace Assets.Scripts.Timers
 {
-    using Assets.Scripts.Commands.RecoverLife;
     using Assets.Scripts.Core;
     using Assets.Scripts.Core.Dough;
     using Assets.Scripts.Core.Timer;
-    using Assets.Scripts.Screens.StadiumCoupleScreen;
     using Assets.Scripts.Screens.StadiumScreen;
     using strange.extensions.context.api;
     using strange.extensions.signal.impl;

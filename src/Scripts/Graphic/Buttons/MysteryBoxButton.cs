@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Controller.Sound;
 using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.Graphic;
 using Assets.Scripts.Core.View.Window;

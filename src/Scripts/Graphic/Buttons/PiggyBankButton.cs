@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Core.Controller.Sound;
 using Assets.Scripts.Core.Dough.View;
 using static Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.View.Window;

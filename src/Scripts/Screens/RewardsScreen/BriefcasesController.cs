@@ -110,9 +110,8 @@ namespace Assets.Scripts.Screens.RewardsScreen
 				}
 				else
 				{
-					// A coin price opens the power-ups tab; any other currency opens the boosters
-					// tab.
-					NewShopWindowController.Tab currencyTabId = PurchasePrice.ID == CurrencyID.Coins ? NewShopWindowController.Tab.POWER_UPS : NewShopWindowController.Tab.BOOSTERS;
+					// A coin price opens the coins tab; any other currency opens the diamonds tab.
+					NewShopWindowController.Tab currencyTabId = PurchasePrice.ID == CurrencyID.Coins ? NewShopWindowController.Tab.Coins : NewShopWindowController.Tab.Diamonds;
 					GAWrapper.Instance.LogShopScreenShow(currencyTabId.ToString(), Game.ScreenMgr.CurrentScreenID);
 					Game.WindowExt.ShowShop(currencyTabId);
 				}
