@@ -12,7 +12,7 @@ namespace Assets.Scripts.Core.Dough
     /// lag behind a gain while the fly-in animation plays and catches it up with
     /// AddCurrencyDisplayValue when the animation lands; RefreshAllDisplayValues resyncs all.
     /// </summary>
-    public class Currency : Singleton<Currency>
+    public partial class Currency : Singleton<Currency>
     {
         public const string DefinitionsResourcePath = "CurrencyDefinitions";
 
