@@ -1,5 +1,5 @@
 using Assets.Scripts.Core.Timer;
-using Assets.Scripts.Objects.LuckyWheel;
+using Assets.Scripts.Data.Timers;
 using strange.extensions.signal.impl;
 using Assets.Scripts.Core;
 using UnityEngine;
@@ -7,7 +7,6 @@ using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Screens.StadiumScreen;
 using Assets.Scripts.Objects.Buldings;
 using Assets.Scripts.Data;
-using Assets.Scripts.Data.Timers;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Core.Helpers;
 
