@@ -121,7 +121,7 @@ namespace Assets.Scripts.Windows
             else
             {
                 // buy single offer items
-                Singleton<GAWrapper>.Instance.LogSingleOfferClicked(OfferSetup.Offer.ID.IDToSaveID(), Price.ID.IDToSaveID(), (int)Price.Value);
+                Singleton<GAWrapper>.Instance.LogSingleOfferClicked(CurrencyUtils.IDToSaveID(OfferSetup.Offer.ID), CurrencyUtils.IDToSaveID(Price.ID), (int)Price.Value);
 
                 // Items are added and the price spent before a single Save, so both changes are
                 // stored together.
@@ -180,7 +180,7 @@ namespace Assets.Scripts.Windows
         {
             // Logged before the readiness check, so clicks are counted even when no video is
             // shown.
-            Singleton<GAWrapper>.Instance.LogSingleOfferClicked(OfferSetup.Offer.ID.IDToSaveID(), "Video", 1);
+            Singleton<GAWrapper>.Instance.LogSingleOfferClicked(CurrencyUtils.IDToSaveID(OfferSetup.Offer.ID), "Video", 1);
 
             SoundManager.PlaySFX(SoundModel.Instance.ButtonClick, false);
 
@@ -222,7 +222,7 @@ namespace Assets.Scripts.Windows
                     // The logged detail is the amount followed by the abbreviation, for example 5
                     // and "a3" give "5a3".
                     Singleton<GAWrapper>.Instance.LogVideoAdWatched(GAWrapper.ActionContext.SingleOffer,
-                        OfferSetup.Offer.Value + GetOfferAbbreviation(OfferSetup.Offer.ID.IDToSaveID()));
+                        OfferSetup.Offer.Value + GetOfferAbbreviation(CurrencyUtils.IDToSaveID(OfferSetup.Offer.ID)));
 
                     // With an offer of 5 and a cap of 3, the player gets 3, the offer drops to 2,
                     // and reopening recomputes the price for 2 and hides the video label.

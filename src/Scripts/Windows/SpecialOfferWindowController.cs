@@ -181,7 +181,7 @@ namespace Assets.Scripts.Windows
 
         private void UpdateTimeCounter(double remainingTime)
         {
-            string timeToString = remainingTime.TimeToStringHighest2();
+            string timeToString = DateTimeHelper.TimeToStringHighest2(remainingTime);
             TimeText.text = timeToString;
         }
         
