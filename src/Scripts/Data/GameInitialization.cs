@@ -8,7 +8,6 @@ using Assets.Scripts.Objects.LeveledCards;
 using Assets.Scripts.Objects.LeveledCards.Presets;
 using Assets.Scripts.Screens.LevelScreen;
 using Assets.Scripts.SoccerMatchManager;
-using Assets.Scripts.SoccerMatchManager.AI.Strategies.InitiatePass;
 using Assets.Scripts.Utils.Analytics;
 using UnityEngine;
 
