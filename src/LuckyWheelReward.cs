@@ -3,9 +3,10 @@ using UnityEngine.UI;
 using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Data;
 using Assets.Scripts.Mobile;
-using Assets.ScriptsNew.Graphic.LeveledCards;
-using Assets.ScriptsNew.Objects.LeveledCards.Presets;
-using Assets.ScriptsNew.Objects.LeveledCards;
+using Assets.Scripts.Graphic.LeveledCards;
+using Assets.Scripts.Objects.LeveledCards.Presets;
+using Assets.Scripts.Objects.LeveledCards;
+using Assets.Scripts.Windows.LuckyWheel;
 using Assets.Scripts.Core;
 
 public class LuckyWheelReward : MonoBehaviour

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Scripts.Objects.LuckyWheel;
+using Assets.Scripts.Windows.LuckyWheel;
 
 /// <summary>
 /// Spins the wheel with 2D physics, then eases it onto a tile centre and reports the tile under the
