@@ -55,7 +55,7 @@ namespace UnityEngine
             {
                 string file = Path.Combine(ResourcesRoot, path + ".json");
                 if (!File.Exists(file)) return null;
-                var so = (ScriptableObject)Activator.CreateInstance(systemTypeInstance, true);
+                var so = ScriptableObject.Construct(systemTypeInstance);
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
                 so.name = Path.GetFileName(path);
                 so.Created();
