@@ -10,7 +10,6 @@ using Assets.Scripts.Data;
 using Assets.Scripts.Mobile;
 using Assets.Scripts.Data.Offers;
 using Assets.Scripts.Timers;
-using Assets.Scripts.Windows.Tutorial.Steps;
 using Assets.Scripts.Graphic;
 using Assets.Scripts.Graphic.Navigation;
 using Assets.Scripts.Core.View.Window;
