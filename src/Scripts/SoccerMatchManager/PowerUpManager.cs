@@ -3,6 +3,7 @@ using Assets.Scripts.Core;
 using Assets.Scripts.Objects;
 using Assets.Scripts.Objects.Ability;
 using Assets.Scripts.Objects.LeveledCards;
+using Assets.Scripts.Objects.LeveledCards.Presets;
 using Assets.Scripts.Objects.Player;
 using Assets.Scripts.Objects.PowerUp;
 using Assets.Scripts.Screens.LevelScreen;
