@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.SoccerMatchManager.RobotNames;
 using UnityEngine;
 
 namespace Assets.ExternalAssets.DorlaVia.CupSystem.League

@@ -512,7 +512,7 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League
                 
                 Assets.Scripts.Objects.LeveledCards.CardUtils.GetRandomCards(ref cId);
                 
-                p = Singleton<LeagueCup>.Instance.PlayerFillerSO.SaveCouple(teamID, cId[0].ToStringID(), cId[1].ToStringID(), cId[2].ToStringID(), cId[3].ToStringID(), true);
+                p = Singleton<LeagueCup>.Instance.PlayerFillerSO.SaveCouple(teamID, CardIDUtils.ToStringID(cId[0]), CardIDUtils.ToStringID(cId[1]), CardIDUtils.ToStringID(cId[2]), CardIDUtils.ToStringID(cId[3]), true);
             }
             return p;
         }

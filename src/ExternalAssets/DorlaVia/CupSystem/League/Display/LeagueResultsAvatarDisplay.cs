@@ -71,7 +71,7 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League.Display
                     }
                     else
                     {
-                        Place1Avatar.SetCardID(Singleton<LeagueCup>.Instance.GetTeamPlayersWithAutofill(teamID).Player1.ToEnum());
+                        Place1Avatar.SetCardID(CardIDUtils.ToEnum(Singleton<LeagueCup>.Instance.GetTeamPlayersWithAutofill(teamID).Player1));
                     }
                 }
 
@@ -91,7 +91,7 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League.Display
                     }
                     else
                     {
-                        Place2Avatar.SetCardID(Singleton<LeagueCup>.Instance.GetTeamPlayersWithAutofill(teamID).Player1.ToEnum());
+                        Place2Avatar.SetCardID(CardIDUtils.ToEnum(Singleton<LeagueCup>.Instance.GetTeamPlayersWithAutofill(teamID).Player1));
                     }
                 }
 
@@ -110,7 +110,7 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League.Display
                     }
                     else
                     {
-                        Place3Avatar.SetCardID(Singleton<LeagueCup>.Instance.GetTeamPlayersWithAutofill(teamID).Player1.ToEnum());
+                        Place3Avatar.SetCardID(CardIDUtils.ToEnum(Singleton<LeagueCup>.Instance.GetTeamPlayersWithAutofill(teamID).Player1));
                     }
                 }
 
