@@ -212,7 +212,7 @@ namespace Assets.Scripts.Windows
 
             // Yes can sit on either side: the left button gets the Yes term and color when
             // YesButtonPosition is Left, otherwise the No ones, and the right button the other.
-            if (wndSetup.YesButtonPosition == ConfirmationWndSetup.ButtonPosition.Left)
+            if (wndSetup.YesButtonPosition == ConfirmationWndSetup.Position.Left)
             {
                 selectedTerm = wndSetup.YesTerm;
                 secondTerm = wndSetup.NoTerm;
@@ -287,7 +287,7 @@ namespace Assets.Scripts.Windows
         {
             SoundManager.PlaySFX(SoundModel.Instance.ButtonClick);
 
-            if (_currentSetup.YesButtonPosition == ConfirmationWndSetup.ButtonPosition.Left)
+            if (_currentSetup.YesButtonPosition == ConfirmationWndSetup.Position.Left)
             {
                 CloseWindow(true);
             }
@@ -301,7 +301,7 @@ namespace Assets.Scripts.Windows
         {
             SoundManager.PlaySFX(SoundModel.Instance.ButtonClick);
 
-            if (_currentSetup.YesButtonPosition == ConfirmationWndSetup.ButtonPosition.Left)
+            if (_currentSetup.YesButtonPosition == ConfirmationWndSetup.Position.Left)
             {
                 CloseWindow(false);
             }

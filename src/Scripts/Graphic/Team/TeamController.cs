@@ -338,7 +338,7 @@ namespace Assets.Scripts.Graphic.Team
         /// </summary>
         protected void SetCard(CardID positionID)
         {
-            if (positionID == CardID.None)
+            if (positionID == CardID.Undefined)
             {
                 AttachedCard.gameObject.SetActive(false);
                 Occupied = false;

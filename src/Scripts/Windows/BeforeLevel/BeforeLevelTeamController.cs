@@ -206,7 +206,7 @@ namespace Assets.Scripts.Windows.BeforeLevel
 
             if (index < 0 || index >= TeamSlots.Length)
             {
-                global::Debug.LogErrorFormat("BeforeLevelTeamController.SelectEnemyCard(int index): Index {0} is out of range 0-{1}.", index, TeamSlots.Length - 1);
+                UnityEngine.Debug.LogErrorFormat("BeforeLevelTeamController.SelectEnemyCard(int index): Index {0} is out of range 0-{1}.", index, TeamSlots.Length - 1);
             }
 
             var selectedCardSlot = TeamSlots[index] as BeforeLevelTeamSlot;
@@ -239,14 +239,14 @@ namespace Assets.Scripts.Windows.BeforeLevel
         {
             if (SlotContainers == null || SlotContainers.Any(s => s == null))
             {
-                global::Debug.LogError("BeforeLevelTeamController: SlotContainers unassigned!");
+                UnityEngine.Debug.LogError("BeforeLevelTeamController: SlotContainers unassigned!");
                 return;
             }
 
             var availableSlots = new List<BeforeLevelTeamSlot>(TeamSlots.Cast<BeforeLevelTeamSlot>());
             if (availableSlots.Count != SlotContainers.Length)
             {
-                global::Debug.LogError ("BeforeLevelTeamController: count of SlotContainers != count of TeamSlots");
+                UnityEngine.Debug.LogError ("BeforeLevelTeamController: count of SlotContainers != count of TeamSlots");
                 return;
             }
 

@@ -1,5 +1,5 @@
 using Assets.Scripts.Core.Saving;
-using static Assets.Scripts.Data.GlobalData;
+using Assets.Scripts.Data;
 using static Assets.Scripts.Core.Game;
 using System;
 using Assets.Scripts.Core.View.Screen;

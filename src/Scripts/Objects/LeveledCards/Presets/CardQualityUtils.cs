@@ -51,7 +51,7 @@ namespace Assets.Scripts.Objects.LeveledCards.Presets
         /// For example, forces 80 and 40 with limit 80 and heights 0 to 10 give a normalised gap of
         /// 0.5, so x = 2.5 and y = 7.5. A zero limit divides by zero.
         /// </summary>
-        public static UnityEngine.Vector2 QualityToBrankaHeights(int force1, int force2, int forceClippingLimit, float minHeight, float maxHeight)
+        public static UnityEngine.Vector2 QualityToBrankaHeights(int force1, int force2, int forceClippingLimit, float minHeight = 0f, float maxHeight = 1f)
         {
             var qualityHeights = new UnityEngine.Vector2();
 

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using Assets.Scripts;
+using Assets.Scripts.Core.View.Screen;
+using Assets.Scripts.Core.View.Screen.ScreenTransition;
+using Assets.Scripts.Core.View.Screen.ScreenTransition.transitions;
+using Assets.Scripts.Core.View.Window;
+using Assets.Scripts.Mobile;
+using Assets.Scripts.Screens;
+using Assets.Scripts.Windows.Extensions;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The boot scenes: "Boot" holds the GameLoader, which loads "Managers" (the screen and window
+    /// managers and their registration) and then "Main" (GameInitialization and the game's singletons,
+    /// which each area adds with a [Boot] method).
+    /// </summary>
+    public static class BootScenes
+    {
+        public const string WindowsPath = "Windows/";
+        public const string ManagersScene = "Managers";
+        public const string MainScene = "Main";
+
+        private static readonly System.Type GameInitializationType = System.Type.GetType("Assets.Scripts.Data.GameInitialization, Game");
+
+        internal static List<WindowPrefabLink> WindowLinks = new List<WindowPrefabLink>();
+
+        [Scene(HostSetup.BootScene)]
+        public static void BuildBoot()
+        {
+            var loader = Ui.Obj("GameLoader").AddComponent<GameLoader>();
+            loader.UnloadSelf = true;
+            // Until GameInitialization is in the build, the loader opens the menu screen itself.
+            loader.FirstScreen = GameInitializationType == null ? ScreenIDs.MENU_SCREEN : null;
+            loader.SceneLoadList = new List<SceneSetup>
+            {
+                new SceneSetup { SceneName = ManagersScene, SetActiveOnLoad = false },
+                new SceneSetup { SceneName = MainScene, SetActiveOnLoad = true },
+            };
+        }
+
+        [Scene(ManagersScene)]
+        public static void BuildManagers()
+        {
+            GameObject root = Ui.Obj("Managers");
+
+            var transitions = Ui.Obj("TransitionManager").AddComponent<TransitionManager>();
+            var slide = Ui.Obj("SlideTransition", transitions.gameObject).AddComponent<SlideTransition>();
+            slide.AnimationCurveY = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+            transitions.Slider = slide;
+
+            var windows = Ui.Obj("WindowManager").AddComponent<WindowManager>();
+            windows.WindowPrefabLinks = new List<WindowPrefabLink>(WindowLinks);
+
+            var screens = Ui.Obj("ScreenManager").AddComponent<ScreenManager>();
+            screens.WindowManager = windows;
+            screens.TransitionManager = transitions;
+
+            var extensions = Ui.Obj("WindowExtensions").AddComponent<WindowExtensions>();
+
+            var dailyRewards = Ui.Obj("DailyRewardsManager").AddComponent<DailyRewardsManager>();
+
+            var register = root.AddComponent<RegisterScreenAndWindowManagers>();
+            register.ScreenManager = screens;
+            register.WindowManager = windows;
+            register.WindowExtensions = extensions;
+            register.DailyRewardsManager = dailyRewards;
+        }
+
+        [Scene(MainScene)]
+        public static void BuildMain()
+        {
+            GameObject root = Ui.Obj("Game");
+            foreach (var method in HostSetup.BootMethods())
+            {
+                method.Invoke(null, new object[] { root });
+            }
+            if (GameInitializationType != null)
+            {
+                root.AddComponent(GameInitializationType);
+            }
+        }
+    }
+}

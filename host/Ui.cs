@@ -1,0 +1,69 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>Small helpers for the builders: objects with the components the scripts bind.</summary>
+    public static class Ui
+    {
+        public static GameObject Obj(string name, Transform parent = null, params Type[] components)
+        {
+            var go = new GameObject(name, components);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            return go;
+        }
+
+        public static GameObject Obj(string name, GameObject parent, params Type[] components)
+        {
+            return Obj(name, parent != null ? parent.transform : null, components);
+        }
+
+        public static T Add<T>(string name, GameObject parent) where T : Component
+        {
+            return Obj(name, parent, typeof(RectTransform)).AddComponent<T>();
+        }
+
+        public static Text Text(GameObject parent, string name, string text = "")
+        {
+            var t = Add<Text>(name, parent);
+            t.text = text;
+            return t;
+        }
+
+        public static Image Image(GameObject parent, string name)
+        {
+            var image = Add<Image>(name, parent);
+            image.sprite = Sprite.Placeholder(name);
+            return image;
+        }
+
+        public static Button Button(GameObject parent, string name, string label = null)
+        {
+            var button = Add<Button>(name, parent);
+            button.gameObject.AddComponent<Image>();
+            if (label != null)
+            {
+                Text(button.gameObject, "Text", label);
+            }
+            return button;
+        }
+
+        public static Toggle Toggle(GameObject parent, string name, bool isOn = false)
+        {
+            var toggle = Add<Toggle>(name, parent);
+            toggle.isOn = isOn;
+            return toggle;
+        }
+
+        /// <summary>A window prefab root: a RectTransform with a CanvasGroup and the controller.</summary>
+        public static T Window<T>(string name) where T : Component
+        {
+            var go = Obj(name, (Transform)null, typeof(RectTransform), typeof(CanvasGroup));
+            return go.AddComponent<T>();
+        }
+    }
+}
