@@ -3,6 +3,8 @@ using Assets.Scripts;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Screen.ScreenTransition;
 using Assets.Scripts.Core.View.Screen.ScreenTransition.transitions;
+using Assets.Scripts.Core.Dough;
+using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Mobile;
 using Assets.Scripts.Screens;
@@ -59,7 +61,11 @@ namespace Host
 
             var extensions = Ui.Obj("WindowExtensions").AddComponent<WindowExtensions>();
 
-            var dailyRewards = Ui.Obj("DailyRewardsManager").AddComponent<DailyRewardsManager>();
+            GameObject dailyRewardsObject = Ui.Obj("DailyRewardsManager");
+            var dailyRewards = dailyRewardsObject.AddComponent<DailyRewardsManager>();
+            dailyRewards.DailyTimer = Ui.Obj("DailyTimer", dailyRewardsObject).AddComponent<TimerController>();
+            dailyRewards.DailyTimer.TimerID = "dailyReward";
+            dailyRewards.DailyRewards = new CurrencyAmount[0];
 
             var register = root.AddComponent<RegisterScreenAndWindowManagers>();
             register.ScreenManager = screens;
