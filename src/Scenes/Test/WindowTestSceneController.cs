@@ -1,10 +1,7 @@
 using UnityEngine;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Core.View.Screen;
-using Assets.Scripts.Core.View.SmartImage;
-using Assets.Scripts.Core.Debugging;
 using Assets.Scripts.Core.Dough;
-using Assets.Scripts.Core.View.Window.TermsOfUser;
 using Assets.Scripts.Windows;
 
 namespace Assets.Scenes.Test

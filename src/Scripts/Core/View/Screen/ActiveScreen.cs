@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Security;
-using Assets.Scripts.Core.Debugging;
 using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.View.Screen;
 using UnityEngine.SceneManagement;
