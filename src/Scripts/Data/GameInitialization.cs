@@ -80,6 +80,7 @@ namespace Assets.Scripts.Data
                 // Only the attacker slot is filled; the other positions stay Undefined from the
                 // defaults.
                 GlobalData.CampaignGlobalData.AttackerEnumID = initialCardID;
+                GlobalData.CampaignGlobalDS.Save();
 
                 if (!CardUtils.UnlockCardsForNewCampaign(1))
                 {
