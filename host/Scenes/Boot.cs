@@ -6,6 +6,7 @@ using Assets.Scripts.Core.View.Screen.ScreenTransition.transitions;
 using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Window;
+using Assets.Scripts.Data;
 using Assets.Scripts.Mobile;
 using Assets.Scripts.Screens;
 using Assets.Scripts.Windows.Extensions;
@@ -24,8 +25,6 @@ namespace Host
         public const string ManagersScene = "Managers";
         public const string MainScene = "Main";
 
-        private static readonly System.Type GameInitializationType = System.Type.GetType("Assets.Scripts.Data.GameInitialization, Game");
-
         internal static List<WindowPrefabLink> WindowLinks = new List<WindowPrefabLink>();
 
         [Scene(HostSetup.BootScene)]
@@ -33,8 +32,6 @@ namespace Host
         {
             var loader = Ui.Obj("GameLoader").AddComponent<GameLoader>();
             loader.UnloadSelf = true;
-            // Until GameInitialization is in the build, the loader opens the menu screen itself.
-            loader.FirstScreen = GameInitializationType == null ? ScreenIDs.MENU_SCREEN : null;
             loader.SceneLoadList = new List<SceneSetup>
             {
                 new SceneSetup { SceneName = ManagersScene, SetActiveOnLoad = false },
@@ -82,10 +79,7 @@ namespace Host
             {
                 method.Invoke(null, new object[] { root });
             }
-            if (GameInitializationType != null)
-            {
-                root.AddComponent(GameInitializationType);
-            }
+            root.AddComponent<GameInitialization>();
         }
     }
 }
