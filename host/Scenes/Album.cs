@@ -124,8 +124,6 @@ namespace Host
             var screen = root.AddComponent<AlbumScreenController>();
             screen.ShowNavigation = true;
             screen.OverlayCurrencies = new[] { CurrencyID.Coins, CurrencyID.Diamonds };
-            // The screen manager's transitions capture the scene's camera.
-            Ui.Obj("Camera", root, typeof(Camera));
 
             screen.TeamController = BuildTeam(root);
 
