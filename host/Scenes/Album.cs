@@ -282,9 +282,8 @@ namespace Host
             window.DisablingImage = Ui.Image(root, "Disabled");
             window.DisablingImage.gameObject.SetActive(false);
 
-            // The prefab's own persistent listener.
             window.CloseButton = Ui.Button(root, "Close", "Close");
-            window.CloseButton.onClick.AddListener(window.CloseWindow);
+            window.CloseButton.gameObject.AddComponent<CloseOnClick>();
             return root;
         }
 
@@ -299,6 +298,18 @@ namespace Host
         }
 
         #endregion Upgrade window
+
+        /// <summary>
+        /// The prefab's persistent OnClick to its window's CloseWindow: listeners added from code are
+        /// not copied when the prefab is instantiated.
+        /// </summary>
+        public class CloseOnClick : MonoBehaviour
+        {
+            private void Awake()
+            {
+                GetComponent<Button>().onClick.AddListener(() => GetComponentInParent<ABaseWindowController>().CloseWindow());
+            }
+        }
 
         private static void SetField(object target, string name, object value)
         {

@@ -1,0 +1,285 @@
+using System;
+using System.Linq;
+using Assets.Scripts.Core;
+using Assets.Scripts.Core.Dough;
+using Assets.Scripts.Core.View.Screen;
+using Assets.Scripts.Core.View.Window;
+using Assets.Scripts.Data;
+using Assets.Scripts.Objects.LeveledCards;
+using Assets.Scripts.Objects.LeveledCards.Presets;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Navigation between screens, the album's team (select, Use, Remove) and the card upgrade window.
+    /// </summary>
+    public class AlbumTests : IDisposable
+    {
+        private readonly string _saveDir;
+
+        public AlbumTests()
+        {
+            _saveDir = Saves.NewDir();
+            Start();
+        }
+
+        /// <summary>
+        /// The album leaves the screens as the program does, so its OnDisable takes its listeners off
+        /// the static card signals, which Engine.Reset (no messages) would leave for the next test.
+        /// </summary>
+        public void Dispose()
+        {
+            LeaveAlbum();
+            Engine.Reset();
+        }
+
+        private static void LeaveAlbum()
+        {
+            Scene album = SceneManager.GetSceneByName(ScreenIDs.ALBUM_SCREEN);
+            if (album.IsValid())
+            {
+                foreach (GameObject root in album.GetRootGameObjects())
+                {
+                    root.SetActive(false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A first start of the program: GameInitialization grants Cat (in the attacker slot) and Rabbit,
+        /// then asks the campaign manager for the first match; until that manager is on the boot objects no
+        /// screen comes up, which is all that this catch lets through (to be dropped then).
+        /// </summary>
+        private void Start()
+        {
+            try
+            {
+                HostSetup.Boot(_saveDir);
+            }
+            catch (InvalidOperationException e) when (e.Message == "no screen came up")
+            {
+            }
+        }
+
+        /// <summary>The album, opened as GameInitialization's Album start screen opens it.</summary>
+        private static void OpenAlbum()
+        {
+            Game.ScreenMgr.ChangeScreen(ScreenIDs.ALBUM_SCREEN);
+            HostSetup.Wait(2f);
+            Assert.Equal(ScreenIDs.ALBUM_SCREEN, Game.ScreenMgr.CurrentScreenID);
+        }
+
+        private static void Tap(string path)
+        {
+            Assert.True(HostSetup.Tap(path), "nothing to tap at " + path);
+            HostSetup.Wait(0.5f);
+        }
+
+        private static string TextAt(string path)
+        {
+            GameObject go = HostSetup.Find(path);
+            Assert.True(go != null, "nothing shown at " + path);
+            return go.GetComponent<Text>().text;
+        }
+
+        private static bool Shown(string path)
+        {
+            return HostSetup.Find(path) != null;
+        }
+
+        private static CardID[] Team()
+        {
+            var team = GlobalData.CampaignGlobalData;
+            return new[] { team.AttackerEnumID, team.MidfielderEnumID, team.DefenderEnumID, team.GoalKeeperEnumID };
+        }
+
+        // ------------------------------------------------------------------ jobs
+
+        /// <summary>
+        /// The screens with a builder so far are Album and Championship; Campaign (Play), Stadium and
+        /// Rewards have none yet and are left out until their areas build them.
+        /// </summary>
+        [Fact]
+        public void TheNavigationBarReachesEveryOtherScreenAndHighlightsTheCurrentOne()
+        {
+            OpenAlbum();
+            var screens = new[] { ScreenIDs.ALBUM_SCREEN, ScreenIDs.CHAMPIONSHIP_SCREEN };
+
+            foreach (string from in screens)
+            {
+                foreach (string to in screens.Where(s => s != from))
+                {
+                    if (Game.ScreenMgr.CurrentScreenID != from)
+                    {
+                        Tap("Navigation/" + from);
+                    }
+                    Tap("Navigation/" + to);
+                    HostSetup.Wait(1.5f);
+
+                    Assert.Equal(to, Game.ScreenMgr.CurrentScreenID);
+                    Assert.True(Shown("Navigation/" + to + "/Selected"));
+                    Assert.False(Shown("Navigation/" + from + "/Selected"));
+                }
+            }
+        }
+
+        [Fact]
+        public void TappingACardShowsItsStatsAgainstItsClassSlot()
+        {
+            OpenAlbum();
+            int speed = CardUpgradeConstants.GetLevelStats(CardID.Rabbit).Speed;
+
+            Tap("Stack/Rabbit");
+
+            // Rabbit is a midfielder: the empty midfield slot lights up with what Rabbit would add.
+            Assert.Equal("+" + speed, TextAt("Midfielder/Addition"));
+            Assert.Equal("+" + speed, TextAt("TeamStats/Midfield/Addition"));
+            Assert.True(HostSetup.Find("Midfielder/Slot").GetComponent<Button>().interactable);
+            Assert.True(Shown("Stack/Rabbit/Buttons/Use"));
+            Assert.True(Shown("Stack/Rabbit/Buttons/Info"));
+            Assert.False(Shown("Stack/Rabbit/Buttons/Remove"));
+        }
+
+        [Fact]
+        public void UsePutsTheCardIntoItsSlotAndTheOldOneGoesBackToTheAlbum()
+        {
+            CardUtils.UnlockAndAddCards(new System.Collections.Generic.List<CardAmount> { new CardAmount(CardID.Fox, 1) });
+            OpenAlbum();
+            Assert.True(Shown("Stack/Cat/InTeam"));
+
+            Tap("Stack/Fox");
+            Tap("Stack/Fox/Buttons/Use");
+
+            Assert.Equal(new[] { CardID.Fox, CardID.Undefined, CardID.Undefined, CardID.Undefined }, Team());
+            Assert.True(Shown("Stack/Fox/InTeam"));
+            Assert.False(Shown("Stack/Cat/InTeam"));
+            Assert.Equal(CardUpgradeConstants.GetLevelStats(CardID.Fox).Attack.ToString(), TextAt("TeamStats/Attack"));
+
+            // The team is saved: a restart shows Fox in the attacker slot.
+            LeaveAlbum();
+            Start();
+            OpenAlbum();
+            Assert.Equal(CardID.Fox, GlobalData.CampaignGlobalData.AttackerEnumID);
+            Assert.Equal(CardID.Fox, HostSetup.Find("Attacker/Card").GetComponent<Assets.Scripts.Graphic.LeveledCards.CardController>().LinkedCardID);
+        }
+
+        [Fact]
+        public void RemoveTakesACardOutOfTheTeam()
+        {
+            OpenAlbum();
+            Tap("Stack/Rabbit");
+            Tap("Stack/Rabbit/Buttons/Use");
+            Assert.Equal(new[] { CardID.Cat, CardID.Rabbit, CardID.Undefined, CardID.Undefined }, Team());
+
+            Tap("Midfielder/Card");
+            Tap("Midfielder/Card/Buttons/Remove");
+
+            Assert.Equal(new[] { CardID.Cat, CardID.Undefined, CardID.Undefined, CardID.Undefined }, Team());
+            Assert.False(Shown("Midfielder/Card"));
+            Assert.False(Shown("Stack/Rabbit/InTeam"));
+            Assert.Equal("0", TextAt("TeamStats/Midfield"));
+        }
+
+        [Fact]
+        public void InfoOpensTheUpgradeWindowWherePayingCoinsWithEnoughCopiesRaisesTheLevel()
+        {
+            CardUtils.AddCards(CardID.Cat, 1);
+            int price = CardUpgradeConstants.GetUpgradeCoinPrice(CardID.Cat);
+            Currency.Instance.AddCoins(price + 5);
+            OpenAlbum();
+
+            // Two copies are what level 2 needs: the card offers Upgrade in place of Info.
+            Tap("Attacker/Card");
+            Tap("Attacker/Card/Buttons/Upgrade");
+
+            Assert.Equal(WindowID.UpgradeWindow, HostSetup.OpenWindows().Last().WindowId);
+            Assert.Equal("1", TextAt("CardDetail/Level/Number"));
+            Assert.Equal("2/2", TextAt("CardDetail/Progress/Cards"));
+            Assert.Equal(price.ToString(), TextAt("Upgrade/Price"));
+
+            Tap("Upgrade");
+
+            Card cat = Card.GetCachedCard(CardID.Cat);
+            Assert.Equal(2, cat.Data.Level);
+            Assert.Equal(0, cat.Data.NumOfCardsOwned);
+            Assert.Equal(5, Currency.Instance.GetCurrency(CurrencyID.Coins));
+            Assert.Equal("2", TextAt("CardDetail/Level/Number"));
+
+            // The "CardUpgraded" event has refreshed the team slot behind the window.
+            Tap("Close");
+            Assert.Empty(HostSetup.OpenWindows());
+            Assert.Equal("2", TextAt("Attacker/Card/Level/Number"));
+            Assert.Equal(CardUpgradeConstants.GetLevelStats(CardID.Cat).Attack.ToString(), TextAt("TeamStats/Attack"));
+        }
+
+        /// <summary>The upgrade rule's other half: copies enough, coins short by one.</summary>
+        [Fact(Skip = "the ShopWindow prefab (shop area) is not built yet")]
+        public void AnUpgradeWithTooFewCoinsOpensTheShopOnItsCoinsTab()
+        {
+            CardUtils.AddCards(CardID.Cat, 1);
+            OpenAlbum();
+            Tap("Stack/Cat");
+            Assert.Equal(WindowID.UpgradeWindow, HostSetup.OpenWindows().Last().WindowId);
+
+            long price = CardUpgradeConstants.GetUpgradeCoinPrice(CardID.Cat);
+            Currency.Instance.AddCoins(price - 1);
+
+            Tap("Upgrade");
+
+            Assert.Equal(WindowID.ShopWindow, HostSetup.OpenWindows().Last().WindowId);
+            Assert.Equal(1, Card.GetCachedCard(CardID.Cat).Data.Level);
+            Assert.Equal(2, Card.GetCachedCard(CardID.Cat).Data.NumOfCardsOwned);
+            Assert.Equal(price - 1, Currency.Instance.Coins);
+        }
+
+        // ------------------------------------------------------------------ rules
+
+        [Fact]
+        public void EachClassHasOneSlot()
+        {
+            CardUtils.UnlockAndAddCards(new System.Collections.Generic.List<CardAmount> { new CardAmount(CardID.Dog, 1) });
+            OpenAlbum();
+
+            // Only the slot of the tapped card's class opens for it: Dog is a defender.
+            Tap("Stack/Dog");
+            Assert.True(HostSetup.Find("Defender/Slot").GetComponent<Button>().interactable);
+            Assert.False(HostSetup.Find("Midfielder/Slot").GetComponent<Button>().interactable);
+            Assert.False(Shown("Attacker/Card/Selector"));
+
+            // Tapping its slot places it there; the attacker keeps its card.
+            Tap("Defender/Slot");
+            Assert.Equal(new[] { CardID.Cat, CardID.Undefined, CardID.Dog, CardID.Undefined }, Team());
+        }
+
+        [Fact]
+        public void TheLastCardInTheTeamCannotBeRemoved()
+        {
+            OpenAlbum();
+            Assert.Equal(1, CardUtils.GetNumOfOccupiedTeamSlots());
+
+            Tap("Attacker/Card");
+
+            Assert.True(Shown("Attacker/Card/Buttons/Info"));
+            Assert.False(Shown("Attacker/Card/Buttons/Remove"));
+        }
+
+        [Fact]
+        public void AnUpgradeNeedsTheCopiesWhateverTheCoins()
+        {
+            // Coins enough, copies short (1 of 2): no Upgrade button, the window shows it disabled.
+            // (Copies enough and coins short: the shop test above.)
+            Currency.Instance.AddCoins(100000);
+            OpenAlbum();
+            Tap("Stack/Cat");
+            Assert.False(Shown("Upgrade"));
+            Assert.True(Shown("Disabled"));
+            Assert.Equal("1/2", TextAt("CardDetail/Progress/Cards"));
+            Assert.Equal(1, Card.GetCachedCard(CardID.Cat).Data.Level);
+        }
+    }
+}
