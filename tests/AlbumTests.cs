@@ -51,26 +51,25 @@ namespace Tests
         }
 
         /// <summary>
-        /// A first start of the program: GameInitialization grants Cat (in the attacker slot) and Rabbit,
-        /// then asks the campaign manager for the first match; until that manager is on the boot objects no
-        /// screen comes up, which is all that this catch lets through (to be dropped then).
+        /// A start of the program from the save folder, with a match already on record so that it opens on
+        /// the Campaign screen (the first start plays a match). The first start grants Cat, in the attacker
+        /// slot, and Rabbit.
         /// </summary>
         private void Start()
         {
-            try
-            {
-                HostSetup.Boot(_saveDir);
-            }
-            catch (InvalidOperationException e) when (e.Message == "no screen came up")
-            {
-            }
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", _saveDir);
+            Engine.Reset();
+            GlobalData.StatsData.MatchesPlayed = 1;
+            GlobalData.StatsDS.Save();
+            HostSetup.Boot(_saveDir);
+            Assert.Equal(ScreenIDs.CAMPAIGN_SCREEN, Game.ScreenMgr.CurrentScreenID);
         }
 
-        /// <summary>The album, opened as GameInitialization's Album start screen opens it.</summary>
+        /// <summary>The album, through the navigation bar.</summary>
         private static void OpenAlbum()
         {
-            Game.ScreenMgr.ChangeScreen(ScreenIDs.ALBUM_SCREEN);
-            HostSetup.Wait(2f);
+            Tap("Navigation/Album");
+            HostSetup.Wait(1.5f);
             Assert.Equal(ScreenIDs.ALBUM_SCREEN, Game.ScreenMgr.CurrentScreenID);
         }
 
@@ -101,29 +100,35 @@ namespace Tests
         // ------------------------------------------------------------------ jobs
 
         /// <summary>
-        /// The screens with a builder so far are Album and Championship; Campaign (Play), Stadium and
-        /// Rewards have none yet and are left out until their areas build them.
+        /// The screens with a builder so far are Campaign (the Play button), Album and Championship;
+        /// Stadium and Rewards have none yet and are left out until their areas build them.
         /// </summary>
         [Fact]
         public void TheNavigationBarReachesEveryOtherScreenAndHighlightsTheCurrentOne()
         {
-            OpenAlbum();
-            var screens = new[] { ScreenIDs.ALBUM_SCREEN, ScreenIDs.CHAMPIONSHIP_SCREEN };
-
-            foreach (string from in screens)
+            var buttons = new System.Collections.Generic.Dictionary<string, string>
             {
-                foreach (string to in screens.Where(s => s != from))
+                { ScreenIDs.CAMPAIGN_SCREEN, "Play" },
+                { ScreenIDs.ALBUM_SCREEN, "Album" },
+                { ScreenIDs.CHAMPIONSHIP_SCREEN, "Championship" },
+            };
+            Assert.True(Shown("Navigation/Play/Selected"));
+
+            foreach (string from in buttons.Keys)
+            {
+                foreach (string to in buttons.Keys.Where(s => s != from))
                 {
                     if (Game.ScreenMgr.CurrentScreenID != from)
                     {
-                        Tap("Navigation/" + from);
+                        Tap("Navigation/" + buttons[from]);
+                        HostSetup.Wait(1.5f);
                     }
-                    Tap("Navigation/" + to);
+                    Tap("Navigation/" + buttons[to]);
                     HostSetup.Wait(1.5f);
 
                     Assert.Equal(to, Game.ScreenMgr.CurrentScreenID);
-                    Assert.True(Shown("Navigation/" + to + "/Selected"));
-                    Assert.False(Shown("Navigation/" + from + "/Selected"));
+                    Assert.True(Shown("Navigation/" + buttons[to] + "/Selected"));
+                    Assert.False(Shown("Navigation/" + buttons[from] + "/Selected"));
                 }
             }
         }
