@@ -32,6 +32,7 @@ namespace Host
             {
                 Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
             }
+            EndPreviousRun();
             Engine.Reset();
             DropSaveCaches();
             RegisterBuilders();
@@ -72,6 +73,21 @@ namespace Host
                 }
             }
             BootScenes.WindowLinks = links;
+        }
+
+        /// <summary>
+        /// A boot in the same process ends the previous run first: its objects are switched off, so the
+        /// listeners they hold on the game's static signals go away as they would with the process.
+        /// </summary>
+        private static void EndPreviousRun()
+        {
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            {
+                if (t && t.parent == null)
+                {
+                    t.gameObject.SetActive(false);
+                }
+            }
         }
 
         /// <summary>
