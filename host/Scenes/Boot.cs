@@ -84,7 +84,7 @@ namespace Host
             }
             if (GameInitializationType != null)
             {
-                root.AddComponent(GameInitializationType);
+                Scenes.Match.SetUpGameInitialization((Assets.Scripts.Data.GameInitialization)root.AddComponent(GameInitializationType));
             }
         }
     }

@@ -163,7 +163,9 @@ namespace UnityEngine
                 return System.Convert.ChangeType(decimal.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture), t, CultureInfo.InvariantCulture);
             }
             if (el.ValueKind != JsonValueKind.Object || depth > MaxDepth) return existing;
-            object target = existing ?? Activator.CreateInstance(t, true);
+            // Like Unity, a class without a parameterless constructor is made without running one.
+            object target = existing ?? (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
             ReadObject(el, target, depth);
             return target;
         }
