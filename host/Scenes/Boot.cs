@@ -83,7 +83,7 @@ namespace Host
             {
                 method.Invoke(null, new object[] { root });
             }
-            root.AddComponent<GameInitialization>();
+            Scenes.Match.SetUpGameInitialization(root.AddComponent<GameInitialization>());
         }
     }
 }
