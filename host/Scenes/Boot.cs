@@ -51,6 +51,10 @@ namespace Host
 
             var windows = Ui.Obj("WindowManager").AddComponent<WindowManager>();
             windows.WindowPrefabLinks = new List<WindowPrefabLink>(WindowLinks);
+            // The windows' layer lives here: WindowManager.Start would make it in the boot scene, which unloads.
+            windows.MainUI = (RectTransform)Ui.Obj("MainUI", (Transform)null, typeof(RectTransform)).transform;
+            // The camera that the screen transitions capture, for every screen.
+            Ui.Obj("Camera", (Transform)null, typeof(Camera));
 
             var screens = Ui.Obj("ScreenManager").AddComponent<ScreenManager>();
             screens.WindowManager = windows;
