@@ -293,14 +293,17 @@ namespace Tests
             Game.WindowMgr.OpenWindow(WindowID.SpecialOfferWindow, null, OfferManager.Instance.GetNewActualOffer());
             HostSetup.Wait(1);
             long diamonds = Balance(CurrencyID.Diamonds), coins = Balance(CurrencyID.Coins);
-            IAPButton buy = HostSetup.Find("SpecialOfferWindow(Clone)/Buy").GetComponent<IAPButton>();
+            GameObject buy = HostSetup.Find("SpecialOfferWindow(Clone)/Buy");
 
-            IAPButton.CompletePurchaseForTest(buy);
+            // The store is paid before it answers: the window closes, and no refusal follows.
+            Assert.True(UnityEngine.EventSystems.Pointer.Click(buy));
+            IAPButton.CompletePurchaseForTest(buy.GetComponent<IAPButton>());
             HostSetup.Wait(1);
 
             Assert.Equal(diamonds + 150, Balance(CurrencyID.Diamonds));
             Assert.Equal(coins + 5000, Balance(CurrencyID.Coins));
             Assert.False(IsOpen(WindowID.SpecialOfferWindow));
+            Assert.Empty(IAPButton.FailedPurchases);
             Assert.Null(OfferManager.Instance.GetNewActualOffer());
             Start();
             Assert.Equal(new[] { "starter_pack" }, GlobalData.ApplicationData.BoughtOffersList);
