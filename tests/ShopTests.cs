@@ -236,7 +236,9 @@ namespace Tests
             int watched = 0;
             MysteryBoxWindowController.OnMysteryAdWatched.AddListener(() => watched++);
             long total = Enum.GetValues(typeof(CurrencyID)).Cast<CurrencyID>().Sum(id => Balance(id));
-            Game.WindowMgr.OpenWindow(WindowID.MysteryBoxWindow);
+            OpenShop(NewShopWindowController.Tab.Chests);
+            Assert.NotNull(HostSetup.Find("MysteryBox/Alert"));
+            Assert.True(HostSetup.Tap("ChestsSection/MysteryBox"));
             HostSetup.Wait(1);
 
             Assert.True(HostSetup.Tap("MysteryBoxWindow(Clone)/Watch"));
@@ -247,6 +249,8 @@ namespace Tests
             Assert.Equal(GlobalData.ApplicationData.AppOpenCount, GlobalData.ApplicationData.MysteryVideoLastWatch);
             Assert.NotNull(HostSetup.Find("MysteryBoxWindow(Clone)/Reward"));
             Assert.True(Enum.GetValues(typeof(CurrencyID)).Cast<CurrencyID>().Sum(id => Balance(id)) > total);
+            Assert.True(HostSetup.Tap("MysteryBoxWindow(Clone)/Close"));
+            Assert.Null(HostSetup.Find("MysteryBox/Alert"));
         }
 
         #endregion

@@ -201,6 +201,9 @@ namespace Host.Scenes
 
             shop.FreeChestTimer = FreeChest(shop.ChestsRootObject.gameObject, data.FreeChest);
             shop.FreeChest = shop.FreeChestTimer.OpenButton;
+            // The other free item: a box opened by watching an ad.
+            var mysteryBox = Ui.Button(shop.ChestsRootObject.gameObject, "MysteryBox", "Mystery box").gameObject.AddComponent<MysteryBoxButton>();
+            mysteryBox.AlertGameObject = Ui.Text(mysteryBox.gameObject, "Alert", "!").gameObject;
 
             shop.SpecialOfferDisplay = SpecialOfferBanner(shop.OffersRootObject.gameObject);
 
