@@ -1,6 +1,8 @@
 using System.IO;
 using System.Reflection;
+using Assets.Scripts.Data.Cards;
 using Assets.Scripts.Objects.LeveledCards;
+using Assets.Scripts.Objects.LeveledCards.Presets;
 using UnityEngine;
 
 namespace Host
@@ -13,6 +15,10 @@ namespace Host
         [Boot]
         public static void AddToBoot(GameObject bootRoot)
         {
+            // A boot in the same process stands for a fresh start: CardData's wrappers point into the
+            // card save that HostSetup has just dropped, so they go too.
+            typeof(CardData).GetField("_cachedCardData", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+
             var presets = Ui.Obj("LeveledCardPresets", bootRoot).AddComponent<LeveledCardPresets>();
             JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Resources.ResourcesRoot, PresetsResource + ".json")), presets);
             foreach (FieldInfo field in typeof(LeveledCardPresets).GetFields(BindingFlags.Public | BindingFlags.Instance))
@@ -21,6 +27,12 @@ namespace Host
                 {
                     field.SetValue(presets, Sprite.Placeholder(field.Name));
                 }
+            }
+            foreach (CardDefinition definition in presets.CardDefinitions)
+            {
+                definition.AvatarDefinition.HeadSprite = Sprite.Placeholder(definition.CardID + "Head");
+                definition.AvatarDefinition.BodySprite = Sprite.Placeholder(definition.CardID + "Body");
+                definition.AvatarDefinition.HandSprite = Sprite.Placeholder(definition.CardID + "Hand");
             }
         }
     }
