@@ -112,8 +112,8 @@ namespace Tests
             int left = manager.ScoreLeft;
             int right = manager.ScoreRight;
             Assert.NotEqual(left, right);
-            Assert.Equal(left + ":" + right, TextOf("AfterLevelWindow/Score"));
-            Assert.Equal("Level 1", TextOf("AfterLevelWindow/Level"));
+            Assert.Equal(left + ":" + right, TextOf("AfterLevelWindow(Clone)/Score"));
+            Assert.Equal("Level 1", TextOf("AfterLevelWindow(Clone)/Level"));
 
             // Stats are saved at once.
             Assert.Equal(1, GlobalData.StatsData.MatchesPlayed);
@@ -128,20 +128,20 @@ namespace Tests
             {
                 // The chest reveals the rewards; the coins are paid when they are all shown.
                 Assert.True(HostSetup.Tap("Rewards/Chest"));
-                Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow/Next") != null, 10f));
+                Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow(Clone)/Next") != null, 10f));
                 Assert.NotNull(HostSetup.Find("Rewards/List/CurrencyReward/Value"));
                 Assert.True(Currency.Instance.GetCurrency(CurrencyID.Coins) > coinsBefore);
                 Assert.Equal(stars, Enumerable.Range(1, 3).Count(i => HostSetup.Find("Stars/Star" + i) != null));
             }
             else
             {
-                Assert.Null(HostSetup.Find("AfterLevelWindow/Rewards"));
-                Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow/Upgrade") != null, 10f));
+                Assert.Null(HostSetup.Find("AfterLevelWindow(Clone)/Rewards"));
+                Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow(Clone)/Upgrade") != null, 10f));
             }
             long coins = Currency.Instance.GetCurrency(CurrencyID.Coins);
 
             // Home leaves for the campaign; a restart reads everything back.
-            Assert.True(HostSetup.Tap("AfterLevelWindow/Home"));
+            Assert.True(HostSetup.Tap("AfterLevelWindow(Clone)/Home"));
             Assert.True(RunUntil(() => Game.ScreenMgr.CurrentScreenID == ScreenIDs.CAMPAIGN_SCREEN, 10f));
             HostSetup.Boot(dir);
             Assert.Equal(1, GlobalData.StatsData.MatchesPlayed);
@@ -201,20 +201,20 @@ namespace Tests
             Assert.True(HostSetup.Tap("Canvas/Options"));
             Assert.True(IsOpen(WindowID.LevelSettingsWindow));
             Assert.Equal(0f, Time.timeScale);
-            Assert.True(HostSetup.Tap("LevelSettingsWindow/Surrender"));
+            Assert.True(HostSetup.Tap("LevelSettingsWindow(Clone)/Surrender"));
             Assert.True(IsOpen(WindowID.ConfirmationWindow));
             // No keeps the match going.
-            Assert.True(HostSetup.Tap("ConfirmationWindow/Left"));
+            Assert.True(HostSetup.Tap("ConfirmationWindow(Clone)/Left"));
             Assert.False(IsOpen(WindowID.ConfirmationWindow));
-            Assert.True(HostSetup.Tap("LevelSettingsWindow/Surrender"));
-            Assert.True(HostSetup.Tap("ConfirmationWindow/Right"));
+            Assert.True(HostSetup.Tap("LevelSettingsWindow(Clone)/Surrender"));
+            Assert.True(HostSetup.Tap("ConfirmationWindow(Clone)/Right"));
 
             Assert.True(RunUntil(() => IsOpen(WindowID.AfterLevelWindow), 5f));
             Assert.True(manager.Surrended);
-            Assert.Equal("3:0", TextOf("AfterLevelWindow/Score"));
+            Assert.Equal("3:0", TextOf("AfterLevelWindow(Clone)/Score"));
             Assert.Equal(1, GlobalData.StatsData.MatchesLost);
             Assert.Equal(0, SavedStars());
-            Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow/BigHome") != null, 10f));
+            Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow(Clone)/BigHome") != null, 10f));
             Assert.False(HostSetup.Find("Canvas/Options") != null && HostSetup.Find("Canvas/Options").GetComponent<Button>().interactable);
         }
 
@@ -235,10 +235,10 @@ namespace Tests
         {
             MatchManager manager = OpponentScoresInOvertime();
 
-            Assert.True(HostSetup.Tap("SaveGoalOfferWindow/Close"));
+            Assert.True(HostSetup.Tap("SaveGoalOfferWindow(Clone)/Close"));
             Assert.False(IsOpen(WindowID.SaveGoalOfferWindow));
             Assert.True(RunUntil(() => IsOpen(WindowID.AfterLevelWindow), 5f));
-            Assert.Equal("1:0", TextOf("AfterLevelWindow/Score"));
+            Assert.Equal("1:0", TextOf("AfterLevelWindow(Clone)/Score"));
         }
 
         [Fact]
@@ -247,9 +247,9 @@ namespace Tests
             MatchManager manager = OpponentScoresInOvertime();
             Currency.Instance.AddCurrency(new CurrencyAmount(CurrencyID.Diamonds, 25));
             long diamonds = Currency.Instance.GetCurrency(CurrencyID.Diamonds);
-            Assert.Equal("10", TextOf("SaveGoalOfferWindow/Buy/Price/Value"));
+            Assert.Equal("10", TextOf("SaveGoalOfferWindow(Clone)/Buy/Price/Value"));
 
-            Assert.True(HostSetup.Tap("SaveGoalOfferWindow/Buy"));
+            Assert.True(HostSetup.Tap("SaveGoalOfferWindow(Clone)/Buy"));
             Assert.False(IsOpen(WindowID.SaveGoalOfferWindow));
             Assert.Equal(diamonds - 10, Currency.Instance.GetCurrency(CurrencyID.Diamonds));
             Assert.Equal(0, manager.ScoreLeft);
@@ -259,8 +259,8 @@ namespace Tests
             // The second offer of the match costs twice as much and has no video.
             ShootInto(manager, false);
             Assert.True(RunUntil(() => IsOpen(WindowID.SaveGoalOfferWindow), 2f));
-            Assert.Equal("20", TextOf("SaveGoalOfferWindow/Buy/Price/Value"));
-            Assert.Null(HostSetup.Find("SaveGoalOfferWindow/Video"));
+            Assert.Equal("20", TextOf("SaveGoalOfferWindow(Clone)/Buy/Price/Value"));
+            Assert.Null(HostSetup.Find("SaveGoalOfferWindow(Clone)/Video"));
         }
 
         [Fact]
@@ -268,7 +268,7 @@ namespace Tests
         {
             MatchManager manager = OpponentScoresInOvertime();
 
-            Assert.True(HostSetup.Tap("SaveGoalOfferWindow/Video"));
+            Assert.True(HostSetup.Tap("SaveGoalOfferWindow(Clone)/Video"));
             Assert.True(RunUntil(() => !IsOpen(WindowID.SaveGoalOfferWindow), 5f));
             Assert.Equal(0, manager.ScoreLeft);
             Assert.Equal(MatchManager.MatchState.Playing, manager.CurrentState);
@@ -309,7 +309,7 @@ namespace Tests
             Assert.True(RunUntil(() => IsOpen(WindowID.ConfirmationWindow), 5f));
             Assert.True(GlobalData.CampaignGlobalData.Tutorial1Played);
 
-            Assert.True(HostSetup.Tap("ConfirmationWindow/Right"));
+            Assert.True(HostSetup.Tap("ConfirmationWindow(Clone)/Right"));
             Assert.True(RunUntil(() => Manager != null && Manager.Settings is CampaignLevelSettings && Manager.CurrentState == MatchManager.MatchState.Playing, 10f));
             Assert.Equal(MatchID, ((CampaignLevelSettings)Manager.Settings).MatchID);
         }
@@ -353,7 +353,7 @@ namespace Tests
 
             ShootInto(manager, true);
             Assert.True(RunUntil(() => IsOpen(WindowID.AfterLevelWindow), 5f));
-            Assert.Equal("0:1", TextOf("AfterLevelWindow/Score"));
+            Assert.Equal("0:1", TextOf("AfterLevelWindow(Clone)/Score"));
         }
 
         [Fact]

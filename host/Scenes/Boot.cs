@@ -51,6 +51,8 @@ namespace Host
 
             var windows = Ui.Obj("WindowManager").AddComponent<WindowManager>();
             windows.WindowPrefabLinks = new List<WindowPrefabLink>(WindowLinks);
+            // Built here, in the Managers scene: one the manager makes itself lands in the Boot scene, which is unloaded.
+            windows.MainUI = Ui.Obj("MainUI", (Transform)null, typeof(RectTransform)).GetComponent<RectTransform>();
 
             var screens = Ui.Obj("ScreenManager").AddComponent<ScreenManager>();
             screens.WindowManager = windows;

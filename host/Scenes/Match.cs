@@ -417,6 +417,9 @@ namespace Host.Scenes
                 localization.Kick = Term("Tutorial/Kick");
                 tutorial.TutorialLocalization = localization;
 
+                // The templates are active under an inactive holder, so their copies show.
+                GameObject templates = Ui.Obj("Templates", tutorialObject);
+                templates.SetActive(false);
                 var bubble = new GameObject("HintBubble");
                 bubble.AddComponent<RectTransform>();
                 var animator = bubble.AddComponent<Animator>();
@@ -425,13 +428,11 @@ namespace Host.Scenes
                 var bubbleText = Child(bubble, "Text");
                 bubbleText.AddComponent<Text>();
                 bubbleText.AddComponent<Localize>();
-                bubble.transform.SetParent(tutorialObject.transform, false);
-                bubble.SetActive(false);
+                bubble.transform.SetParent(templates.transform, false);
                 tutorial.HintBubblePrefab = bubble;
 
-                var selector = Child(tutorialObject, "Selector");
+                var selector = Child(templates, "Selector");
                 selector.AddComponent<RectTransform>();
-                selector.SetActive(false);
                 tutorial.SelectorButtonPrefab = selector;
                 return tutorialObject;
             });
