@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.IDs;
+using Assets.Scripts.AI.Soccer;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Reward;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Season;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.SoccerSystem;
@@ -10,6 +11,7 @@ using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Dough.View;
 using Assets.Scripts.Core.Graphic;
 using Assets.Scripts.Core.View.Window;
+using Assets.Scripts.Core.View.Window.Animation;
 using Assets.Scripts.Data.ConditionalReward;
 using Assets.Scripts.Graphic.Buttons;
 using Assets.Scripts.Graphic.LeveledCards;
@@ -47,6 +49,9 @@ namespace Host
         [Serializable]
         private class SeasonRefs
         {
+            public string GraphicPreset;
+            public string DefaultPowerUpPreset;
+            public string DefaultBrain;
             public string MatchStarsPreset;
             public string MatchReward;
             public string RepeatReward;
@@ -92,6 +97,9 @@ namespace Host
                 JsonUtility.FromJsonOverwrite(json, season);
 
                 SeasonRefs refs = JsonUtility.FromJson<SeasonFile>(json).Refs;
+                season.GraphicPreset = Resources.Load<LevelGraphicPreset>(refs.GraphicPreset);
+                season.DefaultPowerUpPreset = Resources.Load<PowerUpPreset>(refs.DefaultPowerUpPreset);
+                season.DefaultBrain = Resources.Load<SoccerAIBrain>(refs.DefaultBrain);
                 season.MatchStarsPreset = Resources.Load<MatchStarsPreset>(refs.MatchStarsPreset);
                 season.MatchReward = Resources.Load<MultiReward>(refs.MatchReward);
                 season.RepeatReward = Resources.Load<MultiReward>(refs.RepeatReward);
@@ -234,6 +242,10 @@ namespace Host
         {
             var window = Ui.Window<BeforeLevelController>("PreLevelWindow");
             GameObject root = window.gameObject;
+            // Without animation bridges it opens and closes at once; without the controller the
+            // window would not run its close callback (Play starts the match from it).
+            window.AnimationController = root.AddComponent<WindowAnimationController>();
+            window.AnimationController.AnimationBridges = new WindowAnimationBridge[0];
             window.OverlayCurrencies = new[] { CurrencyID.Coins, CurrencyID.Diamonds };
 
             window.WindowTitleText = Ui.Text(root, "Title");
