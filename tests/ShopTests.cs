@@ -88,20 +88,22 @@ namespace Tests
         #region Jobs
 
         [Fact]
-        public void NotEnoughDiamondsForASingleOfferOpensTheShopOnTheDiamondsTab()
+        public void TheNavigationBarOpensTheShopOnTheTabOfWhatIsWaiting()
         {
-            SetDiamonds(0);
-            Game.WindowMgr.OpenWindow(WindowID.SingleOffer, null, new SingleOfferData(new CurrencyAmount(CurrencyID.Brick, 4), false));
+            // Free coins wait until the shop has first started their timer.
+            Assert.True(HostSetup.Tap("Navigation/Shop"));
             HostSetup.Wait(1);
-
-            Assert.True(HostSetup.Tap("SingleOfferWindow(Clone)/Buy"));
-            HostSetup.Wait(1);
-
             Assert.True(IsOpen(WindowID.ShopWindow));
-            Assert.Equal("Diamonds", SelectedTab());
+            Assert.Equal("Coins", SelectedTab());
             Assert.True(HostSetup.Tap("ShopWindow(Clone)/Content/Close"));
             Assert.False(IsOpen(WindowID.ShopWindow));
-            Assert.True(IsOpen(WindowID.SingleOffer));
+
+            Assert.True(HostSetup.Tap("Navigation/Shop"));
+            HostSetup.Wait(1);
+            Assert.Equal("Chests", SelectedTab());
+            Assert.True(HostSetup.Tap("Tabs/Shields"));
+            HostSetup.Wait(1);
+            Assert.Equal("Shields", SelectedTab());
         }
 
         [Fact]
