@@ -223,7 +223,7 @@ namespace Tests
         }
 
         /// <summary>The upgrade rule's other half: copies enough, coins short by one.</summary>
-        [Fact(Skip = "the ShopWindow prefab (shop area) is not built yet")]
+        [Fact]
         public void AnUpgradeWithTooFewCoinsOpensTheShopOnItsCoinsTab()
         {
             CardUtils.AddCards(CardID.Cat, 1);
