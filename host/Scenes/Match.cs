@@ -32,6 +32,7 @@ using Assets.Scripts.Graphic.LeveledCards.Player;
 using Assets.Scripts.Windows;
 using Assets.Scripts.Windows.Tutorial;
 using Assets.Scripts.Core.View.Window;
+using Assets.Scripts.Core.View.Window.Animation;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -528,6 +529,10 @@ namespace Host.Scenes
             window.SetActive(false);
             // The window's own animator: the defeat path waits for its current state.
             window.AddComponent<Animator>();
+            // Without animation bridges it closes at once; without the controller the window
+            // would not run its close callbacks (Home, Upgrade and Next change the screen in them).
+            controller.AnimationController = window.AddComponent<WindowAnimationController>();
+            controller.AnimationController.AnimationBridges = new WindowAnimationBridge[0];
 
             controller.TitleLocalize = LocalizedText(window, "Title");
             controller.VictoryTerm = ColoredTerm("AfterLevel/Victory");
