@@ -51,6 +51,11 @@ namespace Host
 
             var windows = Ui.Obj("WindowManager").AddComponent<WindowManager>();
             windows.WindowPrefabLinks = new List<WindowPrefabLink>(WindowLinks);
+            // The window layers live in this scene, as the WindowManager's canvases would: made by
+            // WindowManager.Start they would land in the Boot scene, which the loader unloads.
+            windows.BottomUI = (RectTransform)Ui.Obj("BottomUI", (Transform)null, typeof(RectTransform)).transform;
+            windows.MainUI = (RectTransform)Ui.Obj("MainUI", (Transform)null, typeof(RectTransform)).transform;
+            windows.TopUI = (RectTransform)Ui.Obj("TopUI", (Transform)null, typeof(RectTransform)).transform;
 
             var screens = Ui.Obj("ScreenManager").AddComponent<ScreenManager>();
             screens.WindowManager = windows;

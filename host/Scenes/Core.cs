@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Timer;
+using Assets.Scripts.Data;
 using Assets.Scripts.Mobile;
 using UnityEngine;
 
@@ -44,6 +45,8 @@ namespace Host
                 definition.NormalSprite = Sprite.Placeholder("Currency" + definition.ID);
                 definition.SmallSprite = Sprite.Placeholder("Currency" + definition.ID + "Small");
             }
+            // The chests, looked up by their two IDs (host/Scenes/Chests.cs).
+            ((SoccerCurrency)currency).Chests = Scenes.Chests.LoadChests();
 
             go.SetActive(true);
         }
