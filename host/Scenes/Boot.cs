@@ -51,11 +51,10 @@ namespace Host
 
             var windows = Ui.Obj("WindowManager").AddComponent<WindowManager>();
             windows.WindowPrefabLinks = new List<WindowPrefabLink>(WindowLinks);
-            // The window layers live in this scene, as the WindowManager's canvases would: made by
-            // WindowManager.Start they would land in the Boot scene, which the loader unloads.
-            windows.BottomUI = (RectTransform)Ui.Obj("BottomUI", (Transform)null, typeof(RectTransform)).transform;
+            // The windows' layer lives here: WindowManager.Start would make it in the boot scene, which unloads.
             windows.MainUI = (RectTransform)Ui.Obj("MainUI", (Transform)null, typeof(RectTransform)).transform;
-            windows.TopUI = (RectTransform)Ui.Obj("TopUI", (Transform)null, typeof(RectTransform)).transform;
+            // The camera that the screen transitions capture, for every screen.
+            Ui.Obj("Camera", (Transform)null, typeof(Camera));
 
             var screens = Ui.Obj("ScreenManager").AddComponent<ScreenManager>();
             screens.WindowManager = windows;
@@ -84,7 +83,7 @@ namespace Host
             {
                 method.Invoke(null, new object[] { root });
             }
-            root.AddComponent<GameInitialization>();
+            Scenes.Match.SetUpGameInitialization(root.AddComponent<GameInitialization>());
         }
     }
 }
