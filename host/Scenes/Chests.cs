@@ -92,8 +92,6 @@ namespace Host.Scenes
         [Scene("Rewards")]
         public static void BuildRewards()
         {
-            Ui.Obj("Main Camera").AddComponent<Camera>();
-
             // Built inactive and switched on at the end, so every OnEnable finds its fields set.
             GameObject root = Ui.Obj("Rewards", (Transform)null, typeof(RectTransform));
             root.SetActive(false);

@@ -124,7 +124,7 @@ namespace Host.Scenes
 
             // The shop's free chest is looked up in the wallet's chests: the one the shop names,
             // unless another area has filled the list.
-            SoccerCurrency wallet = SoccerCurrency.SoccerInstance;
+            SoccerCurrency wallet = bootRoot.GetComponentInChildren<SoccerCurrency>(true);
             if (wallet.Chests == null)
             {
                 wallet.Chests = new[] { Resources.Load<Chest>(FreeChestPath) };
@@ -282,7 +282,8 @@ namespace Host.Scenes
             Button button = Ui.Button(parent, data.ProductID);
             var reward = button.gameObject.AddComponent<PurchaseReward>();
             reward.Reward = data.Reward;
-            Amount(button.gameObject, "Amount").SetCurrency(data.Reward);
+            // The amount only: the icon would ask Currency.Instance, which at prefab time is not yet the game's wallet.
+            Amount(button.gameObject, "Amount").SetCurrency(data.Reward.Value);
             Purchase(button.gameObject, data.ProductID, reward, "OnPurchaseComplete");
         }
 
