@@ -7,8 +7,10 @@ using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Objects.Chests;
 using Assets.Scripts.Objects.LeveledCards;
+using Assets.Scripts.SoccerMatchManager;
 using Host;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Game = Assets.Scripts.Core.Game;
 
@@ -23,11 +25,6 @@ namespace Tests
     {
         private readonly string _saveDir = Saves.NewDir();
 
-        public ChestsTests()
-        {
-            StartOnRewards();
-        }
-
         public void Dispose()
         {
             Engine.Reset();
@@ -35,38 +32,68 @@ namespace Tests
 
         #region Helpers
 
-        /// <summary>A start of the program, then the Rewards screen as the navigation bar opens it.</summary>
+        /// <summary>
+        /// A start of the program that opens on the Campaign screen (the first start plays a match: a
+        /// match goes on record and the program starts again), then the Rewards screen through the
+        /// navigation bar.
+        /// </summary>
         private void StartOnRewards()
         {
             HostSetup.Boot(_saveDir);
-            Game.ScreenMgr.ChangeScreen(ScreenIDs.REWARDS_SCREEN);
-            HostSetup.Wait(2f);
+            if (Game.ScreenMgr.CurrentScreenID == ScreenIDs.LEVEL_SCREEN)
+            {
+                GlobalData.StatsData.MatchesPlayed = 1;
+                GlobalData.StatsDS.Save();
+                HostSetup.Boot(_saveDir);
+            }
+            Assert.Equal(ScreenIDs.CAMPAIGN_SCREEN, Game.ScreenMgr.CurrentScreenID);
+            OpenRewards();
+        }
+
+        private static void OpenRewards()
+        {
+            Assert.True(HostSetup.Tap("Navigation/Rewards"));
+            HostSetup.Wait(1.5f);
             Assert.Equal(ScreenIDs.REWARDS_SCREEN, Game.ScreenMgr.CurrentScreenID);
         }
 
         /// <summary>
-        /// A won match's chest as the after-level window stores it (AfterLevelController.UpdateObjectives):
-        /// the season's random chest is picked, and it goes into the first free slot if there is one.
+        /// The first start plays the current campaign match (season1, match1): the player wins it 1:0
+        /// when the clock runs out, and the after-level window picks the season's chest.
         /// </summary>
-        private static void WinMatchWithChest(ChestID chestID)
+        private void StartFirstMatch()
         {
-            var seasonChests = new RandomChestDefinition();
-            seasonChests.Chests.Add(new ChestProbability { Weight = 1, ChestID = chestID, ChestSecondaryID = ChestSecondaryID.Base });
+            HostSetup.Boot(_saveDir);
+            Assert.Equal(ScreenIDs.LEVEL_SCREEN, Game.ScreenMgr.CurrentScreenID);
+        }
 
-            ChestProbability randomChest = seasonChests.PickChest();
+        private static void WinMatch()
+        {
+            MatchManager manager = UnityEngine.Object.FindObjectOfType<MatchManager>();
+            Assert.True(Engine.RunUntil(() => manager.CurrentState == MatchManager.MatchState.Playing, 5f));
+            manager.ScoreRight = 1;
+            manager.CurrentTime = manager.MatchLength;
+            Assert.True(Engine.RunUntil(() => IsOpen(WindowID.AfterLevelWindow), 5f));
+        }
+
+        /// <summary>A chest already won and waiting in the next free slot.</summary>
+        private static void PutChestInSlot(ChestID chestID)
+        {
             Truhla truhla = GlobalData.TruhlyData.GetFreeSlot();
-            if (truhla != null)
-            {
-                truhla.Set(randomChest.ChestID, randomChest.ChestSecondaryID);
-                truhla.NewFlag = true;
-                GlobalData.TruhlyDS.Save();
-            }
+            truhla.Set(chestID, ChestSecondaryID.Base);
+            truhla.NewFlag = true;
+            GlobalData.TruhlyDS.Save();
             HostSetup.Wait(0.5f);
         }
 
         private static TimerController Timer(string path)
         {
             return HostSetup.Find(path).GetComponent<TimerController>();
+        }
+
+        private static string TextOf(string path)
+        {
+            return HostSetup.Find(path).GetComponent<Text>().text;
         }
 
         private static long Balance(CurrencyID id)
@@ -101,16 +128,26 @@ namespace Tests
         [Fact]
         public void AChestWonAfterAMatchDropsIntoAFreeSlotAndUnlocksOnItsTimer()
         {
-            WinMatchWithChest(ChestID.Wooden);
-            Assert.Equal(ChestID.Wooden, GlobalData.TruhlyData.GetTruhla(1).ChestID);
+            StartFirstMatch();
+            WinMatch();
+            Truhla truhla = GlobalData.TruhlyData.GetTruhla(1);
+            Assert.Contains(truhla.ChestID, new[] { ChestID.Wooden, ChestID.Silver });
+            Chest chest = SoccerCurrency.SoccerInstance.GetChest(truhla.ChestID, truhla.ChestSecondaryID);
+
+            // The after-level window shows the chest among the match's rewards; the next start
+            // finds it in its slot on the Rewards screen.
+            Assert.True(HostSetup.Tap("Rewards/Chest"));
+            Assert.True(Engine.RunUntil(() => HostSetup.Find("AfterLevelWindow(Clone)/Rewards/List/ChestReward") != null, 5f));
+            StartOnRewards();
             Assert.NotNull(HostSetup.Find("Slot1/Chest"));
-            Assert.Equal("3h 00m", HostSetup.Find("Slot1/Time").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Null(HostSetup.Find("Slot2/Chest"));
+            Assert.Equal(chest.UnlockSeconds == 10800 ? "3h 00m" : "6h 00m", TextOf("Slot1/Time"));
 
             Assert.True(HostSetup.Tap("Slot1/Open"));
             Assert.NotNull(HostSetup.Find("Slot1/Skip"));
             Assert.Null(HostSetup.Find("Slot1/Claim"));
 
-            Timer("Slots/SlotsTimer").RemoveTime(3 * 3600);
+            Timer("Slots/SlotsTimer").RemoveTime(chest.UnlockSeconds);
             HostSetup.Wait(1f);
             Assert.True(HostSetup.Tap("Slot1/Claim"));
             Assert.True(IsOpen(WindowID.ClaimBriefcaseWindow));
@@ -119,15 +156,16 @@ namespace Tests
         [Fact]
         public void DiamondsSpeedAChestUpForTheCeilOfItsRemainingTenMinutes()
         {
-            WinMatchWithChest(ChestID.Wooden);
+            StartOnRewards();
+            PutChestInSlot(ChestID.Wooden);
             HostSetup.Tap("Slot1/Open");
-            Currency.Instance.AddCurrency(CurrencyID.Diamonds, 100);
+            Currency.Instance.AddCurrency(CurrencyID.Diamonds, 100 - Balance(CurrencyID.Diamonds));
             // 10800 - 601 = 10199 s left: ceil(10199 / 600) = 17 diamonds.
             Timer("Slots/SlotsTimer").RemoveTime(601);
 
             Assert.True(HostSetup.Tap("Slot1/Skip"));
             Assert.True(IsOpen(WindowID.BriefcaseSpeedup));
-            Assert.Equal("17", HostSetup.Find("Buy/Price/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("17", TextOf("Buy/Price/Text"));
             Assert.True(HostSetup.Tap("Buy"));
             HostSetup.Wait(0.5f);
 
@@ -139,7 +177,8 @@ namespace Tests
         [Fact]
         public void AVideoTakesThreeHoursOffAChest()
         {
-            WinMatchWithChest(ChestID.Wooden);
+            StartOnRewards();
+            PutChestInSlot(ChestID.Wooden);
             HostSetup.Tap("Slot1/Open");
             Assert.True(HostSetup.Tap("Slot1/Skip"));
 
@@ -154,7 +193,8 @@ namespace Tests
         [Fact]
         public void AnOpenedChestGivesItsCardsAndCurrencies()
         {
-            WinMatchWithChest(ChestID.Wooden);
+            StartOnRewards();
+            PutChestInSlot(ChestID.Wooden);
             HostSetup.Tap("Slot1/Open");
             Timer("Slots/SlotsTimer").RemoveTime(3 * 3600);
             HostSetup.Wait(1f);
@@ -178,6 +218,7 @@ namespace Tests
         [Fact]
         public void AChestIsBoughtOnTheRewardsScreen()
         {
+            StartOnRewards();
             Currency.Instance.AddCurrency(CurrencyID.Coins, 2000 - Balance(CurrencyID.Coins));
             int cards = CardsOwned();
 
@@ -194,8 +235,9 @@ namespace Tests
         [Fact]
         public void BuyingAChestWithoutEnoughMoneyOpensTheShop()
         {
-            Assert.True(Balance(CurrencyID.Diamonds) < 150);
+            StartOnRewards();
             long diamonds = Balance(CurrencyID.Diamonds);
+            Assert.True(diamonds < 150);
 
             Assert.True(HostSetup.Tap("Shop/Gold/Buy"));
             Assert.True(IsOpen(WindowID.ShopWindow));
@@ -206,8 +248,9 @@ namespace Tests
         [Fact]
         public void TheFreeChestIsClaimedWhenItsTimerEnds()
         {
+            StartOnRewards();
             Assert.Null(HostSetup.Find("FreeChest/Open"));
-            Assert.Equal("1h 00m", HostSetup.Find("FreeChest/Time").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("1h 00m", TextOf("FreeChest/Time"));
 
             // An hour passes: the first chest is ready, the second an hour away.
             Timer("FreeChest/Timer1").RemoveTime(3600);
@@ -217,7 +260,8 @@ namespace Tests
             Assert.True(HostSetup.Tap("FreeChest/Open"));
             Assert.True(IsOpen(WindowID.ClaimBriefcaseWindow));
             TapChestUntilDone();
-            Assert.True(Balance(CurrencyID.Coins) > coins);
+            // WoodenFree: 50-100 coins.
+            Assert.InRange(Balance(CurrencyID.Coins) - coins, 50, 100);
 
             // The second chest is now the next one.
             HostSetup.Tap("Close");
@@ -228,17 +272,25 @@ namespace Tests
         [Fact]
         public void TheStarChestIsClaimedWhenItsStarsAreReached()
         {
+            StartOnRewards();
             Assert.Null(HostSetup.Find("StarChest/Open"));
+            Assert.Equal("0/100", TextOf("StarChest/Stars"));
             GlobalData.StatsData.ChestStars = 100;
             GlobalData.StatsDS.Save();
+
             StartOnRewards();
             Assert.True(HostSetup.Tap("StarChest/Open"));
             Assert.True(IsOpen(WindowID.ClaimBriefcaseWindow));
             Assert.Equal(0, GlobalData.StatsData.ChestStars);
-
             long coins = Balance(CurrencyID.Coins);
             TapChestUntilDone();
-            Assert.True(Balance(CurrencyID.Coins) > coins);
+            // GoldFree: 400-600 coins.
+            Assert.InRange(Balance(CurrencyID.Coins) - coins, 400, 600);
+
+            // The next one needs a full hundred stars again, after a day's cooldown.
+            HostSetup.Tap("Close");
+            Assert.Null(HostSetup.Find("StarChest/Open"));
+            Assert.Equal("0/100", TextOf("StarChest/Stars"));
         }
 
         #endregion
@@ -248,22 +300,25 @@ namespace Tests
         [Fact]
         public void NoChestDropsWhenNoSlotIsFree()
         {
-            WinMatchWithChest(ChestID.Wooden);
-            WinMatchWithChest(ChestID.Silver);
-            WinMatchWithChest(ChestID.Gold);
-            WinMatchWithChest(ChestID.Silver);
-            Assert.Null(GlobalData.TruhlyData.GetFreeSlot());
+            StartFirstMatch();
+            ChestID[] full = { ChestID.Gold, ChestID.Gold, ChestID.Diamond, ChestID.Gold };
+            for (int i = 1; i <= 4; i++)
+            {
+                GlobalData.TruhlyData.GetTruhla(i).Set(full[i - 1], ChestSecondaryID.Base);
+            }
+            GlobalData.TruhlyDS.Save();
 
-            WinMatchWithChest(ChestID.Diamond);
-            Assert.Equal(new[] { ChestID.Wooden, ChestID.Silver, ChestID.Gold, ChestID.Silver },
-                Enumerable.Range(1, 4).Select(i => GlobalData.TruhlyData.GetTruhla(i).ChestID));
+            WinMatch();
+            Assert.Equal(full, Enumerable.Range(1, 4).Select(i => GlobalData.TruhlyData.GetTruhla(i).ChestID));
+            Assert.All(Enumerable.Range(1, 4), i => Assert.False(GlobalData.TruhlyData.GetTruhla(i).NewFlag));
         }
 
         [Fact]
         public void AChestCannotBeOpenedBeforeItsTimerEnds()
         {
-            WinMatchWithChest(ChestID.Wooden);
-            WinMatchWithChest(ChestID.Silver);
+            StartOnRewards();
+            PutChestInSlot(ChestID.Wooden);
+            PutChestInSlot(ChestID.Silver);
             HostSetup.Tap("Slot1/Open");
             Timer("Slots/SlotsTimer").RemoveTime(3600);
             HostSetup.Wait(1f);
@@ -284,7 +339,8 @@ namespace Tests
         [Fact]
         public void AChestsRewardIsPaidOnce()
         {
-            WinMatchWithChest(ChestID.Wooden);
+            StartOnRewards();
+            PutChestInSlot(ChestID.Wooden);
             HostSetup.Tap("Slot1/Open");
             Timer("Slots/SlotsTimer").RemoveTime(3 * 3600);
             HostSetup.Wait(1f);
