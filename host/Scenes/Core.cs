@@ -85,7 +85,7 @@ namespace Host
             Type notificationsType = GameType("Assets.Scripts.Mobile.NotificationsManager");
             if (notificationsType != null)
             {
-                SetField(mobile, "NotificationsManager", go.AddComponent(notificationsType));
+                SetField(mobile, "NotificationsManager", ServicesScenes.AddNotificationsManager(go));
             }
             go.SetActive(true);
         }

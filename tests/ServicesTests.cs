@@ -1,0 +1,189 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Core;
+using Assets.Scripts.Core.Timer;
+using Assets.Scripts.Core.View.Screen;
+using Assets.Scripts.Core.View.Window;
+using Assets.Scripts.Data;
+using Assets.Scripts.Mobile;
+using Assets.Scripts.Timers;
+using Assets.SimpleAndroidNotifications;
+using Host;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The services around the game: settings (language, controls, sound), notifications on pause,
+    /// analytics of the screens.
+    /// </summary>
+    public class ServicesTests : IDisposable
+    {
+        private const string Settings = "GlobalSettingsWindow(Clone)";
+        private const string Language = "LanguageWindow(Clone)";
+
+        private readonly string _saveDir = Saves.NewDir();
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            NotificationManager.CancelAll();
+            NotificationManager.LaunchCallback = null;
+            GoogleAnalyticsV3.ClearRecords();
+            SoundManager.ResetRecords();
+            LocalizationManager.CurrentLanguage = LocalizationManager.GetAllLanguages()[0];
+            if (Directory.Exists(_saveDir))
+            {
+                Directory.Delete(_saveDir, true);
+            }
+        }
+
+        /// <summary>A start with a match on record, so the game opens on the Campaign screen.</summary>
+        private void BootOnCampaign()
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", _saveDir);
+            Engine.Reset();
+            GlobalData.StatsData.MatchesPlayed = 1;
+            GlobalData.StatsDS.Save();
+            HostSetup.Boot(_saveDir);
+            Assert.Equal(ScreenIDs.CAMPAIGN_SCREEN, Game.ScreenMgr.CurrentScreenID);
+        }
+
+        /// <summary>The settings window, as the screens' OpenWindowButton opens it.</summary>
+        private static void OpenSettings()
+        {
+            Game.WindowMgr.OpenWindow(WindowID.GlobalSettingsWindow);
+            HostSetup.Wait(1f);
+            Assert.True(IsOpen(WindowID.GlobalSettingsWindow));
+        }
+
+        private static bool IsOpen(WindowID id)
+        {
+            return HostSetup.OpenWindows().Any(w => w.WindowId == id);
+        }
+
+        private static string TextOf(string path)
+        {
+            return HostSetup.Find(path).GetComponent<Text>().text;
+        }
+
+        private static void Tap(string path)
+        {
+            Assert.True(HostSetup.Tap(path), "nothing to tap at " + path);
+            HostSetup.Wait(1f);
+        }
+
+        [Fact]
+        public void ChangingTheLanguageChangesTheTexts()
+        {
+            BootOnCampaign();
+            OpenSettings();
+            Assert.Equal("Settings", TextOf(Settings + "/Title"));
+
+            Tap(Settings + "/Language");
+            Assert.True(IsOpen(WindowID.LanguageWindow));
+            Assert.Equal("Language", TextOf(Language + "/Title"));
+
+            Tap(Language + "/Czech");
+            Assert.Equal("Czech", LocalizationManager.CurrentLanguage);
+            Assert.Equal("Jazyk", TextOf(Language + "/Title"));
+
+            Tap(Language + "/Close");
+            Assert.False(IsOpen(WindowID.LanguageWindow));
+            Assert.Equal("Nastavení", TextOf(Settings + "/Title"));
+        }
+
+        [Fact]
+        public void PickingAControlSchemeSavesItAndTellsTheListeners()
+        {
+            BootOnCampaign();
+            string told = null;
+            GlobalData.ApplicationData.SignalOnControlTypeChange.AddListener(id => told = id);
+            OpenSettings();
+
+            Tap(Settings + "/Controls");
+            Assert.True(IsOpen(WindowID.ControlsWindow));
+            Tap("ControlsWindow(Clone)/ctrl_2");
+
+            Assert.Equal("ctrl_2", told);
+            HostSetup.Boot(_saveDir);
+            Assert.Equal("ctrl_2", GlobalData.ApplicationData.ControlType);
+        }
+
+        [Fact]
+        public void SoundAndMusicMuteAndStayMutedAfterARestart()
+        {
+            BootOnCampaign();
+            OpenSettings();
+
+            Tap(Settings + "/SoundToggle");
+            Tap(Settings + "/MusicToggle");
+            Assert.True(SoundManager.IsSFXMuted);
+            Assert.True(SoundManager.IsMusicMuted);
+
+            SoundManager.ResetRecords();
+            HostSetup.Boot(_saveDir);
+            Assert.False(GlobalData.ApplicationData.SoundEnabled);
+            Assert.True(SoundManager.IsSFXMuted);
+            Assert.True(SoundManager.IsMusicMuted);
+        }
+
+        [Fact]
+        public void PauseSchedulesTheDueNotificationsAndATogglePutsItsKindOff()
+        {
+            BootOnCampaign();
+            NotificationsManager notifications = Singleton<MobileManager>.Instance.NotificationsManager;
+            ITimerManager timers = TimerManager.Instance.tm;
+            timers.CreateTimer(notifications.FreeChestFirstTimerID, 600);
+            timers.CreateTimer(notifications.ChestOpeningTimerID, 1200);
+            timers.CreateTimer(FreeOfferTimerController.FreeOfferTimerID, 1800);
+
+            Engine.SendApplicationPause(true);
+            int[] scheduled = NotificationManager.Scheduled.Select(n => n.Id).OrderBy(id => id).ToArray();
+            // The daily reward timer runs from the first start; the second free chest, the stadium
+            // and the base notifications have nothing due.
+            Assert.Equal(new[]
+            {
+                notifications.DailyRewardNotification.UniqueID,
+                notifications.FreeChestFirstNotification.UniqueID,
+                notifications.ChestOpeningNotification.UniqueID,
+                notifications.FreeShopCoinsNotification.UniqueID,
+            }, scheduled);
+            NotificationParams chest = NotificationManager.Scheduled.Single(n => n.Id == notifications.ChestOpeningNotification.UniqueID);
+            Assert.Equal("Your chest is open.", chest.Message);
+            Assert.InRange(chest.Delay.TotalSeconds, 1190, 1200);
+
+            Engine.SendApplicationPause(false);
+            Assert.Empty(NotificationManager.Scheduled);
+            OpenSettings();
+            Tap(Settings + "/DailyRewardNotifications");
+            Assert.False(GlobalData.ApplicationData.DailyRewNotifEnabled);
+
+            Engine.SendApplicationPause(true);
+            Assert.DoesNotContain(NotificationManager.Scheduled, n => n.Id == notifications.DailyRewardNotification.UniqueID);
+            Assert.Contains(NotificationManager.Scheduled, n => n.Id == notifications.FreeChestFirstNotification.UniqueID);
+        }
+
+        /// <summary>
+        /// The first screen and each window opened are logged as screens. (A later screen change is
+        /// logged the same way, through ScreenManager's OnScreenChangedSignal, once a second change
+        /// completes in the host.)
+        /// </summary>
+        [Fact]
+        public void AnalyticsRecordTheScreenAndEachWindow()
+        {
+            GoogleAnalyticsV3.ClearRecords();
+            BootOnCampaign();
+            Assert.Equal(new[] { ScreenIDs.CAMPAIGN_SCREEN }, GoogleAnalyticsV3.LoggedScreens);
+
+            OpenSettings();
+            Tap(Settings + "/Language");
+            Assert.Equal(new[] { ScreenIDs.CAMPAIGN_SCREEN, WindowID.GlobalSettingsWindow.ToString(), WindowID.LanguageWindow.ToString() },
+                GoogleAnalyticsV3.LoggedScreens.Distinct());
+        }
+    }
+}
