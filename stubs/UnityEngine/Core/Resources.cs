@@ -30,8 +30,13 @@ namespace UnityEngine
             s_Registered[Normalize(path)] = asset;
         }
 
-        /// <summary>Runs build with every GameObject it creates made an asset (no scene, no messages) and registers what it returns.</summary>
-        public static void RegisterPrefab(string path, Func<Object> build) => RegisterPrefab(path, Engine.AsAsset(build));
+        static readonly Dictionary<string, Func<Object>> s_Builders = new Dictionary<string, Func<Object>>();
+
+        /// <summary>
+        /// Registers a prefab built on its first Load, as the game's own objects exist by then: build runs with every
+        /// GameObject it creates made an asset (no scene, no messages), and what it returns is registered.
+        /// </summary>
+        public static void RegisterPrefab(string path, Func<Object> build) => s_Builders[Normalize(path)] = build;
 
         internal static IEnumerable<Object> RegisteredAssets() => s_Registered.Values;
 
@@ -43,6 +48,10 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             path = Normalize(path ?? "");
+            if (!s_Registered.ContainsKey(path) && s_Builders.TryGetValue(path, out Func<Object> build))
+            {
+                RegisterPrefab(path, Engine.AsAsset(build));
+            }
             if (s_Registered.TryGetValue(path, out Object asset) && asset)
             {
                 if (systemTypeInstance.IsInstanceOfType(asset)) return asset;
@@ -82,7 +91,7 @@ namespace UnityEngine
         internal static void ResetAll(bool clearRegistrations)
         {
             s_Loaded.Clear();
-            if (clearRegistrations) s_Registered.Clear();
+            if (clearRegistrations) { s_Registered.Clear(); s_Builders.Clear(); }
         }
     }
 }
