@@ -58,10 +58,11 @@ namespace Host
 
             var extensions = Ui.Obj("WindowExtensions").AddComponent<WindowExtensions>();
 
+            CoreBoot.AddTimers(root);
             GameObject dailyRewardsObject = Ui.Obj("DailyRewardsManager");
             var dailyRewards = dailyRewardsObject.AddComponent<DailyRewardsManager>();
             dailyRewards.DailyTimer = Ui.Obj("DailyTimer", dailyRewardsObject).AddComponent<TimerController>();
-            dailyRewards.DailyTimer.TimerID = "dailyReward";
+            CoreBoot.SetTimerID(dailyRewards.DailyTimer, "dailyReward");
             dailyRewards.DailyRewards = new CurrencyAmount[0];
 
             var register = root.AddComponent<RegisterScreenAndWindowManagers>();

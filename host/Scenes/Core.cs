@@ -9,9 +9,9 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// The game's services in the main boot objects: the wallet (SoccerCurrency), the timers
-    /// (QUAROVIOTimerManager with the stadium and lucky wheel timers), the ads manager on Vungle,
-    /// MobileManager, GAWrapper and SoundModel. A class that is not in the build yet is looked up
+    /// The game's services in the main boot objects: the wallet (SoccerCurrency), the ads manager
+    /// on Vungle, MobileManager, GAWrapper and SoundModel; the timers (QUAROVIOTimerManager with the
+    /// stadium and lucky wheel timers) go in the managers scene. A class that is not in the build yet is looked up
     /// by name and left out (its fallback, where there is one, goes in instead).
     /// </summary>
     public static class CoreBoot
@@ -23,7 +23,6 @@ namespace Host
         public static void AddToBoot(GameObject bootRoot)
         {
             AddCurrency(bootRoot);
-            AddTimers(bootRoot);
             AddAds(bootRoot);
             AddMobile(bootRoot);
             AddAnalytics(bootRoot);
@@ -48,7 +47,11 @@ namespace Host
             go.SetActive(true);
         }
 
-        private static void AddTimers(GameObject bootRoot)
+        /// <summary>
+        /// In the managers scene (BootScenes.BuildManagers), before the daily rewards timer: a timer
+        /// that wakes before the manager makes a plain TimerManager the singleton.
+        /// </summary>
+        public static void AddTimers(GameObject bootRoot)
         {
             GameObject go = Inactive("TimerManager", bootRoot);
             Type managerType = GameType("Assets.Scripts.Timers.QUAROVIOTimerManager");
@@ -142,7 +145,7 @@ namespace Host
 
             GameObject go = Inactive(name, parent);
             TimerController timer = (TimerController)go.AddComponent(timerType);
-            timer.TimerID = timerID;
+            SetTimerID(timer, timerID);
             go.SetActive(true);
             return timer;
         }
@@ -160,6 +163,15 @@ namespace Host
         private static Type GameType(string fullName)
         {
             return typeof(Currency).Assembly.GetType(fullName);
+        }
+
+        /// <summary>
+        /// The serialized id, as a scene holds it: the TimerID setter would reach TimerManager.Instance
+        /// while the scene is still being built, which makes a plain TimerManager the singleton.
+        /// </summary>
+        public static void SetTimerID(TimerController timer, string timerID)
+        {
+            typeof(TimerController).GetField("_timerID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(timer, timerID);
         }
 
         private static void SetField(object target, string name, object value)
