@@ -242,10 +242,14 @@ namespace Tests
             Assert.False(HostSetup.Tap("Stadium/Stadium/Claim"));
             Assert.Equal(500, Balance(CurrencyID.Coins));
 
-            // Half a day later half a day's income is there.
+            // Half a day later half a day's income is there, and it is paid once.
             QUAROVIOTimerManager.StadiumDailyRewardTimerRef.RemoveTime(Day / 2);
             HostSetup.Wait(2f);
             Assert.Equal("250", TextOf("Stadium/Stadium/Claim/Amount"));
+            Assert.True(HostSetup.Tap("Stadium/Stadium/Claim"));
+            HostSetup.Wait(2f);
+            Assert.Null(HostSetup.Find("Stadium/Stadium/Claim"));
+            Assert.Equal(750, Balance(CurrencyID.Coins));
         }
     }
 }

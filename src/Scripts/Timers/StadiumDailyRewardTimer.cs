@@ -141,12 +141,12 @@ namespace Assets.Scripts.Timers
                 else
                 {
                     // This uses the elapsed time from before the restart below, so it has to run
-                    // before RemoveExpiredTimer and RunTimer.
+                    // before DisposeTimer and RunTimer.
                     timers[i].Completed += GetStartTimeInSeconds() - GetRemainingTimeInSeconds();
                 }
             }
 
-            RemoveExpiredTimer();
+            DisposeTimer();
             RunTimer();
         }
 
