@@ -82,7 +82,6 @@ namespace Host.Scenes
         [Scene("Stadium")]
         public static void BuildStadium()
         {
-            Ui.Obj("Camera").AddComponent<Camera>();
             var root = Ui.Obj("Stadium", (Transform)null, typeof(RectTransform));
             root.SetActive(false);
             var screen = root.AddComponent<StadiumController>();
