@@ -24,11 +24,21 @@ namespace Tests
     {
         private const int Day = 86400;
 
+        /// <summary>
+        /// A start with a match on record (the first start plays one), so the game opens on the
+        /// Campaign screen; then the stadium through the navigation bar.
+        /// </summary>
         public StadiumTests()
         {
-            HostSetup.Boot(Saves.NewDir());
-            Game.ScreenMgr.ChangeScreen(ScreenIDs.STADIUM_SCREEN);
-            HostSetup.Wait(1f);
+            string saveDir = Saves.NewDir();
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+            Engine.Reset();
+            GlobalData.StatsData.MatchesPlayed = 1;
+            GlobalData.StatsDS.Save();
+            HostSetup.Boot(saveDir);
+
+            Assert.True(HostSetup.Tap("Navigation/Stadium"));
+            HostSetup.Wait(1.5f);
             Assert.Equal(ScreenIDs.STADIUM_SCREEN, Game.ScreenMgr.CurrentScreenID);
         }
 
