@@ -282,7 +282,10 @@ namespace Host.Scenes
             Button button = Ui.Button(parent, data.ProductID);
             var reward = button.gameObject.AddComponent<PurchaseReward>();
             reward.Reward = data.Reward;
-            Amount(button.gameObject, "Amount").SetCurrency(data.Reward);
+            // The text as the prefab holds it: SetCurrency reaches Currency.Instance, which at prefab
+            // registration (before the boot objects) makes a plain Currency the wallet.
+            CurrencyDisplay amount = Amount(button.gameObject, "Amount");
+            amount.TextField.text = amount.GetFormatedValue(data.Reward.Value);
             Purchase(button.gameObject, data.ProductID, reward, "OnPurchaseComplete");
         }
 
