@@ -16,6 +16,8 @@ namespace Host
     public class WindowPrefabAttribute : Attribute
     {
         public readonly WindowID Id;
+        /// <summary>How the WindowManager keeps the window between openings (a fresh copy each time: LoadAndDestroy).</summary>
+        public WindowPreloadSetting Preload = WindowPreloadSetting.LoadAndStore;
         public WindowPrefabAttribute(WindowID id) { Id = id; }
     }
 

@@ -68,7 +68,7 @@ namespace Host
                 {
                     MethodInfo build = method;
                     Resources.RegisterPrefab(BootScenes.WindowsPath + window.Id, () => (GameObject)build.Invoke(null, null));
-                    links.Add(new WindowPrefabLink { Type = window.Id, PathToPrefab = window.Id.ToString(), Preload = WindowPreloadSetting.LoadAndStore });
+                    links.Add(new WindowPrefabLink { Type = window.Id, PathToPrefab = window.Id.ToString(), Preload = window.Preload });
                 }
             }
             BootScenes.WindowLinks = links;

@@ -145,6 +145,8 @@ namespace Host
             arrow.Scroller = scroll;
             arrow.ContentPanel = scroll.content;
             screen.NewCardHintArrow = arrow;
+            screen.Tutorial1 = TutorialsBoot.Task("Album/T3");
+            screen.Tutorial2 = TutorialsBoot.Task("Album/T4");
         }
 
         private static AlbumTeamController BuildTeam(GameObject root)
@@ -284,6 +286,7 @@ namespace Host
 
             window.CloseButton = Ui.Button(root, "Close", "Close");
             window.CloseButton.gameObject.AddComponent<CloseOnClick>();
+            window.Tutorial1 = TutorialsBoot.Task("Upgrade/T4");
             return root;
         }
 

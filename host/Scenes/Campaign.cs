@@ -199,6 +199,13 @@ namespace Host
             scroll.LastLevelPointer = pointer;
             screen.LastLevelPointer = pointer;
             screen.CampaignScrollController = scroll;
+            screen.Tutorial1 = TutorialsBoot.Task("Campaign/T1");
+            screen.Tutorial2 = TutorialsBoot.Task("Campaign/T2");
+            screen.Tutorial3 = TutorialsBoot.Task("Campaign/T3");
+            screen.Tutorial3_1 = TutorialsBoot.Task("Campaign/T3_1");
+            screen.Tutorial4 = TutorialsBoot.Task("Campaign/T4");
+            screen.Tutorial5 = TutorialsBoot.Task("Campaign/T5");
+            screen.Tutorial11 = TutorialsBoot.Task("Campaign/T11");
             root.SetActive(true);
         }
 
@@ -257,6 +264,9 @@ namespace Host
             window.VideoSabotageButton = Ui.Button(root, "VideoSabotage", "Sabotage (video)");
             window.PlayButton = Ui.Button(root, "PlayButton", "Play");
             window.CloseButton = Ui.Button(root, "CloseButton", "Close");
+            window.Tutorial1 = TutorialsBoot.Task("PreLevel/T1");
+            window.Tutorial2 = TutorialsBoot.Task("PreLevel/T2");
+            window.Tutorial3 = TutorialsBoot.Task("PreLevel/T3_1");
             return root;
         }
 

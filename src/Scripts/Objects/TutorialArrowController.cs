@@ -53,9 +53,9 @@ namespace Assets.Scripts.Objects
         {
             if (TargetObject != null)
             {
-                // This compares a Transform to a GameObject, so the condition is always true and
-                // every call re-parents the arrow and takes its current local position again.
-                if (transform.parent != TargetObject)
+                // Only the first call re-parents the arrow and takes its local position there, so
+                // later calls start from the same place.
+                if (transform.parent != TargetObject.transform)
                 {
                     transform.SetParent(TargetObject.transform);
                     transform.SetAsLastSibling();
