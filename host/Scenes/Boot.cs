@@ -51,6 +51,8 @@ namespace Host
 
             var windows = Ui.Obj("WindowManager").AddComponent<WindowManager>();
             windows.WindowPrefabLinks = new List<WindowPrefabLink>(WindowLinks);
+            // A serialized field of the scene's WindowManager: the engine fills it with a blank one, which the first window takes focus from.
+            windows.FocusWindowDetail = JsonUtility.FromJson<WindowDetail>("{}");
             // The windows' layer lives here: WindowManager.Start would make it in the boot scene, which unloads.
             windows.MainUI = (RectTransform)Ui.Obj("MainUI", (Transform)null, typeof(RectTransform)).transform;
             // The camera that the screen transitions capture, for every screen.
