@@ -85,7 +85,7 @@ namespace Host
             {
                 method.Invoke(null, new object[] { root });
             }
-            root.AddComponent<GameInitialization>();
+            Scenes.Match.SetUpGameInitialization(root.AddComponent<GameInitialization>());
         }
     }
 }
