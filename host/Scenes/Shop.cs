@@ -172,6 +172,8 @@ namespace Host.Scenes
             // A section is 400 units high: a tab is reached within a second.
             shop.ScrollSpeed = 4000;
             shop._shopTutorial = window.AddComponent<TutorialShopWindowController>();
+            shop._shopTutorial.Tutorial12 = TutorialsBoot.Task("Shop/T12");
+            shop._shopTutorial.Tutorial13 = TutorialsBoot.Task("Shop/T13");
 
             // The piggy bank button goes into Content/Foreground.
             GameObject content = Ui.Obj("Content", window, typeof(RectTransform));
@@ -405,6 +407,7 @@ namespace Host.Scenes
             piggy.ClaimButton = Ui.Button(window, "Claim", "Claim");
             piggy.ClaimButton.gameObject.SetActive(false);
             piggy.CloseButton = Ui.Button(window, "Close");
+            piggy.Tutorial14 = TutorialsBoot.Task("PiggyBank/T14");
             return window;
         }
 

@@ -101,6 +101,9 @@ namespace Host.Scenes
             // Its id stays empty here: Start sets it, which draws the buildings.
             screen.StadiumTimer = Ui.Obj("StadiumTimer", root).AddComponent<TimerController>();
             screen._stadiumTutorial = Ui.Obj("Tutorial", root).AddComponent<TutorialStadiumController>();
+            screen._stadiumTutorial.Tutorial6 = TutorialsBoot.Task("Stadium/T6");
+            screen._stadiumTutorial.Tutorial8 = TutorialsBoot.Task("Stadium/T8");
+            screen._stadiumTutorial.Tutorial10 = TutorialsBoot.Task("Stadium/T10");
             root.SetActive(true);
         }
 
@@ -185,6 +188,8 @@ namespace Host.Scenes
             window.BackButton = Ui.Button(root, "Back", "Back");
             window.BackButton.gameObject.AddComponent<ClickClosesWindow>();
             window._stadiumTutorial = Ui.Obj("Tutorial", root).AddComponent<TutorialStadiumController>();
+            window._stadiumTutorial.Tutorial7 = TutorialsBoot.Task("Building/T7");
+            window._stadiumTutorial.Tutorial9 = TutorialsBoot.Task("Building/T9");
             return root;
         }
 

@@ -168,10 +168,9 @@ namespace Assets.Scripts.Windows
         public void TutorialChestBtnWindowCallback(WindowDetail wd, object context)
         {
             FreeChestTimer.TutorialOpenChest();
-            // Tutorial12Played is set after Save, so it is persisted only by a later save.
             GlobalData.HintsData.Tutorial11Played = true;
-            GlobalData.HintsData.Save();
             GlobalData.HintsData.Tutorial12Played = true;
+            GlobalData.HintsData.Save();
         }
 
         public void TutorialBackBtnWindowCallback(WindowDetail wd, object context)

@@ -70,6 +70,7 @@ namespace Assets.Scripts.Screens.StadiumScreen
                 !GlobalData.HintsData.Tutorial6Played && 
                 TutorialMainWindow.IsTimeToStart(Tutorial6.SeasonID, Tutorial6.MatchID))
             {
+                GlobalData.HintsData.Tutorial6Played = true;
                 List<GameObject> interactiveElementsList = new List<GameObject>();
                 // The highlighted objects are the elements the player can interact with during
                 // this step.

@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Core;
+using Assets.Scripts.Core.View.Screen;
+using Assets.Scripts.Core.View.Window;
+using Assets.Scripts.Data;
+using Assets.Scripts.Data.Cards;
+using Assets.Scripts.Objects.LeveledCards.Presets;
+using Assets.Scripts.SoccerMatchManager;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The tutorials: on a new save each one runs as the player reaches its screen, a tap on the
+    /// highlighted hole moves it on, and a finished one is saved and does not run again.
+    /// </summary>
+    public class TutorialTests : IDisposable
+    {
+        private readonly string _saveDir = Saves.NewDir();
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            if (Directory.Exists(_saveDir))
+            {
+                Directory.Delete(_saveDir, true);
+            }
+        }
+
+        /// <summary>
+        /// A new save with the first match played (so a start opens the Campaign screen); prepare may
+        /// then change the campaign, which is saved, and the game is started again.
+        /// </summary>
+        private void BootOnCampaign(Action prepare = null)
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", _saveDir);
+            Engine.Reset();
+            GlobalData.StatsData.MatchesPlayed = 1;
+            GlobalData.StatsDS.Save();
+
+            HostSetup.Boot(_saveDir);
+            if (prepare != null)
+            {
+                prepare();
+                SoccerCampaignsManager.Instance.SaveIfNeeded();
+                HostSetup.Boot(_saveDir);
+            }
+            Assert.Equal(ScreenIDs.CAMPAIGN_SCREEN, Game.ScreenMgr.CurrentScreenID);
+        }
+
+        private static WindowDetail TopWindow()
+        {
+            return HostSetup.OpenWindows().LastOrDefault();
+        }
+
+        /// <summary>The guide text of the tutorial on top, or null when none is open.</summary>
+        private static string Guide()
+        {
+            WindowDetail top = TopWindow();
+            if (top == null || top.WindowId != WindowID.TutorialMainWindow)
+            {
+                return null;
+            }
+            return top.RootGameObject.transform.Find("TutorialGuide/Text").GetComponent<Text>().text;
+        }
+
+        /// <summary>Taps the hole of the tutorial on top, whose guide reads guide.</summary>
+        private static void TapHole(string guide)
+        {
+            Assert.Equal(guide, Guide());
+            Assert.True(HostSetup.Tap("TutorialHole"));
+            HostSetup.Wait(1f);
+        }
+
+        /// <summary>Wins the matches of season 1 up to match (one star each) and starts again.</summary>
+        private void WinUpTo(int match)
+        {
+            for (int m = 1; m <= match; m++)
+            {
+                SoccerCampaignsManager.Instance.GetSeasonMatch("season1", "match" + m).SetNumberOfUnlockedStars(1);
+            }
+            SoccerCampaignsManager.Instance.SaveIfNeeded();
+            HostSetup.Boot(_saveDir);
+        }
+
+        [Fact]
+        public void TutorialsRunInOrderAsThePlayerReachesEachScreen()
+        {
+            // The first match lost: the campaign leads to it again, the pre-level window to Play.
+            BootOnCampaign();
+            TapHole("Tap the match to play it.");
+            Assert.Equal(WindowID.PreLevelWindow, HostSetup.OpenWindows()[0].WindowId);
+            TapHole("Press Play to start the match.");
+            Assert.True(GlobalData.HintsData.Tutorial1Played);
+
+            // The second match: the same way, then the controls.
+            WinUpTo(1);
+            TapHole("Your next match is waiting.");
+            TapHole("Press Play and try the controls.");
+            Assert.True(GlobalData.HintsData.Tutorial2Played);
+
+            // The third: to the album, where the second player goes into the midfield.
+            WinUpTo(2);
+            TapHole("Open the album to see your players.");
+            Assert.Equal(ScreenIDs.ALBUM_SCREEN, Game.ScreenMgr.CurrentScreenID);
+            TapHole("Tap your new player.");
+            TapHole("Put him into the midfielder slot.");
+            Assert.Equal(CardIDUtils.ToEnum(CardIDUtils.DefaultSecond), GlobalData.CampaignGlobalData.MidfielderEnumID);
+            TapHole("Now go and play!");
+            Assert.Equal(ScreenIDs.CAMPAIGN_SCREEN, Game.ScreenMgr.CurrentScreenID);
+            TapHole("Play your first match for a chest.");
+            CardID current = GlobalData.CampaignGlobalData.CurrentLeveledCardID;
+            TapHole("Choose which player you control.");
+            Assert.NotEqual(current, GlobalData.CampaignGlobalData.CurrentLeveledCardID);
+            TapHole("Press Play to start the match.");
+            Assert.True(GlobalData.HintsData.Tutorial3_1Played);
+
+            // The fourth: to the album, where the first player is upgraded.
+            WinUpTo(3);
+            CardID first = CardIDUtils.ToEnum(CardIDUtils.Default);
+            int level = CardData.GetCachedCardData(first).Level;
+            TapHole("Open the album to make a player better.");
+            TapHole("Tap your player.");
+            TapHole("Tap Upgrade.");
+            Assert.Equal(WindowID.UpgradeWindow, HostSetup.OpenWindows()[0].WindowId);
+            TapHole("Upgrade your player for coins.");
+            Assert.Equal(level + 1, CardData.GetCachedCardData(first).Level);
+            TapHole("Well done! Close the window.");
+            Assert.Empty(HostSetup.OpenWindows());
+            Assert.True(GlobalData.HintsData.Tutorial4Played);
+
+            // The fifth points at the stadium.
+            WinUpTo(4);
+            Assert.Equal("Visit your stadium.", Guide());
+        }
+    }
+}
