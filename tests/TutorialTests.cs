@@ -58,7 +58,7 @@ namespace Tests
             return HostSetup.OpenWindows().LastOrDefault();
         }
 
-        /// <summary>The guide text of the tutorial on top, or null when none is open.</summary>
+        /// <summary>The guide text of the tutorial on top, or null when none is on top.</summary>
         private static string Guide()
         {
             WindowDetail top = TopWindow();
@@ -134,9 +134,46 @@ namespace Tests
             Assert.Empty(HostSetup.OpenWindows());
             Assert.True(GlobalData.HintsData.Tutorial4Played);
 
-            // The fifth points at the stadium.
+            // The fifth: to the stadium, where the brickyard is built, then finished at once.
             WinUpTo(4);
-            Assert.Equal("Visit your stadium.", Guide());
+            TapHole("Visit your stadium.");
+            Assert.Equal(ScreenIDs.STADIUM_SCREEN, Game.ScreenMgr.CurrentScreenID);
+            TapHole("Tap Build to change your town.");
+            TapHole("Tap the brickyard.");
+            Assert.Equal(WindowID.BuildingWindow, HostSetup.OpenWindows()[0].WindowId);
+            TapHole("Build the brickyard.");
+            TapHole("Go back to the stadium.");
+            TapHole("Tap the brickyard again.");
+            TapHole("Finish the building right away.");
+            TapHole("Your brickyard is ready. Tap Done.");
+            Assert.Empty(HostSetup.OpenWindows());
+            Assert.Equal("1", HostSetup.Find("Brickyard/Level").GetComponent<Text>().text);
+            Assert.True(GlobalData.HintsData.Tutorial5Played);
+
+            // Once the free chest has come: to the shop, where it is opened.
+            GlobalData.HintsData.Tutorial11ShouldPlay = true;
+            GlobalData.HintsDS.Save();
+            HostSetup.Boot(_saveDir);
+            TapHole("A free chest is waiting in the shop.");
+            Assert.Equal(WindowID.ShopWindow, HostSetup.OpenWindows()[0].WindowId);
+            TapHole("Open your free chest.");
+            HostSetup.Boot(_saveDir);
+            Assert.True(GlobalData.HintsData.Tutorial12Played);
+            Assert.Null(Guide());
+        }
+
+        [Fact]
+        public void AFinishedTutorialDoesNotRunAgainAfterARestart()
+        {
+            BootOnCampaign();
+            TapHole("Tap the match to play it.");
+            TapHole("Press Play to start the match.");
+
+            HostSetup.Boot(_saveDir);
+            Assert.Empty(HostSetup.OpenWindows());
+            Assert.True(HostSetup.Tap("Season1/Match1"));
+            HostSetup.Wait(1f);
+            Assert.Equal(WindowID.PreLevelWindow, TopWindow().WindowId);
         }
     }
 }
