@@ -61,6 +61,7 @@ namespace Tests
             Engine.Reset();
             GlobalData.StatsData.MatchesPlayed = 1;
             GlobalData.StatsDS.Save();
+            Saves.TutorialsPlayed(_saveDir);
             HostSetup.Boot(_saveDir);
             Assert.Equal(ScreenIDs.CAMPAIGN_SCREEN, Game.ScreenMgr.CurrentScreenID);
         }

@@ -56,6 +56,7 @@ namespace Tests
             Engine.Reset();
             GlobalData.StatsData.MatchesPlayed = matchesPlayed;
             GlobalData.StatsDS.Save();
+            Saves.TutorialsPlayed(_saveDir);
 
             HostSetup.Boot(_saveDir);
             if (prepare != null)

@@ -47,6 +47,7 @@ namespace Tests
             if (!File.Exists(stats))
             {
                 File.WriteAllText(stats, "{\"MatchesPlayed\":1}");
+                Saves.TutorialsPlayed(_saveDir);
             }
             HostSetup.Boot(_saveDir);
             IAPButton.ClearRecords();

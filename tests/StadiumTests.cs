@@ -35,6 +35,7 @@ namespace Tests
             Engine.Reset();
             GlobalData.StatsData.MatchesPlayed = 1;
             GlobalData.StatsDS.Save();
+            Saves.TutorialsPlayed(saveDir);
             HostSetup.Boot(saveDir);
 
             Assert.True(HostSetup.Tap("Navigation/Stadium"));
