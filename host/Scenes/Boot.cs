@@ -58,11 +58,12 @@ namespace Host
 
             var extensions = Ui.Obj("WindowExtensions").AddComponent<WindowExtensions>();
 
+            CoreBoot.AddTimers(root);
             GameObject dailyRewardsObject = Ui.Obj("DailyRewardsManager");
             var dailyRewards = dailyRewardsObject.AddComponent<DailyRewardsManager>();
             dailyRewards.DailyTimer = Ui.Obj("DailyTimer", dailyRewardsObject).AddComponent<TimerController>();
-            dailyRewards.DailyTimer.TimerID = "dailyReward";
-            dailyRewards.DailyRewards = new CurrencyAmount[0];
+            CoreBoot.SetTimerID(dailyRewards.DailyTimer, "dailyReward");
+            DailyRewardsScenes.LoadCalendar(dailyRewards);
 
             var register = root.AddComponent<RegisterScreenAndWindowManagers>();
             register.ScreenManager = screens;

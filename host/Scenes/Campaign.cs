@@ -199,6 +199,7 @@ namespace Host
             scroll.LastLevelPointer = pointer;
             screen.LastLevelPointer = pointer;
             screen.CampaignScrollController = scroll;
+            DailyRewardsScenes.AddLuckyWheelButton(root);
             root.SetActive(true);
         }
 

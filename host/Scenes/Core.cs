@@ -23,7 +23,6 @@ namespace Host
         public static void AddToBoot(GameObject bootRoot)
         {
             AddCurrency(bootRoot);
-            AddTimers(bootRoot);
             AddAds(bootRoot);
             AddMobile(bootRoot);
             AddAnalytics(bootRoot);
@@ -48,7 +47,11 @@ namespace Host
             go.SetActive(true);
         }
 
-        private static void AddTimers(GameObject bootRoot)
+        /// <summary>
+        /// Called from the managers scene: the daily reward timer there reaches TimerManager.Instance
+        /// as it wakes, which must then be the QUAROVIOTimerManager, not an auto-created TimerManager.
+        /// </summary>
+        public static void AddTimers(GameObject bootRoot)
         {
             GameObject go = Inactive("TimerManager", bootRoot);
             Type managerType = GameType("Assets.Scripts.Timers.QUAROVIOTimerManager");
@@ -142,9 +145,19 @@ namespace Host
 
             GameObject go = Inactive(name, parent);
             TimerController timer = (TimerController)go.AddComponent(timerType);
-            timer.TimerID = timerID;
+            SetTimerID(timer, timerID);
             go.SetActive(true);
             return timer;
+        }
+
+        /// <summary>
+        /// The timer's serialized ID, set as a scene holds it: the TimerID setter reads the state at
+        /// once through TimerManager.Instance, which would auto-create a plain TimerManager while the
+        /// scene's own one is not awake yet.
+        /// </summary>
+        public static void SetTimerID(TimerController timer, string timerID)
+        {
+            typeof(TimerController).GetField("_timerID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(timer, timerID);
         }
 
         /// <summary>
