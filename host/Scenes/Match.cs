@@ -494,7 +494,7 @@ namespace Host.Scenes
             var timerObject = Ui.Obj("Timer", window);
             timerObject.SetActive(false);
             controller.SaveGoalTimer = timerObject.AddComponent<TimerController>();
-            controller.SaveGoalTimer.TimerID = SaveGoalTimerID;
+            CoreBoot.SetTimerID(controller.SaveGoalTimer, SaveGoalTimerID);
             timerObject.SetActive(true);
             controller.PriceForOneSave = new CurrencyAmount(CurrencyID.Diamonds, 10);
             window.SetActive(true);
