@@ -69,7 +69,7 @@ namespace Host
             var dailyRewards = dailyRewardsObject.AddComponent<DailyRewardsManager>();
             dailyRewards.DailyTimer = Ui.Obj("DailyTimer", dailyRewardsObject).AddComponent<TimerController>();
             CoreBoot.SetTimerID(dailyRewards.DailyTimer, "dailyReward");
-            dailyRewards.DailyRewards = new CurrencyAmount[0];
+            DailyRewardsScenes.LoadCalendar(dailyRewards);
 
             var register = root.AddComponent<RegisterScreenAndWindowManagers>();
             register.ScreenManager = screens;

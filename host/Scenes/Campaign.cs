@@ -206,6 +206,7 @@ namespace Host
             screen.Tutorial4 = TutorialsBoot.Task("Campaign/T4");
             screen.Tutorial5 = TutorialsBoot.Task("Campaign/T5");
             screen.Tutorial11 = TutorialsBoot.Task("Campaign/T11");
+            DailyRewardsScenes.AddLuckyWheelButton(root);
             root.SetActive(true);
         }
 

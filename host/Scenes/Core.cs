@@ -151,6 +151,16 @@ namespace Host
         }
 
         /// <summary>
+        /// The timer's serialized ID, set as a scene holds it: the TimerID setter reads the state at
+        /// once through TimerManager.Instance, which would auto-create a plain TimerManager while the
+        /// scene's own one is not awake yet.
+        /// </summary>
+        public static void SetTimerID(TimerController timer, string timerID)
+        {
+            typeof(TimerController).GetField("_timerID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(timer, timerID);
+        }
+
+        /// <summary>
         /// Built inactive, so Awake and OnEnable see the fields set up as a scene would have them.
         /// </summary>
         private static GameObject Inactive(string name, GameObject parent)
