@@ -34,11 +34,12 @@ namespace Tests
 
         /// <summary>
         /// A start of the program that opens on the Campaign screen (the first start plays a match: a
-        /// match goes on record and the program starts again), then the Rewards screen through the
-        /// navigation bar.
+        /// match goes on record, the tutorials count as played and the program starts again), then the
+        /// Rewards screen through the navigation bar.
         /// </summary>
         private void StartOnRewards()
         {
+            Saves.TutorialsPlayed(_saveDir);
             HostSetup.Boot(_saveDir);
             if (Game.ScreenMgr.CurrentScreenID == ScreenIDs.LEVEL_SCREEN)
             {

@@ -124,7 +124,7 @@ namespace Host.Scenes
 
             // The shop's free chest is looked up in the wallet's chests: the one the shop names,
             // unless another area has filled the list.
-            SoccerCurrency wallet = SoccerCurrency.SoccerInstance;
+            SoccerCurrency wallet = bootRoot.GetComponentInChildren<SoccerCurrency>(true);
             if (wallet.Chests == null)
             {
                 wallet.Chests = new[] { Resources.Load<Chest>(FreeChestPath) };
