@@ -112,7 +112,7 @@ namespace Host.Scenes
         {
             GameObject slots = Ui.Obj("Slots", root, typeof(RectTransform));
             var groupTimer = Ui.Obj("SlotsTimer", slots).AddComponent<TimerController>();
-            groupTimer.TimerID = SlotsTimerID;
+            CoreBoot.SetTimerID(groupTimer, SlotsTimerID);
             for (int i = 1; i <= TruhlaSO.NumOfSlots; i++)
             {
                 GameObject slotGo = Ui.Obj("Slot" + i, slots, typeof(RectTransform));
@@ -155,7 +155,7 @@ namespace Host.Scenes
         {
             GameObject starGo = Inactive("StarChest", root);
             var star = starGo.AddComponent<ChestStarTimer>();
-            star.TimerID = StarChestTimerID;
+            CoreBoot.SetTimerID(star, StarChestTimerID);
             star.ChestID = ChestID.Gold;
             star.ChestSecondaryID = ChestSecondaryID.Free;
             star.OpenButton = Ui.Button(starGo, "Open", "Open");

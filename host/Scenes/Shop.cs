@@ -108,7 +108,7 @@ namespace Host.Scenes
             GameObject offers = Inactive("OfferManager", bootRoot);
             var manager = offers.AddComponent<OfferManager>();
             manager.SpecialOfferTimer = offers.AddComponent<SpecialOfferTimer>();
-            manager.SpecialOfferTimer.TimerID = SpecialOfferTimerID;
+            CoreBoot.SetTimerID(manager.SpecialOfferTimer, SpecialOfferTimerID);
             manager.SpecialOffers = new List<RewardPack>
             {
                 Pack("StarterPack"),
