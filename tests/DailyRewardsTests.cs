@@ -39,6 +39,7 @@ namespace Tests
             Engine.Reset();
             GlobalData.StatsData.MatchesPlayed = 1;
             GlobalData.StatsDS.Save();
+            Saves.TutorialsPlayed(_saveDir);
             // A new program: the daily reward has not been shown in this session yet.
             GlobalData.DailyRewardsAutoOpened = false;
             HostSetup.Boot(_saveDir);

@@ -175,15 +175,6 @@ namespace Host
             return typeof(Currency).Assembly.GetType(fullName);
         }
 
-        /// <summary>
-        /// The serialized id, as a scene holds it: the TimerID setter would reach TimerManager.Instance
-        /// while the scene is still being built, which makes a plain TimerManager the singleton.
-        /// </summary>
-        public static void SetTimerID(TimerController timer, string timerID)
-        {
-            typeof(TimerController).GetField("_timerID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(timer, timerID);
-        }
-
         private static void SetField(object target, string name, object value)
         {
             target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
