@@ -1,10 +1,12 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Data;
+using Assets.Scripts.Data.Timers;
 using Assets.Scripts.Mobile;
+using Assets.Scripts.Timers;
+using Assets.Scripts.Utils.Analytics;
 using UnityEngine;
 
 namespace Host
@@ -12,8 +14,7 @@ namespace Host
     /// <summary>
     /// The game's services in the main boot objects: the wallet (SoccerCurrency), the ads manager
     /// on Vungle, MobileManager, GAWrapper and SoundModel; the timers (QUAROVIOTimerManager with the
-    /// stadium and lucky wheel timers) go in the managers scene. A class that is not in the build yet is looked up
-    /// by name and left out (its fallback, where there is one, goes in instead).
+    /// stadium and lucky wheel timers) go in the managers scene.
     /// </summary>
     public static class CoreBoot
     {
@@ -35,7 +36,7 @@ namespace Host
         private static void AddCurrency(GameObject bootRoot)
         {
             GameObject go = Inactive("SoccerCurrency", bootRoot);
-            Currency currency = (Currency)go.AddComponent(GameType("Assets.Scripts.Data.SoccerCurrency") ?? typeof(Currency));
+            var currency = go.AddComponent<SoccerCurrency>();
             currency.Definitions = Resources.Load<CurrencyDefinitions>(Currency.DefinitionsResourcePath);
 
             // No currency art exists: each icon is a blank named after its currency.
@@ -45,7 +46,7 @@ namespace Host
                 definition.SmallSprite = Sprite.Placeholder("Currency" + definition.ID + "Small");
             }
             // The chests, looked up by their two IDs (host/Scenes/Chests.cs).
-            ((SoccerCurrency)currency).Chests = Scenes.Chests.LoadChests();
+            currency.Chests = Scenes.Chests.LoadChests();
 
             go.SetActive(true);
         }
@@ -57,16 +58,12 @@ namespace Host
         public static void AddTimers(GameObject bootRoot)
         {
             GameObject go = Inactive("TimerManager", bootRoot);
-            Type managerType = GameType("Assets.Scripts.Timers.QUAROVIOTimerManager");
-            Component manager = go.AddComponent(managerType ?? typeof(TimerManager));
+            var manager = go.AddComponent<QUAROVIOTimerManager>();
             // Active first: the timers below reach it through TimerManager.Instance.
             go.SetActive(true);
 
-            if (managerType != null)
-            {
-                SetField(manager, "StadiumDailyRewardTimer", AddTimer(go, "StadiumDailyRewardTimer", "Assets.Scripts.Timers.StadiumDailyRewardTimer", StadiumDailyRewardTimerID));
-                SetField(manager, "LuckyWheelTimer", AddTimer(go, "LuckyWheelTimer", "Assets.Scripts.Data.Timers.LuckyWheelTimer", LuckyWheelTimerID));
-            }
+            manager.StadiumDailyRewardTimer = AddTimer<StadiumDailyRewardTimer>(go, StadiumDailyRewardTimerID);
+            manager.LuckyWheelTimer = AddTimer<LuckyWheelTimer>(go, LuckyWheelTimerID);
         }
 
         private static void AddAds(GameObject bootRoot)
@@ -80,33 +77,15 @@ namespace Host
 
         private static void AddMobile(GameObject bootRoot)
         {
-            Type mobileType = GameType("Assets.Scripts.Mobile.MobileManager");
-            if (mobileType == null)
-            {
-                return;
-            }
-
             GameObject go = Inactive("MobileManager", bootRoot);
-            Component mobile = go.AddComponent(mobileType);
-            Type notificationsType = GameType("Assets.Scripts.Mobile.NotificationsManager");
-            if (notificationsType != null)
-            {
-                SetField(mobile, "NotificationsManager", ServicesScenes.AddNotificationsManager(go));
-            }
+            go.AddComponent<MobileManager>().NotificationsManager = ServicesScenes.AddNotificationsManager(go);
             go.SetActive(true);
         }
 
         private static void AddAnalytics(GameObject bootRoot)
         {
-            Type wrapperType = GameType("Assets.Scripts.Utils.Analytics.GAWrapper");
-            if (wrapperType == null)
-            {
-                return;
-            }
-
             GameObject go = Inactive("GAWrapper", bootRoot);
-            Component wrapper = go.AddComponent(wrapperType);
-            SetField(wrapper, "GoogleAnalytics", go.AddComponent<GoogleAnalyticsV3>());
+            go.AddComponent<GAWrapper>().GoogleAnalytics = go.AddComponent<GoogleAnalyticsV3>();
             go.SetActive(true);
         }
 
@@ -115,16 +94,10 @@ namespace Host
         /// </summary>
         private static void AddSound(GameObject bootRoot)
         {
-            Type soundType = GameType("Assets.Scripts.Data.SoundModel");
-            if (soundType == null)
-            {
-                return;
-            }
-
             GameObject go = Inactive("SoundModel", bootRoot);
-            Component sound = go.AddComponent(soundType);
-            SetField(sound, "_IgnoreListOnBuild", new List<AudioClip>());
-            foreach (FieldInfo field in soundType.GetFields())
+            var sound = go.AddComponent<SoundModel>();
+            sound._IgnoreListOnBuild = new List<AudioClip>();
+            foreach (FieldInfo field in typeof(SoundModel).GetFields())
             {
                 if (field.FieldType == typeof(AudioClip))
                 {
@@ -138,16 +111,10 @@ namespace Host
 
         #region Helpers
 
-        private static TimerController AddTimer(GameObject parent, string name, string typeName, string timerID)
+        private static T AddTimer<T>(GameObject parent, string timerID) where T : TimerController
         {
-            Type timerType = GameType(typeName);
-            if (timerType == null)
-            {
-                return null;
-            }
-
-            GameObject go = Inactive(name, parent);
-            TimerController timer = (TimerController)go.AddComponent(timerType);
+            GameObject go = Inactive(typeof(T).Name, parent);
+            var timer = go.AddComponent<T>();
             SetTimerID(timer, timerID);
             go.SetActive(true);
             return timer;
@@ -171,16 +138,6 @@ namespace Host
             GameObject go = Ui.Obj(name, parent);
             go.SetActive(false);
             return go;
-        }
-
-        private static Type GameType(string fullName)
-        {
-            return typeof(Currency).Assembly.GetType(fullName);
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
 
         #endregion Helpers
