@@ -11,7 +11,6 @@ using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Dough.View;
 using Assets.Scripts.Core.Graphic;
 using Assets.Scripts.Core.View.Window;
-using Assets.Scripts.Core.View.Window.Animation;
 using Assets.Scripts.Data.ConditionalReward;
 using Assets.Scripts.Graphic.Buttons;
 using Assets.Scripts.Graphic.LeveledCards;
@@ -207,6 +206,14 @@ namespace Host
             scroll.LastLevelPointer = pointer;
             screen.LastLevelPointer = pointer;
             screen.CampaignScrollController = scroll;
+            screen.Tutorial1 = TutorialsBoot.Task("Campaign/T1");
+            screen.Tutorial2 = TutorialsBoot.Task("Campaign/T2");
+            screen.Tutorial3 = TutorialsBoot.Task("Campaign/T3");
+            screen.Tutorial3_1 = TutorialsBoot.Task("Campaign/T3_1");
+            screen.Tutorial4 = TutorialsBoot.Task("Campaign/T4");
+            screen.Tutorial5 = TutorialsBoot.Task("Campaign/T5");
+            screen.Tutorial11 = TutorialsBoot.Task("Campaign/T11");
+            DailyRewardsScenes.AddLuckyWheelButton(root);
             root.SetActive(true);
         }
 
@@ -242,10 +249,6 @@ namespace Host
         {
             var window = Ui.Window<BeforeLevelController>("PreLevelWindow");
             GameObject root = window.gameObject;
-            // Without animation bridges it opens and closes at once; without the controller the
-            // window would not run its close callback (Play starts the match from it).
-            window.AnimationController = root.AddComponent<WindowAnimationController>();
-            window.AnimationController.AnimationBridges = new WindowAnimationBridge[0];
             window.OverlayCurrencies = new[] { CurrencyID.Coins, CurrencyID.Diamonds };
 
             window.WindowTitleText = Ui.Text(root, "Title");
@@ -269,6 +272,9 @@ namespace Host
             window.VideoSabotageButton = Ui.Button(root, "VideoSabotage", "Sabotage (video)");
             window.PlayButton = Ui.Button(root, "PlayButton", "Play");
             window.CloseButton = Ui.Button(root, "CloseButton", "Close");
+            window.Tutorial1 = TutorialsBoot.Task("PreLevel/T1");
+            window.Tutorial2 = TutorialsBoot.Task("PreLevel/T2");
+            window.Tutorial3 = TutorialsBoot.Task("PreLevel/T3_1");
             return root;
         }
 

@@ -108,7 +108,7 @@ namespace Host.Scenes
             GameObject offers = Inactive("OfferManager", bootRoot);
             var manager = offers.AddComponent<OfferManager>();
             manager.SpecialOfferTimer = offers.AddComponent<SpecialOfferTimer>();
-            manager.SpecialOfferTimer.TimerID = SpecialOfferTimerID;
+            CoreBoot.SetTimerID(manager.SpecialOfferTimer, SpecialOfferTimerID);
             manager.SpecialOffers = new List<RewardPack>
             {
                 Pack("StarterPack"),
@@ -124,7 +124,7 @@ namespace Host.Scenes
 
             // The shop's free chest is looked up in the wallet's chests: the one the shop names,
             // unless another area has filled the list.
-            SoccerCurrency wallet = SoccerCurrency.SoccerInstance;
+            SoccerCurrency wallet = bootRoot.GetComponentInChildren<SoccerCurrency>(true);
             if (wallet.Chests == null)
             {
                 wallet.Chests = new[] { Resources.Load<Chest>(FreeChestPath) };
@@ -172,6 +172,8 @@ namespace Host.Scenes
             // A section is 400 units high: a tab is reached within a second.
             shop.ScrollSpeed = 4000;
             shop._shopTutorial = window.AddComponent<TutorialShopWindowController>();
+            shop._shopTutorial.Tutorial12 = TutorialsBoot.Task("Shop/T12");
+            shop._shopTutorial.Tutorial13 = TutorialsBoot.Task("Shop/T13");
 
             // The piggy bank button goes into Content/Foreground.
             GameObject content = Ui.Obj("Content", window, typeof(RectTransform));
@@ -282,7 +284,10 @@ namespace Host.Scenes
             Button button = Ui.Button(parent, data.ProductID);
             var reward = button.gameObject.AddComponent<PurchaseReward>();
             reward.Reward = data.Reward;
-            Amount(button.gameObject, "Amount").SetCurrency(data.Reward);
+            // The text as the prefab holds it: SetCurrency reaches Currency.Instance, which at prefab
+            // registration (before the boot objects) makes a plain Currency the wallet.
+            CurrencyDisplay amount = Amount(button.gameObject, "Amount");
+            amount.TextField.text = amount.GetFormatedValue(data.Reward.Value);
             Purchase(button.gameObject, data.ProductID, reward, "OnPurchaseComplete");
         }
 
@@ -405,6 +410,7 @@ namespace Host.Scenes
             piggy.ClaimButton = Ui.Button(window, "Claim", "Claim");
             piggy.ClaimButton.gameObject.SetActive(false);
             piggy.CloseButton = Ui.Button(window, "Close");
+            piggy.Tutorial14 = TutorialsBoot.Task("PiggyBank/T14");
             return window;
         }
 
