@@ -1,4 +1,5 @@
 using System;
+using Assets.Scripts.Core.View.Window;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -64,6 +65,18 @@ namespace Host
         {
             var go = Obj(name, (Transform)null, typeof(RectTransform), typeof(CanvasGroup));
             return go.AddComponent<T>();
+        }
+    }
+
+    /// <summary>
+    /// The call a window prefab's button makes to its window's CloseWindow (a persistent OnClick
+    /// in the engine's prefab, which code-added listeners are not: they are not copied with it).
+    /// </summary>
+    public class ClickClosesWindow : MonoBehaviour
+    {
+        private void Awake()
+        {
+            GetComponent<Button>().onClick.AddListener(() => GetComponentInParent<ABaseWindowController>().CloseWindow());
         }
     }
 }

@@ -285,7 +285,7 @@ namespace Host
             window.DisablingImage.gameObject.SetActive(false);
 
             window.CloseButton = Ui.Button(root, "Close", "Close");
-            window.CloseButton.gameObject.AddComponent<CloseOnClick>();
+            window.CloseButton.gameObject.AddComponent<ClickClosesWindow>();
             window.Tutorial1 = TutorialsBoot.Task("Upgrade/T4");
             return root;
         }
@@ -301,18 +301,6 @@ namespace Host
         }
 
         #endregion Upgrade window
-
-        /// <summary>
-        /// The prefab's persistent OnClick to its window's CloseWindow: listeners added from code are
-        /// not copied when the prefab is instantiated.
-        /// </summary>
-        public class CloseOnClick : MonoBehaviour
-        {
-            private void Awake()
-            {
-                GetComponent<Button>().onClick.AddListener(() => GetComponentInParent<ABaseWindowController>().CloseWindow());
-            }
-        }
 
         private static void SetField(object target, string name, object value)
         {

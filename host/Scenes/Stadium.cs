@@ -233,16 +233,4 @@ namespace Host.Scenes
         }
         #endregion
     }
-
-    /// <summary>
-    /// The call a window prefab's button makes to its window's CloseWindow (a persistent OnClick
-    /// in the engine's prefab, which code-added listeners are not: they are not copied with it).
-    /// </summary>
-    public class ClickClosesWindow : MonoBehaviour
-    {
-        private void Awake()
-        {
-            GetComponent<Button>().onClick.AddListener(() => GetComponentInParent<ABaseWindowController>().CloseWindow());
-        }
-    }
 }
