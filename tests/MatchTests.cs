@@ -63,6 +63,7 @@ namespace Tests
             {
                 // Back to the kick-off places, the ball at rest.
                 manager.PlayerLeftInteligence.enabled = false;
+                manager.PlayerLeftInteligence.SetBrain(null);
                 manager.PlayerLeftController.ResetObject(new Vector2(0, manager.FloorY));
                 manager.ResetBallPosition();
                 manager.BallController.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
@@ -107,8 +108,23 @@ namespace Tests
             Assert.Null(HostSetup.Find("TouchControls"));
             Assert.NotNull(HostSetup.Find("AIToggle/State/On"));
 
-            // A tie goes on to a golden goal, so the end may come after the clock.
-            Assert.True(RunUntil(() => IsOpen(WindowID.AfterLevelWindow), 300f), "the match did not end");
+            // A tie goes on to a golden goal, so the end may come after the clock; a golden goal
+            // of the opponent opens the save-goal offer, declined here. An overtime that the two
+            // sides leave goalless for a minute is ended by a shot of the right player.
+            float overtimeStart = -1f;
+            Assert.True(RunUntil(() =>
+            {
+                if (manager.PlayingOvertime && overtimeStart < 0f)
+                {
+                    overtimeStart = Time.time;
+                }
+                if (overtimeStart >= 0f && Time.time - overtimeStart > 60f && !IsOpen(WindowID.SaveGoalOfferWindow))
+                {
+                    ShootInto(manager, true);
+                    overtimeStart = Time.time;
+                }
+                return HostSetup.Tap("SaveGoalOfferWindow(Clone)/Close") && false || IsOpen(WindowID.AfterLevelWindow);
+            }, 300f), "the match did not end");
             int left = manager.ScoreLeft;
             int right = manager.ScoreRight;
             Assert.NotEqual(left, right);
@@ -129,7 +145,7 @@ namespace Tests
                 // The chest reveals the rewards; the coins are paid when they are all shown.
                 Assert.True(HostSetup.Tap("Rewards/Chest"));
                 Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow(Clone)/Next") != null, 10f));
-                Assert.NotNull(HostSetup.Find("Rewards/List/CurrencyReward/Value"));
+                Assert.NotNull(HostSetup.Find("Rewards/List/CurrencyReward(Clone)/Value"));
                 Assert.True(Currency.Instance.GetCurrency(CurrencyID.Coins) > coinsBefore);
                 Assert.Equal(stars, Enumerable.Range(1, 3).Count(i => HostSetup.Find("Stars/Star" + i) != null));
             }
