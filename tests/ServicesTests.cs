@@ -7,6 +7,7 @@ using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Mobile;
+using Assets.Scripts.Screens.LevelScreen;
 using Assets.Scripts.Timers;
 using Assets.SimpleAndroidNotifications;
 using Host;
@@ -54,11 +55,10 @@ namespace Tests
             Assert.Equal(ScreenIDs.CAMPAIGN_SCREEN, Game.ScreenMgr.CurrentScreenID);
         }
 
-        /// <summary>The settings window, as the screens' OpenWindowButton opens it.</summary>
+        /// <summary>The settings window, opened by the Campaign screen's Settings button.</summary>
         private static void OpenSettings()
         {
-            Game.WindowMgr.OpenWindow(WindowID.GlobalSettingsWindow);
-            HostSetup.Wait(1f);
+            Tap("CampaignScreen/Settings");
             Assert.True(IsOpen(WindowID.GlobalSettingsWindow));
         }
 
@@ -98,21 +98,45 @@ namespace Tests
             Assert.Equal("Nastavení", TextOf(Settings + "/Title"));
         }
 
+        /// <summary>A touch button of the match (found also while a window covers it).</summary>
+        private static RectTransform TouchButton(string name)
+        {
+            return (RectTransform)UnityEngine.Object.FindObjectOfType<LevelTouchControls>().transform.Find(name);
+        }
+
+        /// <summary>
+        /// ctrl_2 (Resources/Match/Controls) puts moving on the right and jumping and kicking on the
+        /// left; ctrl_1 the other way round.
+        /// </summary>
         [Fact]
-        public void PickingAControlSchemeSavesItAndTellsTheListeners()
+        public void APickedControlSchemeLaysOutTheMatchControls()
         {
             BootOnCampaign();
-            string told = null;
-            GlobalData.ApplicationData.SignalOnControlTypeChange.AddListener(id => told = id);
             OpenSettings();
-
             Tap(Settings + "/Controls");
             Assert.True(IsOpen(WindowID.ControlsWindow));
             Tap("ControlsWindow(Clone)/ctrl_2");
+            Tap("ControlsWindow(Clone)/Close");
+            Tap(Settings + "/Close");
 
-            Assert.Equal("ctrl_2", told);
+            Tap("Season1/Match1");
+            Tap("PlayButton");
+            HostSetup.Wait(2f);
+            Assert.Equal(ScreenIDs.LEVEL_SCREEN, Game.ScreenMgr.CurrentScreenID);
+            Assert.Equal(new Vector2(1, 0), TouchButton("Left").anchorMin);
+            Assert.Equal(new Vector2(-280, 100), TouchButton("Left").anchoredPosition);
+            Assert.Equal(new Vector2(0, 0), TouchButton("Kick").anchorMin);
+
+            // Changed during the match, through its settings: the buttons move at once.
+            Tap("Canvas/Options");
+            Tap("LevelSettingsWindow(Clone)/Controls");
+            Tap("ControlsWindow(Clone)/ctrl_1");
+            Assert.Equal(new Vector2(0, 0), TouchButton("Left").anchorMin);
+            Assert.Equal(new Vector2(100, 100), TouchButton("Left").anchoredPosition);
+            Assert.Equal(new Vector2(1, 0), TouchButton("Kick").anchorMin);
+
             HostSetup.Boot(_saveDir);
-            Assert.Equal("ctrl_2", GlobalData.ApplicationData.ControlType);
+            Assert.Equal("ctrl_1", GlobalData.ApplicationData.ControlType);
         }
 
         [Fact]

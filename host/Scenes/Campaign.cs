@@ -207,6 +207,7 @@ namespace Host
             screen.Tutorial5 = TutorialsBoot.Task("Campaign/T5");
             screen.Tutorial11 = TutorialsBoot.Task("Campaign/T11");
             DailyRewardsScenes.AddLuckyWheelButton(root);
+            Ui.Button(root, "Settings", "Settings").gameObject.AddComponent<OpenWindowButton>().WindowID = WindowID.GlobalSettingsWindow;
             root.SetActive(true);
         }
 

@@ -368,7 +368,7 @@ namespace Host.Scenes
 
             var controls = Ui.Add<LevelTouchControls>("TouchControls", canvas);
             controls.PlayerController = right;
-            controls.Presets = new ControlsPreset[0];
+            controls.Presets = Array.ConvertAll(ServicesScenes.ControlSchemes, id => Resources.Load<ControlsPreset>("Match/Controls/" + id));
             controls.LeftButton = TouchButton(controls.gameObject, "Left", "Horz1", -1, null);
             controls.RightButton = TouchButton(controls.gameObject, "Right", "Horz1", 1, null);
             controls.JumpButton = TouchButton(controls.gameObject, "Jump", null, 0, "Jump1");
