@@ -8,6 +8,7 @@ using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Mobile;
 using Assets.Scripts.Screens.LevelScreen;
+using Assets.Scripts.SoccerMatchManager;
 using Assets.Scripts.Timers;
 using Assets.SimpleAndroidNotifications;
 using Host;
@@ -44,11 +45,12 @@ namespace Tests
         }
 
         /// <summary>A start with a match on record, so the game opens on the Campaign screen.</summary>
-        private void BootOnCampaign()
+        private void BootOnCampaign(int matchesPlayed = 1, int scoredGoals = 0)
         {
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", _saveDir);
             Engine.Reset();
-            GlobalData.StatsData.MatchesPlayed = 1;
+            GlobalData.StatsData.MatchesPlayed = matchesPlayed;
+            GlobalData.StatsData.ScoredGoals = scoredGoals;
             GlobalData.StatsDS.Save();
             Saves.TutorialsPlayed(_saveDir);
             HostSetup.Boot(_saveDir);
@@ -60,6 +62,25 @@ namespace Tests
         {
             Tap("CampaignScreen/Settings");
             Assert.True(IsOpen(WindowID.GlobalSettingsWindow));
+        }
+
+        /// <summary>The first campaign match, from its tile on the Campaign screen, at its kick-off.</summary>
+        private static MatchManager PlayFirstMatch()
+        {
+            Tap("Season1/Match1");
+            Tap("PlayButton");
+            MatchManager manager = UnityEngine.Object.FindObjectOfType<MatchManager>();
+            Assert.True(Engine.RunUntil(() => manager.CurrentState == MatchManager.MatchState.Playing, 5f));
+            return manager;
+        }
+
+        /// <summary>Ends the match with that score (the clock run out) and waits for the after-level window.</summary>
+        private static void EndMatch(MatchManager manager, int left, int right)
+        {
+            manager.ScoreLeft = left;
+            manager.ScoreRight = right;
+            manager.CurrentTime = manager.MatchLength;
+            Assert.True(Engine.RunUntil(() => IsOpen(WindowID.AfterLevelWindow), 5f));
         }
 
         private static bool IsOpen(WindowID id)
@@ -119,10 +140,7 @@ namespace Tests
             Tap("ControlsWindow(Clone)/Close");
             Tap(Settings + "/Close");
 
-            Tap("Season1/Match1");
-            Tap("PlayButton");
-            HostSetup.Wait(2f);
-            Assert.Equal(ScreenIDs.LEVEL_SCREEN, Game.ScreenMgr.CurrentScreenID);
+            PlayFirstMatch();
             Assert.Equal(new Vector2(1, 0), TouchButton("Left").anchorMin);
             Assert.Equal(new Vector2(-280, 100), TouchButton("Left").anchoredPosition);
             Assert.Equal(new Vector2(0, 0), TouchButton("Kick").anchorMin);
@@ -137,6 +155,24 @@ namespace Tests
 
             HostSetup.Boot(_saveDir);
             Assert.Equal("ctrl_1", GlobalData.ApplicationData.ControlType);
+        }
+
+        /// <summary>Goals10 (Resources/Achievements) needs ten goals scored in all; FirstWin a win.</summary>
+        [Fact]
+        public void AnAchievementUnlocksAfterTheMatchThatMeetsIt()
+        {
+            BootOnCampaign(scoredGoals: 9);
+            MatchManager manager = PlayFirstMatch();
+            Assert.False(Game.AchievementsMgr.GetAchievement("Goals10").Unlocked);
+
+            EndMatch(manager, 2, 1);
+            Assert.Equal(10, GlobalData.StatsData.ScoredGoals);
+            Assert.True(Game.AchievementsMgr.GetAchievement("Goals10").Unlocked);
+            Assert.False(Game.AchievementsMgr.GetAchievement("FirstWin").Unlocked);
+
+            HostSetup.Boot(_saveDir);
+            Assert.True(Game.AchievementsMgr.GetAchievement("Goals10").Unlocked);
+            Assert.Single(Game.AchievementsMgr.UnlockedAchievements);
         }
 
         [Fact]
