@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Core;
+using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
@@ -64,11 +65,18 @@ namespace Tests
             Assert.True(IsOpen(WindowID.GlobalSettingsWindow));
         }
 
-        /// <summary>The first campaign match, from its tile on the Campaign screen, at its kick-off.</summary>
-        private static MatchManager PlayFirstMatch()
+        /// <summary>
+        /// The first campaign match, from its tile on the Campaign screen, at its kick-off; with
+        /// lobKickIntro the intro shown while the second match is the latest is closed first.
+        /// </summary>
+        private static MatchManager PlayFirstMatch(bool lobKickIntro = false)
         {
             Tap("Season1/Match1");
             Tap("PlayButton");
+            if (lobKickIntro)
+            {
+                Assert.True(Engine.RunUntil(() => HostSetup.Tap("TutorialAnimWindow(Clone)/Ok"), 5f));
+            }
             MatchManager manager = UnityEngine.Object.FindObjectOfType<MatchManager>();
             Assert.True(Engine.RunUntil(() => manager.CurrentState == MatchManager.MatchState.Playing, 5f));
             return manager;
@@ -173,6 +181,63 @@ namespace Tests
             HostSetup.Boot(_saveDir);
             Assert.True(Game.AchievementsMgr.GetAchievement("Goals10").Unlocked);
             Assert.Single(Game.AchievementsMgr.UnlockedAchievements);
+        }
+
+        /// <summary>
+        /// Opens the reward chest of a won match and waits until all its rewards are shown and the
+        /// window asks to rate the app or counts down to the next match.
+        /// </summary>
+        private static void RevealRewards()
+        {
+            Tap("Rewards/Chest");
+            Assert.True(Engine.RunUntil(() => IsOpen(WindowID.RateAppWindow) || HostSetup.Find("AfterLevelWindow(Clone)/CountDown") != null, 10f));
+        }
+
+        /// <summary>From the 12th match on (RateAppUtils); the reward is Resources/Windows/RateAppWindow.</summary>
+        [Fact]
+        public void AWinByTwoOffersTheRateWindowWhoseRewardComesWithTheStoreLink()
+        {
+            BootOnCampaign(matchesPlayed: 12);
+            EndMatch(PlayFirstMatch(), 0, 2);
+            RevealRewards();
+            Assert.True(IsOpen(WindowID.RateAppWindow));
+            Assert.Equal("10 Diamonds", TextOf("RateAppWindow(Clone)/Reward"));
+            long diamonds = Currency.Instance.GetCurrency(CurrencyID.Diamonds);
+
+            Tap("RateAppWindow(Clone)/Rate");
+            Assert.False(IsOpen(WindowID.RateAppWindow));
+            Assert.Equal(diamonds + 10, Currency.Instance.GetCurrency(CurrencyID.Diamonds));
+            Assert.Equal(new[] { "market://details?id=com.example.puppetgame" }, Application.OpenedURLs);
+
+            // Rated once: a win by two after a restart asks no more.
+            HostSetup.Boot(_saveDir);
+            EndMatch(PlayFirstMatch(true), 0, 2);
+            RevealRewards();
+            Assert.False(IsOpen(WindowID.RateAppWindow));
+        }
+
+        [Fact]
+        public void AWinByOneOffersNoRateWindow()
+        {
+            BootOnCampaign(matchesPlayed: 12);
+            EndMatch(PlayFirstMatch(), 1, 2);
+            RevealRewards();
+            Assert.False(IsOpen(WindowID.RateAppWindow));
+        }
+
+        /// <summary>The after-level video (from the 2nd match on) pays Resources/Match/AfterLevelVideo.</summary>
+        [Fact]
+        public void TheAfterLevelVideoPaysItsReward()
+        {
+            BootOnCampaign(matchesPlayed: 2);
+            EndMatch(PlayFirstMatch(), 0, 1);
+            RevealRewards();
+            long coins = Currency.Instance.GetCurrency(CurrencyID.Coins);
+
+            Tap("VideoReward/Video");
+            Assert.True(Engine.RunUntil(() => HostSetup.Find("VideoReward/Reward") != null, 5f));
+            Assert.Null(HostSetup.Find("VideoReward/Video"));
+            Assert.Equal(coins + 50, Currency.Instance.GetCurrency(CurrencyID.Coins));
         }
 
         [Fact]

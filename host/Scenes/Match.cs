@@ -10,6 +10,7 @@ using Assets.Scripts.Core.Dough.View;
 using Assets.Scripts.Core.Graphic;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Data;
+using Assets.Scripts.Data.ConditionalReward;
 using Assets.Scripts.Graphic;
 using Assets.Scripts.Mobile;
 using Assets.Scripts.Core;
@@ -643,6 +644,7 @@ namespace Host.Scenes
             video.VideoButton = Ui.Button(videoObject, "Video", "Watch video");
             video.CurrencyDisplay = CurrencyDisplay(videoObject, "Reward");
             video.DefaultMultirewardID = "AfterLevelVideo";
+            video.MultiReward = Resources.Load<MultiReward>("Match/AfterLevelVideo");
             video.NumOfMatchesRequired = 2;
             rewards.AfterLevelVideoReward = video;
 
