@@ -90,7 +90,7 @@ namespace Host
             window.CreditsButton = Ui.Button(root, "Credits", "Credits");
             NotificationToggle<DailyRewardNotificationToggle>(root, "DailyRewardNotifications");
             NotificationToggle<StadiumNotificationToggle>(root, "StadiumNotifications");
-            CloseButton(root, window);
+            CloseButton(root);
             return root;
         }
 
@@ -109,7 +109,7 @@ namespace Host
             }
             window.LanguageButtonGameObjects = buttons.ToArray();
             window.Selection = Ui.Image(root, "Selection").rectTransform;
-            CloseButton(root, window);
+            CloseButton(root);
             return root;
         }
 
@@ -127,7 +127,7 @@ namespace Host
             window.ControlsButtonGameObjects = buttons.ToArray();
             window.ControlButtonsIds = (string[])ControlSchemes.Clone();
             window.Selection = Ui.Image(root, "Selection").rectTransform;
-            CloseButton(root, window);
+            CloseButton(root);
             return root;
         }
 
@@ -136,7 +136,7 @@ namespace Host
         {
             var window = Ui.Window<DefaultWindowController>("CreditsWindow");
             Ui.Text(window.gameObject, "Credits", "Credits");
-            CloseButton(window.gameObject, window);
+            CloseButton(window.gameObject);
             return window.gameObject;
         }
 
@@ -172,9 +172,9 @@ namespace Host
             button.gameObject.AddComponent<T>().ToglImage = image;
         }
 
-        private static void CloseButton(GameObject parent, ABaseWindowController window)
+        private static void CloseButton(GameObject parent)
         {
-            Ui.Button(parent, "Close").gameObject.AddComponent<CloseOnClick>().Window = window;
+            Ui.Button(parent, "Close").gameObject.AddComponent<ClickClosesWindow>();
         }
 
         private static void SetField(object target, string name, object value)
@@ -183,17 +183,6 @@ namespace Host
         }
 
         // ------------------------------------------------------------------ events set in the prefabs
-
-        /// <summary>The close button's click event: the window's CloseWindow.</summary>
-        public class CloseOnClick : MonoBehaviour
-        {
-            public ABaseWindowController Window;
-
-            private void Awake()
-            {
-                GetComponent<Button>().onClick.AddListener(Window.CloseWindow);
-            }
-        }
 
         /// <summary>The sound (or music) toggle's value event: SoundModel's SetIsSoundEnabled (SetIsMusicEnabled).</summary>
         public class SoundToggleCalls : MonoBehaviour
