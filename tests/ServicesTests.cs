@@ -2,11 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Core;
+using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Mobile;
+using Assets.Scripts.Screens.LevelScreen;
+using Assets.Scripts.SoccerMatchManager;
 using Assets.Scripts.Timers;
 using Assets.SimpleAndroidNotifications;
 using Host;
@@ -43,23 +46,49 @@ namespace Tests
         }
 
         /// <summary>A start with a match on record, so the game opens on the Campaign screen.</summary>
-        private void BootOnCampaign()
+        private void BootOnCampaign(int matchesPlayed = 1, int scoredGoals = 0)
         {
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", _saveDir);
             Engine.Reset();
-            GlobalData.StatsData.MatchesPlayed = 1;
+            GlobalData.StatsData.MatchesPlayed = matchesPlayed;
+            GlobalData.StatsData.ScoredGoals = scoredGoals;
             GlobalData.StatsDS.Save();
             Saves.TutorialsPlayed(_saveDir);
             HostSetup.Boot(_saveDir);
             Assert.Equal(ScreenIDs.CAMPAIGN_SCREEN, Game.ScreenMgr.CurrentScreenID);
         }
 
-        /// <summary>The settings window, as the screens' OpenWindowButton opens it.</summary>
+        /// <summary>The settings window, opened by the Campaign screen's Settings button.</summary>
         private static void OpenSettings()
         {
-            Game.WindowMgr.OpenWindow(WindowID.GlobalSettingsWindow);
-            HostSetup.Wait(1f);
+            Tap("CampaignScreen/Settings");
             Assert.True(IsOpen(WindowID.GlobalSettingsWindow));
+        }
+
+        /// <summary>
+        /// The first campaign match, from its tile on the Campaign screen, at its kick-off; with
+        /// lobKickIntro the intro shown while the second match is the latest is closed first.
+        /// </summary>
+        private static MatchManager PlayFirstMatch(bool lobKickIntro = false)
+        {
+            Tap("Season1/Match1");
+            Tap("PlayButton");
+            if (lobKickIntro)
+            {
+                Assert.True(Engine.RunUntil(() => HostSetup.Tap("TutorialAnimWindow(Clone)/Ok"), 5f));
+            }
+            MatchManager manager = UnityEngine.Object.FindObjectOfType<MatchManager>();
+            Assert.True(Engine.RunUntil(() => manager.CurrentState == MatchManager.MatchState.Playing, 5f));
+            return manager;
+        }
+
+        /// <summary>Ends the match with that score (the clock run out) and waits for the after-level window.</summary>
+        private static void EndMatch(MatchManager manager, int left, int right)
+        {
+            manager.ScoreLeft = left;
+            manager.ScoreRight = right;
+            manager.CurrentTime = manager.MatchLength;
+            Assert.True(Engine.RunUntil(() => IsOpen(WindowID.AfterLevelWindow), 5f));
         }
 
         private static bool IsOpen(WindowID id)
@@ -98,21 +127,117 @@ namespace Tests
             Assert.Equal("Nastavení", TextOf(Settings + "/Title"));
         }
 
+        /// <summary>A touch button of the match (found also while a window covers it).</summary>
+        private static RectTransform TouchButton(string name)
+        {
+            return (RectTransform)UnityEngine.Object.FindObjectOfType<LevelTouchControls>().transform.Find(name);
+        }
+
+        /// <summary>
+        /// ctrl_2 (Resources/Match/Controls) puts moving on the right and jumping and kicking on the
+        /// left; ctrl_1 the other way round.
+        /// </summary>
         [Fact]
-        public void PickingAControlSchemeSavesItAndTellsTheListeners()
+        public void APickedControlSchemeLaysOutTheMatchControls()
         {
             BootOnCampaign();
-            string told = null;
-            GlobalData.ApplicationData.SignalOnControlTypeChange.AddListener(id => told = id);
             OpenSettings();
-
             Tap(Settings + "/Controls");
             Assert.True(IsOpen(WindowID.ControlsWindow));
             Tap("ControlsWindow(Clone)/ctrl_2");
+            Tap("ControlsWindow(Clone)/Close");
+            Tap(Settings + "/Close");
 
-            Assert.Equal("ctrl_2", told);
+            PlayFirstMatch();
+            Assert.Equal(new Vector2(1, 0), TouchButton("Left").anchorMin);
+            Assert.Equal(new Vector2(-280, 100), TouchButton("Left").anchoredPosition);
+            Assert.Equal(new Vector2(0, 0), TouchButton("Kick").anchorMin);
+
+            // Changed during the match, through its settings: the buttons move at once.
+            Tap("Canvas/Options");
+            Tap("LevelSettingsWindow(Clone)/Controls");
+            Tap("ControlsWindow(Clone)/ctrl_1");
+            Assert.Equal(new Vector2(0, 0), TouchButton("Left").anchorMin);
+            Assert.Equal(new Vector2(100, 100), TouchButton("Left").anchoredPosition);
+            Assert.Equal(new Vector2(1, 0), TouchButton("Kick").anchorMin);
+
             HostSetup.Boot(_saveDir);
-            Assert.Equal("ctrl_2", GlobalData.ApplicationData.ControlType);
+            Assert.Equal("ctrl_1", GlobalData.ApplicationData.ControlType);
+        }
+
+        /// <summary>Goals10 (Resources/Achievements) needs ten goals scored in all; FirstWin a win.</summary>
+        [Fact]
+        public void AnAchievementUnlocksAfterTheMatchThatMeetsIt()
+        {
+            BootOnCampaign(scoredGoals: 9);
+            MatchManager manager = PlayFirstMatch();
+            Assert.False(Game.AchievementsMgr.GetAchievement("Goals10").Unlocked);
+
+            EndMatch(manager, 2, 1);
+            Assert.Equal(10, GlobalData.StatsData.ScoredGoals);
+            Assert.True(Game.AchievementsMgr.GetAchievement("Goals10").Unlocked);
+            Assert.False(Game.AchievementsMgr.GetAchievement("FirstWin").Unlocked);
+
+            HostSetup.Boot(_saveDir);
+            Assert.True(Game.AchievementsMgr.GetAchievement("Goals10").Unlocked);
+            Assert.Single(Game.AchievementsMgr.UnlockedAchievements);
+        }
+
+        /// <summary>
+        /// Opens the reward chest of a won match and waits until all its rewards are shown and the
+        /// window asks to rate the app or counts down to the next match.
+        /// </summary>
+        private static void RevealRewards()
+        {
+            Tap("Rewards/Chest");
+            Assert.True(Engine.RunUntil(() => IsOpen(WindowID.RateAppWindow) || HostSetup.Find("AfterLevelWindow(Clone)/CountDown") != null, 10f));
+        }
+
+        /// <summary>From the 12th match on (RateAppUtils); the reward is Resources/Windows/RateAppWindow.</summary>
+        [Fact]
+        public void AWinByTwoOffersTheRateWindowWhoseRewardComesWithTheStoreLink()
+        {
+            BootOnCampaign(matchesPlayed: 12);
+            EndMatch(PlayFirstMatch(), 0, 2);
+            RevealRewards();
+            Assert.True(IsOpen(WindowID.RateAppWindow));
+            Assert.Equal("10 Diamonds", TextOf("RateAppWindow(Clone)/Reward"));
+            long diamonds = Currency.Instance.GetCurrency(CurrencyID.Diamonds);
+
+            Tap("RateAppWindow(Clone)/Rate");
+            Assert.False(IsOpen(WindowID.RateAppWindow));
+            Assert.Equal(diamonds + 10, Currency.Instance.GetCurrency(CurrencyID.Diamonds));
+            Assert.Equal(new[] { "market://details?id=com.example.puppetgame" }, Application.OpenedURLs);
+
+            // Rated once: a win by two after a restart asks no more.
+            HostSetup.Boot(_saveDir);
+            EndMatch(PlayFirstMatch(true), 0, 2);
+            RevealRewards();
+            Assert.False(IsOpen(WindowID.RateAppWindow));
+        }
+
+        [Fact]
+        public void AWinByOneOffersNoRateWindow()
+        {
+            BootOnCampaign(matchesPlayed: 12);
+            EndMatch(PlayFirstMatch(), 1, 2);
+            RevealRewards();
+            Assert.False(IsOpen(WindowID.RateAppWindow));
+        }
+
+        /// <summary>The after-level video (from the 2nd match on) pays Resources/Match/AfterLevelVideo.</summary>
+        [Fact]
+        public void TheAfterLevelVideoPaysItsReward()
+        {
+            BootOnCampaign(matchesPlayed: 2);
+            EndMatch(PlayFirstMatch(), 0, 1);
+            RevealRewards();
+            long coins = Currency.Instance.GetCurrency(CurrencyID.Coins);
+
+            Tap("VideoReward/Video");
+            Assert.True(Engine.RunUntil(() => HostSetup.Find("VideoReward/Reward") != null, 5f));
+            Assert.Null(HostSetup.Find("VideoReward/Video"));
+            Assert.Equal(coins + 50, Currency.Instance.GetCurrency(CurrencyID.Coins));
         }
 
         [Fact]
