@@ -297,7 +297,7 @@ namespace Host
             return objective;
         }
 
-        private static BoostButtonController BuildBoostButton(GameObject parent, string name)
+        internal static BoostButtonController BuildBoostButton(GameObject parent, string name)
         {
             var boost = Ui.Add<BoostButtonController>(name, parent);
             boost.ButtonComponent = boost.gameObject.AddComponent<Button>();
@@ -309,9 +309,14 @@ namespace Host
         }
 
         /// <summary>A line-up: four slots (attacker, midfielder, defender, goalkeeper) moved between four containers.</summary>
-        private static BeforeLevelTeamController BuildTeam(GameObject parent, string name, bool enemy)
+        internal static BeforeLevelTeamController BuildTeam(GameObject parent, string name, bool enemy)
         {
-            var team = Ui.Add<BeforeLevelTeamController>(name, parent);
+            return BuildTeam<BeforeLevelTeamController>(parent, name, enemy);
+        }
+
+        internal static T BuildTeam<T>(GameObject parent, string name, bool enemy) where T : BeforeLevelTeamController
+        {
+            var team = Ui.Add<T>(name, parent);
             team.EnemyTeam = enemy;
             var stats = Ui.Add<TeamStats>("TeamStats", team.gameObject);
             stats.AttackValue = Ui.Text(stats.gameObject, "Attack");

@@ -4,12 +4,15 @@ using System.IO;
 using Assets.ExternalAssets.DorlaVia.CupSystem.League;
 using Assets.ExternalAssets.DorlaVia.CupSystem.League.Display;
 using Assets.Scripts.AI.Soccer;
+using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Dough.View;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Objects.Chests;
 using Assets.Scripts.Screens.ChampionshipScreen;
 using Assets.Scripts.SoccerMatchManager;
+using Assets.Scripts.Objects.Branka;
 using Assets.Scripts.Windows;
+using Assets.Scripts.Windows.BeforeLevel;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -52,7 +55,13 @@ namespace Host.Scenes
 
         private static LeagueLevelPreset LoadPreset(string name)
         {
-            return Resources.Load<LeagueLevelPreset>(CupPath + name);
+            var preset = Resources.Load<LeagueLevelPreset>(CupPath + name);
+            // The cup presets name no power-ups of their own: the match's preset serves them all.
+            if (preset.PowerUpPreset == null)
+            {
+                preset.PowerUpPreset = Match.LoadPowerUpPreset();
+            }
+            return preset;
         }
         #endregion
 
@@ -197,6 +206,84 @@ namespace Host.Scenes
             setup.YesTerm.Term = "Common/Yes";
             setup.NoTerm.Term = "Common/No";
             return setup;
+        }
+        #endregion
+
+        #region Windows
+        /// <summary>
+        /// Before a cup match: both teams with their names and icons (the opponent's line-up filled
+        /// by the cup), the goal heights, switch player, boost, sabotage, Play and Close. The
+        /// line-ups and buttons are the PreLevelWindow's.
+        /// </summary>
+        [WindowPrefab(WindowID.BeforeLevelChampionship)]
+        public static GameObject BuildBeforeLevel()
+        {
+            var window = Ui.Window<BeforeLevelChampionshipController>("BeforeLevelChampionship");
+            GameObject root = window.gameObject;
+            window.OverlayCurrencies = new[] { CurrencyID.Coins, CurrencyID.Diamonds };
+
+            window.OpponentIcon = Ui.Image(root, "OpponentIcon");
+            window.OpponentTeamNameText = Ui.Text(root, "OpponentName");
+            window.PlayerIcon = Ui.Image(root, "PlayerIcon");
+            window.PlayerTeamNameText = Ui.Text(root, "PlayerName");
+            window.OpponentTeam = CampaignScenes.BuildTeam<BeforeLevelTeamControllerChampionship>(root, "OpponentTeam", true);
+            window.PlayerTeam = CampaignScenes.BuildTeam(root, "PlayerTeam", false);
+            window.LeftBrankaUIController = Ui.Add<BrankaUIController>("LeftBranka", root);
+            window.RightBrankaUIController = Ui.Add<BrankaUIController>("RightBranka", root);
+            window.OppoonentTeamQualityText = Ui.Text(root, "OpponentQuality");
+            window.PlayerTeamQualityText = Ui.Text(root, "PlayerQuality");
+            window.ExplosionParticle = Ui.Obj("Explosion", root, typeof(RectTransform));
+            window.ExplosionParticle.SetActive(false);
+
+            window.SwitchPlayerButton = Ui.Button(root, "SwitchPlayer", "Switch");
+            window.BoostButton = CampaignScenes.BuildBoostButton(root, "Boost");
+            window.SabotageButton = CampaignScenes.BuildBoostButton(root, "Sabotage");
+            window.VideoSabotageButton = Ui.Button(root, "VideoSabotage", "Sabotage (video)");
+            window.PlayButton = Ui.Button(root, "PlayButton", "Play");
+            window.CloseButton = Ui.Button(root, "CloseButton", "Close");
+            return root;
+        }
+
+        /// <summary>
+        /// After a cup match: both teams and the score, the match bonuses, the rewards (the match's
+        /// coins, at the cup's end the place reward and, for the winner, the victory chest), then
+        /// Next back to the Championship screen. The rewards row and buttons are the AfterLevelWindow's.
+        /// </summary>
+        [WindowPrefab(WindowID.AfterLevelChampionship)]
+        public static GameObject BuildAfterLevel()
+        {
+            var window = Ui.Window<AfterLevelChampionshipController>("AfterLevelChampionship");
+            GameObject root = window.gameObject;
+            // Built inactive, so the parts wake with their references set.
+            root.SetActive(false);
+
+            window.LeftTeamIcon = Ui.Image(root, "LeftTeamIcon");
+            window.LeftTeamText = Ui.Text(root, "LeftTeam");
+            window.ScoreBackground = Ui.Image(root, "ScoreBackground");
+            window.ScoreText = Ui.Text(root, "Score");
+            window.RightTeamIcon = Ui.Image(root, "RightTeamIcon");
+            window.RightTeamText = Ui.Text(root, "RightTeam");
+            window.VictoryTerm = Match.ColoredTerm("AfterLevel/Victory");
+            window.DrawTerm = Match.ColoredTerm("AfterLevel/Draw");
+            window.DefeatTerm = Match.ColoredTerm("AfterLevel/Defeat");
+            window.AfterLevelBonusDisplay = Match.BuildBonus(root);
+
+            window.RewardsText = Ui.Text(root, "RewardsText", "Rewards");
+            window.RewardsDisplay = Match.BuildRewards(root);
+
+            window.DoubleButton = Match.AnimatedButton(root, "Double", null);
+            Ui.Text(window.DoubleButton.gameObject, "Text", "x2");
+            window.NextButton = Match.AnimatedButton(root, "Next", "AfterLevel/NextMatch");
+            window.SpecialOfferButton = Match.AnimatedButton(root, "SpecialOffer", "AfterLevel/SpecialOffer");
+            window.CountDownLocalize = Match.LocalizedText(root, "CountDown");
+            window.CountDownNumberText = Ui.Text(window.CountDownLocalize.gameObject, "Number");
+
+            window.Particles = Ui.Obj("Particles", root);
+            window.Particles.SetActive(false);
+            window.TrainerToggler = Match.Toggler(root, "Trainer");
+
+            root.SetActive(true);
+            return root;
         }
         #endregion
     }

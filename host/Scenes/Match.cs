@@ -602,7 +602,7 @@ namespace Host.Scenes
             return objective;
         }
 
-        private static AfterLevelBonusDisplay BuildBonus(GameObject window)
+        internal static AfterLevelBonusDisplay BuildBonus(GameObject window)
         {
             var bonus = Ui.Add<AfterLevelBonusDisplay>("Bonus", window);
             bonus.GoalsText = Ui.Text(bonus.gameObject, "Goals");
@@ -619,7 +619,7 @@ namespace Host.Scenes
         /// after another, then the video reward. The card and currency entries are copied from
         /// the inactive templates.
         /// </summary>
-        private static CardRewardsDisplay BuildRewards(GameObject window)
+        internal static CardRewardsDisplay BuildRewards(GameObject window)
         {
             var rewards = Ui.Add<CardRewardsDisplay>("Rewards", window);
             GameObject go = rewards.gameObject;
@@ -665,7 +665,7 @@ namespace Host.Scenes
             return child;
         }
 
-        private static Localize LocalizedText(GameObject parent, string name)
+        internal static Localize LocalizedText(GameObject parent, string name)
         {
             var text = Ui.Text(parent, name);
             return text.gameObject.AddComponent<Localize>();
@@ -681,7 +681,7 @@ namespace Host.Scenes
         /// <summary>
         /// A button that appears with an animation (the window waits for its current state).
         /// </summary>
-        private static Button AnimatedButton(GameObject parent, string name, string term)
+        internal static Button AnimatedButton(GameObject parent, string name, string term)
         {
             var button = term != null ? LocalizedButton(parent, name, term) : Ui.Button(parent, name);
             button.gameObject.AddComponent<Animator>();
@@ -699,7 +699,7 @@ namespace Host.Scenes
         /// <summary>
         /// A state shown by which of its two children is active.
         /// </summary>
-        private static ToggleGameObject Toggler(GameObject parent, string name, string on = "On", string off = "Off")
+        internal static ToggleGameObject Toggler(GameObject parent, string name, string on = "On", string off = "Off")
         {
             var toggler = Ui.Add<ToggleGameObject>(name, parent);
             toggler.OnObject = Ui.Obj(on, toggler.gameObject, typeof(RectTransform));
@@ -713,7 +713,7 @@ namespace Host.Scenes
             return new I2TermSelector { Term = term };
         }
 
-        private static I2ColoredTermSelector ColoredTerm(string term)
+        internal static I2ColoredTermSelector ColoredTerm(string term)
         {
             return new I2ColoredTermSelector { Term = term };
         }
