@@ -217,19 +217,20 @@ namespace Tests
                 Complete(0, 3);
             });
 
-            MatchManager manager = PlayCupMatch("TablePage/TablePlayButton", true);
+            PlayCupMatch("TablePage/TablePlayButton", true);
             ContinueAfterMatch(true);
             Assert.Equal(LeagueCupState.SpiderStage, Cup.State);
             Assert.NotNull(HostSetup.Find("TablePage/TableContinueButton"));
             Assert.True(HostSetup.Tap("TablePage/TableContinueButton"));
-            Assert.NotNull(HostSetup.Find("SpiderPage/Series0Match0/Match/PlayerMatch"));
+            int cell = Enumerable.Range(0, 8).Single(m => HostSetup.Find("SpiderPage/Series0Match" + m + "/Match/PlayerMatch") != null);
             Assert.Equal(16, Enumerable.Range(0, 8).SelectMany(m => new[] { TextOf("Series0Match" + m + "/Match/Team1"), TextOf("Series0Match" + m + "/Match/Team2") }).Distinct().Count());
 
             PlayCupMatch("SpiderPage/SpiderPlayButton", true);
             ContinueAfterMatch(true);
             Assert.Equal(1, Cup.SpiderSO.CurrentSeries);
-            Assert.Equal("0 : 1", TextOf("Series0Match0/Match/Score"));
-            Assert.NotNull(HostSetup.Find("SpiderPage/Series1Match0/Match/PlayerMatch"));
+            bool playerFirst = Cup.SpiderSO.GetMatch(0, cell).Team1 == TeamID.Team09.ToStringID();
+            Assert.Equal(playerFirst ? "1 : 0" : "0 : 1", TextOf("Series0Match" + cell + "/Match/Score"));
+            Assert.NotNull(HostSetup.Find("SpiderPage/Series1Match" + cell / 2 + "/Match/PlayerMatch"));
             Assert.NotNull(HostSetup.Find("SpiderPage/SpiderPlayButton"));
 
             PlayCupMatch("SpiderPage/SpiderPlayButton", false);
