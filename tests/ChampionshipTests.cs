@@ -89,7 +89,7 @@ namespace Tests
         /// opponent stands still, the player scores (or concedes) one goal, the clock runs out at
         /// once and the window after the match opens.
         /// </summary>
-        private static MatchManager PlayCupMatch(string playButton, bool win)
+        private static void PlayCupMatch(string playButton, bool win)
         {
             Assert.True(HostSetup.Tap(playButton));
             Assert.True(IsOpen(WindowID.BeforeLevelChampionship));
@@ -109,7 +109,6 @@ namespace Tests
 
             manager.CurrentTime = manager.MatchLength;
             Assert.True(Engine.RunUntil(() => IsOpen(WindowID.AfterLevelChampionship), 20f), "the match did not end");
-            return manager;
         }
 
         /// <summary>
@@ -190,7 +189,7 @@ namespace Tests
             string opponent = TextOf("TablePage/Round1/Opponent");
             long coins = Currency.Instance.GetCurrency(CurrencyID.Coins);
 
-            MatchManager manager = PlayCupMatch("TablePage/TablePlayButton", true);
+            PlayCupMatch("TablePage/TablePlayButton", true);
             Assert.Equal(opponent, TextOf("AfterLevelChampionship(Clone)/LeftTeam"));
             Assert.Equal("0 : 1", TextOf("AfterLevelChampionship(Clone)/Score"));
             Assert.Equal(1, Cup.TableSO.CurrentRound);
@@ -266,7 +265,9 @@ namespace Tests
             string teamName = TeamPresets.GetTeamDefinition(TeamID.Team01.ToStringID()).NameTerm.GetTranslation();
             Assert.NotNull(HostSetup.Find("ResultsPage/PlayAgainButton"));
             Assert.Equal(teamName, TextOf("ResultsPage/Place1/Team"));
-            Assert.NotNull(HostSetup.Find("GroupA/Team1/Medals/Medal1"));
+            Assert.Same(Cup.GoldMedalSprite, HostSetup.Find("GroupA/Team1/Medals/Medal1").GetComponent<Image>().sprite);
+            Assert.Null(HostSetup.Find("GroupA/Team1/Medals/Medal2"));
+            Assert.Null(HostSetup.Find("GroupA/Team2/Medals/Medal1"));
         }
 
         [Fact]
