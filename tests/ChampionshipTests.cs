@@ -113,7 +113,9 @@ namespace Tests
 
         /// <summary>
         /// After a win the chest reveals the rewards; Next (after a loss at once) goes back to the
-        /// Championship screen.
+        /// Championship screen. The chest is tapped in the frame the window opens (as MatchTests
+        /// does): a window without an open animation is opened before its rewards display's Start,
+        /// which then makes the chest non-interactable (an open point of the host).
         /// </summary>
         private static void ContinueAfterMatch(bool win)
         {
