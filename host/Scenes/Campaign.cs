@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.IDs;
+using Assets.Scripts.AI.Soccer;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Reward;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.Season;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.SoccerSystem;
@@ -47,6 +48,9 @@ namespace Host
         [Serializable]
         private class SeasonRefs
         {
+            public string GraphicPreset;
+            public string DefaultPowerUpPreset;
+            public string DefaultBrain;
             public string MatchStarsPreset;
             public string MatchReward;
             public string RepeatReward;
@@ -92,6 +96,9 @@ namespace Host
                 JsonUtility.FromJsonOverwrite(json, season);
 
                 SeasonRefs refs = JsonUtility.FromJson<SeasonFile>(json).Refs;
+                season.GraphicPreset = Resources.Load<LevelGraphicPreset>(refs.GraphicPreset);
+                season.DefaultPowerUpPreset = Resources.Load<PowerUpPreset>(refs.DefaultPowerUpPreset);
+                season.DefaultBrain = Resources.Load<SoccerAIBrain>(refs.DefaultBrain);
                 season.MatchStarsPreset = Resources.Load<MatchStarsPreset>(refs.MatchStarsPreset);
                 season.MatchReward = Resources.Load<MultiReward>(refs.MatchReward);
                 season.RepeatReward = Resources.Load<MultiReward>(refs.RepeatReward);
