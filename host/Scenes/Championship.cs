@@ -55,13 +55,7 @@ namespace Host.Scenes
 
         private static LeagueLevelPreset LoadPreset(string name)
         {
-            var preset = Resources.Load<LeagueLevelPreset>(CupPath + name);
-            // The cup presets name no power-ups of their own: the match's preset serves them all.
-            if (preset.PowerUpPreset == null)
-            {
-                preset.PowerUpPreset = Match.LoadPowerUpPreset();
-            }
-            return preset;
+            return Resources.Load<LeagueLevelPreset>(CupPath + name);
         }
         #endregion
 
