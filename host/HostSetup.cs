@@ -81,6 +81,21 @@ namespace Host
         /// </summary>
         private static void EndPreviousRun()
         {
+            // The outside libraries' static events go with the process too (UnityEngine's own stay).
+            foreach (Type type in typeof(Engine).Assembly.GetTypes())
+            {
+                if (type.Namespace != null && type.Namespace.StartsWith("UnityEngine", StringComparison.Ordinal) && type.Namespace != "UnityEngine.Purchasing")
+                {
+                    continue;
+                }
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly)
+                    {
+                        field.SetValue(null, null);
+                    }
+                }
+            }
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
             {
                 if (t && t.parent == null)

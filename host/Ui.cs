@@ -1,5 +1,6 @@
 using System;
 using Assets.Scripts.Core.View.Window;
+using Assets.Scripts.Core.View.Window.Animation;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -66,6 +67,26 @@ namespace Host
             var go = Obj(name, (Transform)null, typeof(RectTransform), typeof(CanvasGroup));
             return go.AddComponent<T>();
         }
+
+        /// <summary>
+        /// A window prefab root whose opening takes its animation's time, for windows whose content
+        /// sets itself up in Start before the window is opened (the reward windows): an Animator with
+        /// its "isOpen" parameter, played by WindowClip.
+        /// </summary>
+        public static T AnimatedWindow<T>(string name) where T : ABaseWindowController
+        {
+            T window = Window<T>(name);
+            GameObject animated = Obj("Animator", window.gameObject, typeof(RectTransform));
+            var animator = animated.AddComponent<Animator>();
+            animator.DeclareParameter("isOpen");
+            animator.DeclareParameter("skipAnim");
+            var bridge = animated.AddComponent<WindowAnimationBridge>();
+            bridge.Animator = animator;
+            animated.AddComponent<WindowClip>();
+            window.AnimationController = window.gameObject.AddComponent<WindowAnimationController>();
+            window.AnimationController.AnimationBridges = new[] { bridge };
+            return window;
+        }
     }
 
     /// <summary>
@@ -77,6 +98,31 @@ namespace Host
         private void Awake()
         {
             GetComponent<Button>().onClick.AddListener(() => GetComponentInParent<ABaseWindowController>().CloseWindow());
+        }
+    }
+
+    /// <summary>
+    /// A window's open and close clips: each ends, one frame after the Animator's "isOpen" changes,
+    /// with the animation event that tells the window's bridge it has finished.
+    /// </summary>
+    public class WindowClip : MonoBehaviour
+    {
+        private Animator _animator;
+        private bool _open;
+
+        private void Awake()
+        {
+            _animator = GetComponent<Animator>();
+        }
+
+        private void Update()
+        {
+            bool open = _animator.GetBool("isOpen");
+            if (open != _open)
+            {
+                _open = open;
+                SendMessage(open ? "OnWindowOpenAnimationFinished" : "OnWindowCloseAnimationFinished");
+            }
         }
     }
 }

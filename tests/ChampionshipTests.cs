@@ -113,18 +113,16 @@ namespace Tests
 
         /// <summary>
         /// After a win the chest reveals the rewards; Next (after a loss at once) goes back to the
-        /// Championship screen. The chest is tapped in the frame the window opens (as MatchTests
-        /// does): a window without an open animation is opened before its rewards display's Start,
-        /// which then makes the chest non-interactable (an open point of the host).
+        /// Championship screen; the chest can be tapped once the window has finished opening.
         /// </summary>
         private static void ContinueAfterMatch(bool win)
         {
             if (win)
             {
-                Assert.True(HostSetup.Tap("AfterLevelChampionship(Clone)/Rewards/Chest"));
+                Assert.True(Engine.RunUntil(() => HostSetup.Tap("AfterLevelChampionship(Clone)/Rewards/Chest"), 2f));
             }
             Assert.True(Engine.RunUntil(() => HostSetup.Find("AfterLevelChampionship(Clone)/Next") != null, 10f));
-            Assert.True(HostSetup.Tap("AfterLevelChampionship(Clone)/Next"));
+            Assert.True(Engine.RunUntil(() => HostSetup.Tap("AfterLevelChampionship(Clone)/Next"), 2f));
             Assert.True(Engine.RunUntil(() => HostSetup.Find("Championship/Pages/GroupsPage") != null, 10f));
         }
 
@@ -257,7 +255,7 @@ namespace Tests
             PlayCupMatch("SpiderPage/SpiderPlayButton", true);
             Assert.Equal(LeagueCupState.LeagueEnded, Cup.State);
             Assert.Equal(1, Cup.LeagueStatsSO.GetTeamStat(TeamID.Team01.ToStringID()).Gold);
-            Assert.True(HostSetup.Tap("AfterLevelChampionship(Clone)/Rewards/Chest"));
+            Assert.True(Engine.RunUntil(() => HostSetup.Tap("AfterLevelChampionship(Clone)/Rewards/Chest"), 2f));
             Assert.True(Engine.RunUntil(() => HostSetup.Find("AfterLevelChampionship(Clone)/Next") != null, 10f));
             Assert.NotNull(HostSetup.Find("Rewards/List/ChestReward/ChestImage"));
             Assert.Equal(1, GlobalData.TruhlyData.Truhly.Count(t => t.NewFlag));

@@ -117,7 +117,7 @@ namespace Tests
         {
             for (int i = 0; i < 20 && HostSetup.Find("Close") == null; i++)
             {
-                Assert.True(HostSetup.Tap("Rewards/Chest"));
+                Assert.True(Engine.RunUntil(() => HostSetup.Tap("Rewards/Chest"), 2f));
             }
             Assert.NotNull(HostSetup.Find("Close"));
         }
@@ -137,7 +137,7 @@ namespace Tests
 
             // The after-level window shows the chest among the match's rewards; the next start
             // finds it in its slot on the Rewards screen.
-            Assert.True(HostSetup.Tap("Rewards/Chest"));
+            Assert.True(Engine.RunUntil(() => HostSetup.Tap("Rewards/Chest"), 2f));
             Assert.True(Engine.RunUntil(() => HostSetup.Find("AfterLevelWindow(Clone)/Rewards/List/ChestReward") != null, 5f));
             StartOnRewards();
             Assert.NotNull(HostSetup.Find("Slot1/Chest"));

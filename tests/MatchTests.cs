@@ -143,7 +143,7 @@ namespace Tests
             if (victory)
             {
                 // The chest reveals the rewards; the coins are paid when they are all shown.
-                Assert.True(HostSetup.Tap("Rewards/Chest"));
+                Assert.True(Engine.RunUntil(() => HostSetup.Tap("Rewards/Chest"), 2f));
                 Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow(Clone)/Next") != null, 10f));
                 Assert.NotNull(HostSetup.Find("Rewards/List/CurrencyReward(Clone)/Value"));
                 Assert.True(Currency.Instance.GetCurrency(CurrencyID.Coins) > coinsBefore);

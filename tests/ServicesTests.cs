@@ -189,7 +189,7 @@ namespace Tests
         /// </summary>
         private static void RevealRewards()
         {
-            Tap("Rewards/Chest");
+            Assert.True(Engine.RunUntil(() => HostSetup.Tap("Rewards/Chest"), 2f));
             Assert.True(Engine.RunUntil(() => IsOpen(WindowID.RateAppWindow) || HostSetup.Find("AfterLevelWindow(Clone)/CountDown") != null, 10f));
         }
 

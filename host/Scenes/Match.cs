@@ -523,7 +523,7 @@ namespace Host.Scenes
         [WindowPrefab(WindowID.AfterLevelWindow)]
         public static GameObject BuildAfterLevel()
         {
-            var controller = Ui.Window<AfterLevelController>("AfterLevelWindow");
+            var controller = Ui.AnimatedWindow<AfterLevelController>("AfterLevelWindow");
             GameObject window = controller.gameObject;
             // Built inactive, so the parts wake with their references set.
             window.SetActive(false);

@@ -48,6 +48,12 @@ namespace Assets.Scripts.Graphic
 		private Signal _onAnimationDoneSignal = new Signal();
 		public Signal OnAnimationDoneSignal { get { return _onAnimationDoneSignal; } }
 
+		void Start()
+		{
+			if (ChestButton != null)
+				ChestButton.interactable = false;
+		}
+
 		void OnEnable()
 		{
 			if (ChestButton != null)
