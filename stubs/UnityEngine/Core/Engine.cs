@@ -26,12 +26,10 @@ namespace UnityEngine
         /// <summary>
         /// Destroys every object and scene (DontDestroyOnLoad included) WITHOUT sending any message (no OnDisable/OnDestroy),
         /// drops coroutines, Invokes and pending scene loads, creates a fresh empty active scene "Untitled", and resets Time,
-        /// Input, Random (seeded with the number of earlier resets: each start draws anew, as the engine's does), the PlayerPrefs cache, the Resources cache, Application's records and its data folder
+        /// Input, Random (seed 0), the PlayerPrefs cache, the Resources cache, Application's records and its data folder
         /// (GAME_DATA_DIR is read again). With clearRegistrations the scene builders and prefabs are dropped too; without,
         /// registered prefabs stay alive.
         /// </summary>
-        static int s_Resets;
-
         public static void Reset(bool clearRegistrations = true)
         {
             if (s_InFrame) throw new InvalidOperationException("Engine.Reset inside a frame");
@@ -42,7 +40,7 @@ namespace UnityEngine
             Resources.ResetAll(clearRegistrations);
             Time.ResetAll();
             Input.ResetAll();
-            Random.InitState(s_Resets++);
+            Random.InitState(0);
             PlayerPrefs.ResetCache();
             Application.ResetAll();
             s_Phase = Phase.Idle;
