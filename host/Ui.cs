@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Core.View.Window.Animation;
 using UnityEngine;
@@ -59,6 +60,20 @@ namespace Host
             var toggle = Add<Toggle>(name, parent);
             toggle.isOn = isOn;
             return toggle;
+        }
+
+        /// <summary>An object built inactive, so Awake and OnEnable see the fields set as a scene holds them.</summary>
+        public static GameObject Inactive(string name, GameObject parent, params Type[] components)
+        {
+            GameObject go = Obj(name, parent, components);
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>Sets a serialized field that the builder cannot reach otherwise, as a scene holds it.</summary>
+        public static void SetField(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
 
         /// <summary>A window prefab root: a RectTransform with a CanvasGroup and the controller.</summary>

@@ -42,8 +42,8 @@ namespace Host
 
             NavigationBarController bar = BuildNavigationBar(topUI.gameObject);
             CurrencyOverlay overlay = BuildCurrencyOverlay(topUI.gameObject);
-            SetField(Game.WindowExt, "_navigation", bar.gameObject);
-            SetField(Game.WindowExt, "_currencyOverlay", overlay);
+            Ui.SetField(Game.WindowExt, "_navigation", bar.gameObject);
+            Ui.SetField(Game.WindowExt, "_currencyOverlay", overlay);
         }
 
         /// <summary>
@@ -301,10 +301,5 @@ namespace Host
         }
 
         #endregion Upgrade window
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-        }
     }
 }

@@ -70,13 +70,6 @@ namespace Host.Scenes
 
         #region Helpers
 
-        private static GameObject Inactive(string name, GameObject parent)
-        {
-            GameObject go = Ui.Obj(name, parent, typeof(RectTransform));
-            go.SetActive(false);
-            return go;
-        }
-
         private static CurrencyDisplay Price(GameObject parent, string name)
         {
             var display = Ui.Add<CurrencyDisplay>(name, parent);
@@ -127,7 +120,7 @@ namespace Host.Scenes
                 slot.OpenButton = Ui.Button(slotGo, "Open", "Open");
                 slot.SkipButton = Ui.Button(slotGo, "Skip", "Speed up");
                 slot.ClaimButton = Ui.Button(slotGo, "Claim", "Claim");
-                GameObject animGo = Inactive("NewChest", slotGo);
+                GameObject animGo = Ui.Inactive("NewChest", slotGo, typeof(RectTransform));
                 var anim = animGo.AddComponent<ChestSlotAnimation>();
                 anim.ChestIcon = Ui.Image(animGo, "Icon");
                 slot.ChestSlotAnimation = anim;
@@ -137,7 +130,7 @@ namespace Host.Scenes
         /// <summary>The free chest: two staggered timers, a chest ready on each.</summary>
         private static void BuildFreeChest(GameObject root)
         {
-            GameObject freeGo = Inactive("FreeChest", root);
+            GameObject freeGo = Ui.Inactive("FreeChest", root, typeof(RectTransform));
             var free = freeGo.AddComponent<FreeChestTimer>();
             free.ChestID = ChestID.Wooden;
             free.SecondaryID = ChestSecondaryID.Free;
@@ -153,7 +146,7 @@ namespace Host.Scenes
         /// <summary>The star chest: opens at StarsToUnlock campaign stars, then cools down.</summary>
         private static void BuildStarChest(GameObject root)
         {
-            GameObject starGo = Inactive("StarChest", root);
+            GameObject starGo = Ui.Inactive("StarChest", root, typeof(RectTransform));
             var star = starGo.AddComponent<ChestStarTimer>();
             CoreBoot.SetTimerID(star, StarChestTimerID);
             star.ChestID = ChestID.Gold;
@@ -172,7 +165,7 @@ namespace Host.Scenes
             JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Resources.ResourcesRoot, ShopResource + ".json")), offers);
             foreach (ShopChest offer in offers.Chests)
             {
-                GameObject itemGo = Inactive(offer.ChestID.ToString(), shop);
+                GameObject itemGo = Ui.Inactive(offer.ChestID.ToString(), shop, typeof(RectTransform));
                 var item = itemGo.AddComponent<BriefcasesController>();
                 item.ChestID = offer.ChestID;
                 item.ChestSecondaryID = offer.ChestSecondaryID;
@@ -214,7 +207,7 @@ namespace Host.Scenes
             display.CardRewardDisplayPrefab = cardTile.gameObject;
 
             // The video offered after the last reward: a little more of the chest's main currency.
-            GameObject videoGo = Inactive("VideoReward", display.RewardContainerTransform.gameObject);
+            GameObject videoGo = Ui.Inactive("VideoReward", display.RewardContainerTransform.gameObject, typeof(RectTransform));
             var video = videoGo.AddComponent<OpenChestVideoReward>();
             video.VideoButton = Ui.Button(videoGo, "Watch", "Watch a video");
             video.CurrencyDisplay = Price(videoGo, "Amount");

@@ -35,7 +35,7 @@ namespace Host
 
         private static void AddCurrency(GameObject bootRoot)
         {
-            GameObject go = Inactive("SoccerCurrency", bootRoot);
+            GameObject go = Ui.Inactive("SoccerCurrency", bootRoot);
             var currency = go.AddComponent<SoccerCurrency>();
             currency.Definitions = Resources.Load<CurrencyDefinitions>(Currency.DefinitionsResourcePath);
 
@@ -57,7 +57,7 @@ namespace Host
         /// </summary>
         public static void AddTimers(GameObject bootRoot)
         {
-            GameObject go = Inactive("TimerManager", bootRoot);
+            GameObject go = Ui.Inactive("TimerManager", bootRoot);
             var manager = go.AddComponent<QUAROVIOTimerManager>();
             // Active first: the timers below reach it through TimerManager.Instance.
             go.SetActive(true);
@@ -68,7 +68,7 @@ namespace Host
 
         private static void AddAds(GameObject bootRoot)
         {
-            GameObject go = Inactive("AdsManager", bootRoot);
+            GameObject go = Ui.Inactive("AdsManager", bootRoot);
             // Set before the first OnEnable, which subscribes to the SDK only when enabled.
             go.AddComponent<VungleAdsManager>().Enabled = true;
             go.AddComponent<VungleAdverts>();
@@ -77,14 +77,14 @@ namespace Host
 
         private static void AddMobile(GameObject bootRoot)
         {
-            GameObject go = Inactive("MobileManager", bootRoot);
+            GameObject go = Ui.Inactive("MobileManager", bootRoot);
             go.AddComponent<MobileManager>().NotificationsManager = ServicesScenes.AddNotificationsManager(go);
             go.SetActive(true);
         }
 
         private static void AddAnalytics(GameObject bootRoot)
         {
-            GameObject go = Inactive("GAWrapper", bootRoot);
+            GameObject go = Ui.Inactive("GAWrapper", bootRoot);
             go.AddComponent<GAWrapper>().GoogleAnalytics = go.AddComponent<GoogleAnalyticsV3>();
             go.SetActive(true);
         }
@@ -94,7 +94,7 @@ namespace Host
         /// </summary>
         private static void AddSound(GameObject bootRoot)
         {
-            GameObject go = Inactive("SoundModel", bootRoot);
+            GameObject go = Ui.Inactive("SoundModel", bootRoot);
             var sound = go.AddComponent<SoundModel>();
             sound._IgnoreListOnBuild = new List<AudioClip>();
             foreach (FieldInfo field in typeof(SoundModel).GetFields())
@@ -113,7 +113,7 @@ namespace Host
 
         private static T AddTimer<T>(GameObject parent, string timerID) where T : TimerController
         {
-            GameObject go = Inactive(typeof(T).Name, parent);
+            GameObject go = Ui.Inactive(typeof(T).Name, parent);
             var timer = go.AddComponent<T>();
             SetTimerID(timer, timerID);
             go.SetActive(true);
@@ -128,16 +128,6 @@ namespace Host
         public static void SetTimerID(TimerController timer, string timerID)
         {
             typeof(TimerController).GetField("_timerID", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(timer, timerID);
-        }
-
-        /// <summary>
-        /// Built inactive, so Awake and OnEnable see the fields set up as a scene would have them.
-        /// </summary>
-        private static GameObject Inactive(string name, GameObject parent)
-        {
-            GameObject go = Ui.Obj(name, parent);
-            go.SetActive(false);
-            return go;
         }
 
         #endregion Helpers

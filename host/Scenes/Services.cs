@@ -51,7 +51,7 @@ namespace Host
             {
                 var achievement = Resources.Load<BasicAchievement>("Achievements/" + entry.Key);
                 var requirement = (ARequirement)Resources.Load("Achievements/" + entry.Key + "Req", entry.Value);
-                SetField(achievement, "_requirements", new[] { requirement });
+                Ui.SetField(achievement, "_requirements", new[] { requirement });
                 achievements.Add(achievement);
             }
             manager.GameAchievements = achievements.ToArray();
@@ -175,11 +175,6 @@ namespace Host
         private static void CloseButton(GameObject parent)
         {
             Ui.Button(parent, "Close").gameObject.AddComponent<ClickClosesWindow>();
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
 
         // ------------------------------------------------------------------ events set in the prefabs

@@ -105,7 +105,7 @@ namespace Host.Scenes
         [Boot]
         public static void AddToBoot(GameObject bootRoot)
         {
-            GameObject offers = Inactive("OfferManager", bootRoot);
+            GameObject offers = Ui.Inactive("OfferManager", bootRoot);
             var manager = offers.AddComponent<OfferManager>();
             manager.SpecialOfferTimer = offers.AddComponent<SpecialOfferTimer>();
             CoreBoot.SetTimerID(manager.SpecialOfferTimer, SpecialOfferTimerID);
@@ -116,7 +116,7 @@ namespace Host.Scenes
             };
             offers.SetActive(true);
 
-            GameObject piggy = Inactive("PiggyBankManager", bootRoot);
+            GameObject piggy = Ui.Inactive("PiggyBankManager", bootRoot);
             var piggyManager = Configure(piggy.AddComponent<PiggyBankManager>(), ShopPath + "PiggyBank");
             Resources.RegisterPrefab(PiggyBankButtonPath, BuildPiggyBankButton);
             piggyManager.PiggyBankButtonPrefab = Resources.Load<GameObject>(PiggyBankButtonPath);
@@ -147,13 +147,6 @@ namespace Host.Scenes
             button.IndicatorFull = Ui.Obj("Full", button.gameObject, typeof(RectTransform));
             button.BalanceDisplay = Amount(button.gameObject, "Balance");
             return button.gameObject;
-        }
-
-        private static GameObject Inactive(string name, GameObject parent)
-        {
-            GameObject go = Ui.Obj(name, parent);
-            go.SetActive(false);
-            return go;
         }
 
         #endregion
