@@ -39,7 +39,7 @@ namespace Host
 
         // ------------------------------------------------------------------ DailyRewardWindow
 
-        /// <summary>Five day tiles, the seventh-day tile and the thirtieth, the "today" marker, the countdown, Claim and Video.</summary>
+        /// <summary>Five day tiles, the seventh-day tile and the thirtieth, the "today" marker, the countdown, Claim, Video and Close.</summary>
         [WindowPrefab(WindowID.DailyRewardWindow)]
         public static GameObject BuildDailyRewards()
         {
@@ -62,6 +62,7 @@ namespace Host
             window.TimerText = Ui.Text(window.TimerGameObject, "Time");
             window.ClaimButton = Ui.Button(root, "Claim", "Claim");
             window.VideoButton = Ui.Button(root, "Video", "x2");
+            Ui.Button(root, "Close", "Close").gameObject.AddComponent<ClickClosesWindow>();
             return root;
         }
 
