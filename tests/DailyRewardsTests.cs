@@ -180,6 +180,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AFreeSpinDuringTheFirstCountdownComesBackWhenItEnds()
+        {
+            BootOnCampaign();
+            OpenWheel();
+            HostSetup.Tap("SpinFree");
+            WaitForReward();
+            HostSetup.Tap("Reward/Claim");
+            Assert.False(HostSetup.Tap("SpinFree"));
+
+            PassTime(QUAROVIOTimerManager.LuckyWheelTimerRef);
+            Assert.Equal(1, GlobalData.CampaignGlobalData.LuckyWheelFreeSpins);
+            Assert.True(HostSetup.Tap("SpinFree"));
+        }
+
+        [Fact]
         public void ADiamondSpinWithoutDiamondsIsRefused()
         {
             BootOnCampaign();

@@ -203,6 +203,7 @@ namespace Assets.Scripts.Windows.LuckyWheel {
             freeSpins--;
             if(freeSpins <= 0)
             {
+                CampaignGlobalData.LuckyWheelReset = true;
                 freeSpins = 0;
                 // A running timer is left as is so repeated clicks never restart the cooldown.
                 if(QUAROVIOTimerManager.LuckyWheelTimerRef.State != TimerController.TimerState.Running)
