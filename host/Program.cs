@@ -50,11 +50,16 @@ namespace Host
                             Console.WriteLine("wait takes seconds");
                         }
                         break;
+                    case "pause":
+                    case "resume":
+                        UnityEngine.Engine.SendApplicationPause(command == "pause");
+                        Console.WriteLine(command + "d");
+                        break;
                     case "quit":
                         UnityEngine.Engine.SendApplicationQuit();
                         return 0;
                     default:
-                        Console.WriteLine("commands: show, tap PATH, press PATH, release PATH, wait SECONDS, quit");
+                        Console.WriteLine("commands: show, tap PATH, press PATH, release PATH, wait SECONDS, pause, resume, quit");
                         break;
                 }
             }

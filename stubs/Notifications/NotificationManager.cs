@@ -1,4 +1,4 @@
-// Stand-in for Simple Android Notifications (Assets.SimpleAndroidNotifications): schedules nothing on a device, keeps a list of what is scheduled.
+// Stand-in for Simple Android Notifications (Assets.SimpleAndroidNotifications): schedules nothing on a device, keeps a list of what is scheduled and prints each as "[Notification] ...".
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -58,6 +58,7 @@ namespace Assets.SimpleAndroidNotifications
 
             Scheduled.RemoveAll(p => p.Id == notificationParams.Id);
             Scheduled.Add(notificationParams);
+            Console.WriteLine("[Notification] in " + (long)notificationParams.Delay.TotalSeconds + " s: " + notificationParams.Title + " / " + notificationParams.Message);
             return notificationParams.Id;
         }
 
