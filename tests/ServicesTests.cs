@@ -294,6 +294,17 @@ namespace Tests
             Assert.Contains(NotificationManager.Scheduled, n => n.Id == notifications.FreeChestFirstNotification.UniqueID);
         }
 
+        [Fact]
+        public void TheDailyRewardNotificationComesWhenTheDailyRewardTimerEnds()
+        {
+            BootOnCampaign();
+            int id = Singleton<MobileManager>.Instance.NotificationsManager.DailyRewardNotification.UniqueID;
+
+            Engine.SendApplicationPause(true);
+            double remaining = Game.DailyRewardsMgr.DailyTimer.GetRemainingTimeInSeconds();
+            Assert.InRange(NotificationManager.Scheduled.Single(n => n.Id == id).Delay.TotalSeconds, remaining - 1, remaining + 1);
+        }
+
         /// <summary>
         /// The first screen and each window opened are logged as screens. (A later screen change is
         /// logged the same way, through ScreenManager's OnScreenChangedSignal, once a second change

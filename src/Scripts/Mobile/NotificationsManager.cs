@@ -111,8 +111,7 @@ namespace Assets.Scripts.Mobile
                 {
                     NotificationParams np = GetNotificationParams(DailyRewardNotification);
 
-                    const long tickPerDay = TimeSpan.TicksPerSecond*60*60*24;
-                    np.Delay = TimeSpan.FromTicks(DailyRewardOpenedTicks + tickPerDay - TimerManager.Instance.tm.GetCurrentTicks());
+                    np.Delay = TimeSpan.FromSeconds(timerController.GetRemainingTimeInSeconds());
 
                     NotificationManager.SendCustom(np);
                 }
