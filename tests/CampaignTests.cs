@@ -118,13 +118,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// Opens the first match's PreLevelWindow; boosts are offered from the 11th match played on,
-        /// the video sabotage on an even count (else the diamond one).
+        /// Opens a season1 match's PreLevelWindow (the first's by default); boosts are offered from
+        /// the 11th match played on, the video sabotage on an even count (else the diamond one).
         /// </summary>
-        private BeforeLevelController OpenPreLevel(int matchesPlayed, Action prepare = null)
+        private BeforeLevelController OpenPreLevel(int matchesPlayed, Action prepare = null, int match = 1)
         {
             BootOnCampaign(prepare, matchesPlayed);
-            Assert.True(HostSetup.Tap("Season1/Match1"));
+            Assert.True(HostSetup.Tap("Season1/Match" + match));
             HostSetup.Wait(1f);
             Assert.True(IsOpen(WindowID.PreLevelWindow));
             return UnityEngine.Object.FindObjectOfType<BeforeLevelController>();
@@ -165,6 +165,33 @@ namespace Tests
             Assert.True(HostSetup.Tap("Boost"));
             Assert.Equal(500, Currency.Instance.Coins);
             Assert.Equal(player + window.BoostAddition, window.PlayerTeamQuality);
+        }
+
+        [Fact]
+        public void BoostThenSabotageOnACappedOpponentStartFromTheTeamsOwnQuality()
+        {
+            BeforeLevelController window = OpenPreLevel(11, () =>
+            {
+                Match("season1", "match1").SetNumberOfUnlockedStars(1);
+                Match("season1", "match2").SetNumberOfUnlockedStars(1);
+                Currency.Instance.Coins = 1000;
+                Currency.Instance.Diamonds = 3;
+                Currency.Instance.Save();
+            }, 3);
+            int player = window.PlayerTeamQuality;
+            int capped = player + window.Player1MaxDiffereneceLimit;
+            Assert.Equal(capped, window.OpponentTeamQuality);
+
+            Assert.True(HostSetup.Tap("Boost"));
+            Assert.True(HostSetup.Tap("Sabotage"));
+            Assert.Equal(player + window.BoostAddition, window.PlayerTeamQuality);
+            Assert.Equal(capped - window.SabotageSubstraction, window.OpponentTeamQuality);
+
+            Assert.True(HostSetup.Tap("PlayButton"));
+            HostSetup.Wait(3f);
+            LevelSettings settings = UnityEngine.Object.FindObjectOfType<MatchManager>().Settings;
+            Assert.Equal(capped - window.SabotageSubstraction, settings.Card1Setup.Quality);
+            Assert.Equal(player + window.BoostAddition, settings.Card2Setup.Quality);
         }
 
         [Fact]

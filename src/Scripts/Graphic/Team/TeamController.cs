@@ -214,7 +214,7 @@ namespace Assets.Scripts.Graphic.Team
         {
             if (TeamStats != null)
             {
-                return TeamStats.OverallPowerNum;
+                return GetAttackValue() + GetMidfieldValue() + GetDefendValue() + GetGoalKeepValue();
             }
             return 0;
         }
