@@ -81,6 +81,8 @@ namespace Host
         /// </summary>
         private static void EndPreviousRun()
         {
+            // The run ends as the program's quit ends it.
+            Engine.SendApplicationQuit();
             // The outside libraries' static events go with the process too (UnityEngine's own stay).
             foreach (Type type in typeof(Engine).Assembly.GetTypes())
             {

@@ -231,6 +231,11 @@ namespace Tests
             // SilverShop: 300-500 coins, 5-8 common cards and 2 rare ones.
             Assert.InRange(Balance(CurrencyID.Coins), 300, 500);
             Assert.InRange(CardsOwned() - cards, 7, 10);
+
+            // The wallet the screen showed is there after a quit and a new start.
+            long coins = Balance(CurrencyID.Coins);
+            HostSetup.Boot(_saveDir);
+            Assert.Equal(coins, Balance(CurrencyID.Coins));
         }
 
         [Fact]

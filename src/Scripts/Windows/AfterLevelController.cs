@@ -221,9 +221,9 @@ namespace Assets.Scripts.Windows
 			if (_result == MatchManager.Result.Victory)
 			{
 
-	            // Coins are credited only after a victory, once the rewards animation finishes, and
-	            // saved at once. The coin values in this list already include the multiplier.
-	            Currency.Instance.AddCurrencies(_currencyRewards, true);
+	            // Coins are credited only after a victory, once the rewards animation finishes.
+	            // The coin values in this list already include the multiplier.
+	            Currency.Instance.AddCurrencies(_currencyRewards);
 
 	            StartCoroutine(ShowButtonsAfterVictory());
 			}

@@ -7,7 +7,8 @@ namespace Assets.Scripts.Core.Dough
 {
     /// <summary>
     /// The wallet: a balance for every CurrencyID, saved under GetDataStorageSaveName. Changes
-    /// are kept in memory until Save is called (or a change is made with save = true).
+    /// are kept in memory until Save is called (or a change is made with save = true), or the
+    /// application pauses or quits.
     /// Beside each balance runs a display value: what the UI shows. The currency overlay lets it
     /// lag behind a gain while the fly-in animation plays and catches it up with
     /// AddCurrencyDisplayValue when the animation lands; RefreshAllDisplayValues resyncs all.
@@ -65,6 +66,20 @@ namespace Assets.Scripts.Core.Dough
             }
 
             Load();
+        }
+
+        // Going to the background or quitting keeps the balances.
+        protected virtual void OnApplicationPause(bool pauseStatus)
+        {
+            if (pauseStatus)
+            {
+                Save();
+            }
+        }
+
+        protected virtual void OnApplicationQuit()
+        {
+            Save();
         }
 
         #endregion MonoBehaviour Implementation
