@@ -231,6 +231,10 @@ namespace Tests
             Assert.Equal(1000, piggy.Balance);
             Assert.Equal(0, piggy.FreeUsesRemaining);
             Assert.False(IsOpen(WindowID.PiggyBankWindow));
+
+            // The free use stays spent after a restart.
+            Start();
+            Assert.Equal(0, PiggyBankManager.Instance.FreeUsesRemaining);
         }
 
         [Fact]

@@ -117,6 +117,7 @@ namespace Assets.Scripts.Objects
 				return false;
 
 			GlobalData.CampaignGlobalData.PiggyBankFreeUsesRemaining--;
+			GlobalData.CampaignGlobalDS.Save();
 			return true;
 		}
 
