@@ -199,6 +199,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TheIncomeOfTheBuildingsSurvivesARestart()
+        {
+            StartBuildingTheBrickyard();
+            Assert.True(HostSetup.Tap("BuildingWindow(Clone)/DoubleButton/SkipVideo"));
+            HostSetup.Wait(2f);
+            Assert.True(HostSetup.Tap("Stadium/Brickyard/Done"));
+
+            // Half a day later, after a restart, each building has half a day's income.
+            QUAROVIOTimerManager.StadiumDailyRewardTimerRef.RemoveTime(Day / 2);
+            HostSetup.Boot(Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
+            Assert.True(HostSetup.Tap("Navigation/Stadium"));
+            HostSetup.Wait(1.5f);
+            Assert.Equal("250", TextOf("Stadium/Stadium/Claim/Amount"));
+            Assert.Equal("2", TextOf("Stadium/Brickyard/Claim/Amount"));
+        }
+
+        [Fact]
         public void AVideoDoublesTheIncomeOfAllBuildings()
         {
             ADayPasses();

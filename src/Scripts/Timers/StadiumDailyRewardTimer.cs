@@ -95,7 +95,8 @@ namespace Assets.Scripts.Timers
         }
 
         /// <summary>
-        /// A building with no entry gets a fresh one and returns -1, so callers must treat a
+        /// A building with no entry gets one at offset 0 (what LoadTimes skips as not saved: the
+        /// last building reset, or one never reset) and returns -1, so callers must treat a
         /// negative value as not tracked yet.
         /// </summary>
         public double GetRemainingTimeForBuildings(BuildingID buildingId)
@@ -106,7 +107,7 @@ namespace Assets.Scripts.Timers
                 return GetRemainingTimeInSeconds() - timers[index].Completed;
             }
 
-            ResetTimerForbuilding(buildingId);
+            AddTimer(0, buildingId);
             return -1;
         }
 
