@@ -231,6 +231,11 @@ namespace Tests
             // SilverShop: 300-500 coins, 5-8 common cards and 2 rare ones.
             Assert.InRange(Balance(CurrencyID.Coins), 300, 500);
             Assert.InRange(CardsOwned() - cards, 7, 10);
+
+            // Its video pays the Silver chest's video reward: 40-80 coins.
+            long coins = Balance(CurrencyID.Coins);
+            Assert.True(HostSetup.Tap("VideoReward/Watch"));
+            Assert.InRange(Balance(CurrencyID.Coins) - coins, 40, 80);
         }
 
         [Fact]

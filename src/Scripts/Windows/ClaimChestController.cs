@@ -149,6 +149,7 @@ namespace Assets.Scripts.Windows
             {
                 // Rewards come precomputed from the caller; none are generated here.
                 ClaimChestParams param = (ClaimChestParams) context;
+                chest_id = new ChestFullID(param.ChestID, param.SecondaryID);
                 chest = SoccerCurrency.SoccerInstance.GetChest(param.ChestID, param.SecondaryID);
                 if (chest != null)
                 {
@@ -178,8 +179,6 @@ namespace Assets.Scripts.Windows
                 return;
             }
             
-            // For ClaimChestParams chest_id stays at Default, so this gets the default id rather
-            // than param.ChestID.
             VideoRewardButton.ChestID = chest_id.ChestID;
         }
 

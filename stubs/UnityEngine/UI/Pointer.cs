@@ -8,7 +8,7 @@ namespace UnityEngine.EventSystems
     /// nearest object (itself or a parent) that has a handler for that event. Nothing happens, and
     /// false is returned, when the object is not live (inactive, or in no loaded scene) or an
     /// enabled CanvasGroup above it has interactable or blocksRaycasts off. Returns true when some
-    /// handler was called.
+    /// handler was called. An exception from a handler is logged (Debug.LogException), as the engine does.
     /// </summary>
     public static class Pointer
     {
@@ -62,7 +62,12 @@ namespace UnityEngine.EventSystems
                     handlers.Add(h);
                 }
                 if (handlers.Count == 0) continue;
-                foreach (var h in handlers) call(h);
+                // As the engine's event system does, a handler's exception is logged and the rest go on.
+                foreach (var h in handlers)
+                {
+                    try { call(h); }
+                    catch (System.Exception e) { Debug.LogException(e); }
+                }
                 return true;
             }
             return false;
