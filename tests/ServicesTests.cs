@@ -240,6 +240,19 @@ namespace Tests
             Assert.Equal(coins + 50, Currency.Instance.GetCurrency(CurrencyID.Coins));
         }
 
+        /// <summary>Past MobileManager.MatchesPlayedForInterstitial (0 in the scene), leaving the after-level window shows one.</summary>
+        [Fact]
+        public void AnInterstitialShowsWhenTheAfterLevelWindowIsLeft()
+        {
+            BootOnCampaign();
+            EndMatch(PlayFirstMatch(), 0, 1);
+            RevealRewards();
+            int shown = ChartboostSDK.Chartboost.ShownAds.Count;
+
+            Tap("AfterLevelWindow(Clone)/Home");
+            Assert.Equal(new[] { "interstitial:AfterLevel" }, ChartboostSDK.Chartboost.ShownAds.Skip(shown));
+        }
+
         [Fact]
         public void SoundAndMusicMuteAndStayMutedAfterARestart()
         {

@@ -72,6 +72,8 @@ namespace Host
             // Set before the first OnEnable, which subscribes to the SDK only when enabled.
             go.AddComponent<VungleAdsManager>().Enabled = true;
             go.AddComponent<VungleAdverts>();
+            // Starts Chartboost and answers its callbacks; interstitials come from it.
+            go.AddComponent<ChartboostController>();
             go.SetActive(true);
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Chartboost SDK (namespace ChartboostSDK): static events and calls as Mobile/ChartboostController.cs uses them; a rewarded video is always cached and, when shown, completes.
+// Stand-in for the Chartboost SDK (namespace ChartboostSDK): static events and calls as Mobile/ChartboostController.cs and Mobile/VungleAdverts.cs use them; a rewarded video is always cached and, when shown, completes; an interstitial is cached once the SDK starts with auto-caching on and, when shown, is closed.
 using System;
 using System.Collections.Generic;
 
@@ -16,7 +16,7 @@ namespace ChartboostSDK
             _name = name;
         }
 
-        public static CBLocation Named(string name)
+        public static CBLocation locationFromName(string name)
         {
             return new CBLocation(string.IsNullOrEmpty(name) ? "Default" : name);
         }
@@ -46,7 +46,7 @@ namespace ChartboostSDK
 
     public static class Chartboost
     {
-        /// <summary>Every ad shown through the stand-in, as "rewarded:LOCATION".</summary>
+        /// <summary>Every ad shown through the stand-in, as "rewarded:LOCATION" or "interstitial:LOCATION".</summary>
         public static readonly List<string> ShownAds = new List<string>();
 
         /// <summary>The reward reported with didCompleteRewardedVideo.</summary>
@@ -86,11 +86,42 @@ namespace ChartboostSDK
             AutoCacheAds = autoCacheAds;
         }
 
-        /// <summary>Starts the SDK; reports success through didInitialize.</summary>
+        /// <summary>
+        /// Starts the SDK; reports success through didInitialize. With auto-caching on, an
+        /// interstitial is cached (didCacheInterstitial).
+        /// </summary>
         public static void CreateWithAppId(string appId, string appSignature)
         {
             IsInitialized = true;
             didInitialize?.Invoke(true);
+            if (AutoCacheAds)
+            {
+                didCacheInterstitial?.Invoke(CBLocation.Default);
+            }
+        }
+
+        /// <summary>An interstitial is cached, for any location, once the SDK started with auto-caching on.</summary>
+        public static bool hasInterstitial(CBLocation location)
+        {
+            return IsInitialized && AutoCacheAds;
+        }
+
+        /// <summary>
+        /// Shows the cached interstitial unless a shouldDisplayInterstitial handler declines:
+        /// records it (and prints it), then raises didCloseInterstitial and didDismissInterstitial.
+        /// </summary>
+        public static void showInterstitial(CBLocation location)
+        {
+            location = location ?? CBLocation.Default;
+            if (!hasInterstitial(location) || !Allowed(shouldDisplayInterstitial, location))
+            {
+                return;
+            }
+
+            ShownAds.Add("interstitial:" + location);
+            Console.WriteLine("[Chartboost] interstitial " + location);
+            didCloseInterstitial?.Invoke(location);
+            didDismissInterstitial?.Invoke(location);
         }
 
         public static bool hasRewardedVideo(CBLocation location)

@@ -1,3 +1,4 @@
+using ChartboostSDK;
 using DorlaVia.Adverts;
 using UnityEngine;
 
@@ -5,7 +6,8 @@ namespace Assets.Scripts.Mobile
 {
     /// <summary>
     /// The AAdsManager of the game, on Vungle through the VungleAdsManager beside it. Vungle
-    /// offers rewarded videos only, so no interstitial is ever shown.
+    /// offers rewarded videos only; interstitials come from Chartboost, which ChartboostController
+    /// starts and answers.
     /// </summary>
     [RequireComponent(typeof(VungleAdsManager))]
     public class VungleAdverts : AAdsManager
@@ -58,7 +60,14 @@ namespace Assets.Scripts.Mobile
 
         public override bool ShowInterstitialIfReady(string adTag)
         {
-            return false;
+            CBLocation location = CBLocation.locationFromName(adTag);
+            if (!Chartboost.hasInterstitial(location))
+            {
+                return false;
+            }
+
+            Chartboost.showInterstitial(location);
+            return true;
         }
 
         #endregion AAdsManager Implementation
