@@ -231,6 +231,14 @@ namespace Tests
             Assert.Equal(1000, piggy.Balance);
             Assert.Equal(0, piggy.FreeUsesRemaining);
             Assert.False(IsOpen(WindowID.PiggyBankWindow));
+
+            // Opened again, the pig is whole and asks for a break (now paid) before any claim.
+            SetDiamonds(10);
+            Assert.True(HostSetup.Tap("CoinsSection/Exchange1"));
+            Assert.True(HostSetup.Tap("Foreground/PiggyBankButton(Clone)"));
+            HostSetup.Wait(1);
+            Assert.NotNull(HostSetup.Find("PiggyBankWindow(Clone)/BreakPaid"));
+            Assert.Null(HostSetup.Find("PiggyBankWindow(Clone)/Claim"));
         }
 
         [Fact]

@@ -385,7 +385,8 @@ namespace Host.Scenes
             return window;
         }
 
-        [WindowPrefab(WindowID.PiggyBankWindow)]
+        // A fresh copy at each opening: PrepareToOpenWindow does not undo a break.
+        [WindowPrefab(WindowID.PiggyBankWindow, Preload = WindowPreloadSetting.LoadAndDestroy)]
         public static GameObject BuildPiggyBank()
         {
             var piggy = Ui.Window<PiggyBankWindowController>("PiggyBankWindow");
