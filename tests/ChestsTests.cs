@@ -232,8 +232,13 @@ namespace Tests
             Assert.InRange(Balance(CurrencyID.Coins), 300, 500);
             Assert.InRange(CardsOwned() - cards, 7, 10);
 
-            // The wallet the screen showed is there after a quit and a new start.
+            // Its video pays the Silver chest's video reward: 40-80 coins.
             long coins = Balance(CurrencyID.Coins);
+            Assert.True(HostSetup.Tap("VideoReward/Watch"));
+            Assert.InRange(Balance(CurrencyID.Coins) - coins, 40, 80);
+
+            // The wallet the screen showed is there after a quit and a new start.
+            coins = Balance(CurrencyID.Coins);
             HostSetup.Boot(_saveDir);
             Assert.Equal(coins, Balance(CurrencyID.Coins));
         }
