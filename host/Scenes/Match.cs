@@ -450,6 +450,7 @@ namespace Host.Scenes
             controller.SurrenderButton = LocalizedButton(window, "Surrender", "Match/Surrender");
             controller.LanguageButton = LocalizedButton(window, "Language", "Settings/Language");
             controller.ControlsButton = LocalizedButton(window, "Controls", "Settings/Controls");
+            Ui.Button(window, "Close", "Close").gameObject.AddComponent<ClickClosesWindow>();
             controller.SkipTutorialBtnTerm = Term("Tutorial/Skip");
             controller.SkipTutorialTxtTerm = Term("Tutorial/SkipText");
             controller.SurrenderConfirmationWndSetup = new ConfirmationWndSetup();
