@@ -280,6 +280,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TheSaveGoalOfferDeclinedAfterAVisitToTheShopCountsTheGoal()
+        {
+            MatchManager manager = OpponentScoresInOvertime();
+            Currency.Instance.SpendCurrency(new CurrencyAmount(CurrencyID.Diamonds, Currency.Instance.GetCurrency(CurrencyID.Diamonds)));
+
+            Assert.True(HostSetup.Tap("SaveGoalOfferWindow(Clone)/Buy"));
+            Assert.True(IsOpen(WindowID.ShopWindow));
+            Assert.True(HostSetup.Tap("ShopWindow(Clone)/Content/Close"));
+            Assert.True(HostSetup.Tap("SaveGoalOfferWindow(Clone)/Close"));
+            Assert.False(IsOpen(WindowID.SaveGoalOfferWindow));
+            Assert.True(RunUntil(() => IsOpen(WindowID.AfterLevelWindow), 5f));
+            Assert.Equal("1:0", TextOf("AfterLevelWindow(Clone)/Score"));
+        }
+
+        [Fact]
         public void WatchingTheVideoOfTheSaveGoalOfferCancelsTheGoal()
         {
             MatchManager manager = OpponentScoresInOvertime();

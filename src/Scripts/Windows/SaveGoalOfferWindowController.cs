@@ -165,9 +165,17 @@ namespace Assets.Scripts.Windows
 		{
 			GAWrapper.Instance.LogCancelGoal(PlayerAction.Close.ToString(), "n/a");
 
-			// The window closes through timer expiry in UpdateTimerState, reporting not bought.
+			// The window closes through timer expiry in UpdateTimerState, reporting not bought;
+			// after a shop visit the timer has already expired, so it is closed directly.
 			_saveGoalBought = false;
-			SaveGoalTimer.ExpireTimer();
+			if(_shopping)
+			{
+				CloseWindow(_saveGoalBought);
+			}
+			else
+			{
+				SaveGoalTimer.ExpireTimer();
+			}
 		}
 
 		//CALLBACK--------------------------------------------------------------
