@@ -140,4 +140,29 @@ namespace Host
             }
         }
     }
+
+    /// <summary>
+    /// A clip that its Animator's trigger starts: it ends, one frame after the trigger is set,
+    /// with the animation event OnAnimationComplete (AnimationCompleteController).
+    /// </summary>
+    public class TriggerClip : MonoBehaviour
+    {
+        public string Trigger;
+
+        private Animator _animator;
+
+        private void Awake()
+        {
+            _animator = GetComponent<Animator>();
+        }
+
+        private void Update()
+        {
+            if (_animator.GetBool(Trigger))
+            {
+                _animator.ResetTrigger(Trigger);
+                SendMessage("OnAnimationComplete");
+            }
+        }
+    }
 }

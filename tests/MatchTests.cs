@@ -335,10 +335,16 @@ namespace Tests
             }
             Assert.True(HostSetup.Find("TouchControls/Kick").GetComponent<Button>().interactable);
 
-            // A goal into the left goal wins the tutorial.
+            // A goal into the right goal restarts the round; one into the left goal wins the
+            // tutorial, with one end window, and the hint bubbles go.
+            ShootInto(manager, false);
+            Assert.True(RunUntil(() => manager.BallController.transform.position.x < 1f, 2f));
             ShootInto(manager, true);
             Assert.True(RunUntil(() => IsOpen(WindowID.ConfirmationWindow), 5f));
             Assert.True(GlobalData.CampaignGlobalData.Tutorial1Played);
+            HostSetup.Wait(1f);
+            Assert.Single(HostSetup.OpenWindows());
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Animator>(), a => a.name == "HintBubble(Clone)");
 
             Assert.True(HostSetup.Tap("ConfirmationWindow(Clone)/Right"));
             Assert.True(RunUntil(() => Manager != null && Manager.Settings is CampaignLevelSettings && Manager.CurrentState == MatchManager.MatchState.Playing, 10f));

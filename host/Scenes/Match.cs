@@ -426,6 +426,9 @@ namespace Host.Scenes
                 var animator = bubble.AddComponent<Animator>();
                 animator.DeclareParameter("Created");
                 animator.DeclareParameter("Destroy", AnimatorControllerParameterType.Trigger);
+                // The "Destroy" clip ends with the event that removes the bubble.
+                bubble.AddComponent<AnimationCompleteController>().Action = AnimationCompleteController.CompleteAction.Destroy;
+                bubble.AddComponent<TriggerClip>().Trigger = "Destroy";
                 var bubbleText = Child(bubble, "Text");
                 bubbleText.AddComponent<Text>();
                 bubbleText.AddComponent<Localize>();

@@ -600,6 +600,7 @@ namespace Assets.Scripts.SoccerMatchManager
                     PlayerRightController.RemoveCurrentAbility();
 
                     ResetBallPosition();
+                    DisableSensors();
                     EnableSensors();
                     EnableControls();
                     BallController.ApplyUpForce(BallUpForce);
