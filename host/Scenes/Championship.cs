@@ -275,6 +275,8 @@ namespace Host.Scenes
             window.Particles = Ui.Obj("Particles", root);
             window.Particles.SetActive(false);
             window.TrainerToggler = Match.Toggler(root, "Trainer");
+            // The piggy bank button goes into Content/Foreground.
+            Ui.Obj("Foreground", Ui.Obj("Content", root, typeof(RectTransform)), typeof(RectTransform));
 
             root.SetActive(true);
             return root;

@@ -571,6 +571,8 @@ namespace Host.Scenes
             controller.Particles = Ui.Obj("Particles", window);
             controller.Particles.SetActive(false);
             controller.TrainerToggler = Toggler(window, "Trainer");
+            // The piggy bank button goes into Content/Foreground.
+            Ui.Obj("Foreground", Ui.Obj("Content", window, typeof(RectTransform)), typeof(RectTransform));
 
             window.SetActive(true);
             return window;
