@@ -426,6 +426,9 @@ namespace Host.Scenes
                 var animator = bubble.AddComponent<Animator>();
                 animator.DeclareParameter("Created");
                 animator.DeclareParameter("Destroy", AnimatorControllerParameterType.Trigger);
+                // The "Destroy" clip ends with the event that removes the bubble.
+                bubble.AddComponent<AnimationCompleteController>().Action = AnimationCompleteController.CompleteAction.Destroy;
+                bubble.AddComponent<TriggerClip>().Trigger = "Destroy";
                 var bubbleText = Child(bubble, "Text");
                 bubbleText.AddComponent<Text>();
                 bubbleText.AddComponent<Localize>();
@@ -450,6 +453,7 @@ namespace Host.Scenes
             controller.SurrenderButton = LocalizedButton(window, "Surrender", "Match/Surrender");
             controller.LanguageButton = LocalizedButton(window, "Language", "Settings/Language");
             controller.ControlsButton = LocalizedButton(window, "Controls", "Settings/Controls");
+            Ui.Button(window, "Close", "Close").gameObject.AddComponent<ClickClosesWindow>();
             controller.SkipTutorialBtnTerm = Term("Tutorial/Skip");
             controller.SkipTutorialTxtTerm = Term("Tutorial/SkipText");
             controller.SurrenderConfirmationWndSetup = new ConfirmationWndSetup();
@@ -567,6 +571,8 @@ namespace Host.Scenes
             controller.Particles = Ui.Obj("Particles", window);
             controller.Particles.SetActive(false);
             controller.TrainerToggler = Toggler(window, "Trainer");
+            // The piggy bank button goes into Content/Foreground.
+            Ui.Obj("Foreground", Ui.Obj("Content", window, typeof(RectTransform)), typeof(RectTransform));
 
             window.SetActive(true);
             return window;
