@@ -109,22 +109,8 @@ namespace Tests
             Assert.NotNull(HostSetup.Find("AIToggle/State/On"));
 
             // A tie goes on to a golden goal, so the end may come after the clock; a golden goal
-            // of the opponent opens the save-goal offer, declined here. An overtime that the two
-            // sides leave goalless for a minute is ended by a shot of the right player.
-            float overtimeStart = -1f;
-            Assert.True(RunUntil(() =>
-            {
-                if (manager.PlayingOvertime && overtimeStart < 0f)
-                {
-                    overtimeStart = Time.time;
-                }
-                if (overtimeStart >= 0f && Time.time - overtimeStart > 60f && !IsOpen(WindowID.SaveGoalOfferWindow))
-                {
-                    ShootInto(manager, true);
-                    overtimeStart = Time.time;
-                }
-                return HostSetup.Tap("SaveGoalOfferWindow(Clone)/Close") && false || IsOpen(WindowID.AfterLevelWindow);
-            }, 300f), "the match did not end");
+            // of the opponent opens the save-goal offer, declined here.
+            Assert.True(RunUntil(() => HostSetup.Tap("SaveGoalOfferWindow(Clone)/Close") && false || IsOpen(WindowID.AfterLevelWindow), 300f), "the match did not end");
             int left = manager.ScoreLeft;
             int right = manager.ScoreRight;
             Assert.NotEqual(left, right);

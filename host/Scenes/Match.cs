@@ -1,7 +1,8 @@
 // The match: the Level scene (field, goals, ball, players, match manager, touch controls) and the
 // windows around a match (after-level, save-goal offer, in-match settings, confirmation, tutorial
-// animation). Field sizes follow the code: camera size 5 and FloorHeight 1.7 put the floor at
-// y -3.3, FieldWidth 9.47 puts the goal lines at x ±4.735 and the walls 0.4 behind them.
+// animation). Camera size 5 and FloorHeight 4.2 put the floor at y -0.8, so the players (their
+// position the centre of a 1.6 high body) stand at y 0, the height the AI's jump band is measured
+// from; FieldWidth 9.47 puts the goal lines at x ±4.735 and the walls 0.4 behind them.
 using System;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.IDs;
 using Assets.Scripts.AI.Soccer;
@@ -71,6 +72,7 @@ namespace Host.Scenes
             screen.Camera = cameraObject.AddComponent<Camera>();
             screen.Camera.orthographic = true;
             screen.Camera.orthographicSize = 5;
+            screen.FloorHeight = 4.2f;
 
             screen.Boundaries = BuildBoundaries(root);
             screen.LeftGoal = BuildGoal(root, "BrankaLeft", -1);

@@ -19,7 +19,7 @@ namespace Assets.Scripts.Objects.LeveledCards.Stats
         [SerializeField] private float _jumpHeight = 450f;
 
         [SerializeField] private Vector2 _kickOrigin = new Vector2(0.4f, 0.2f);
-        [SerializeField] private float _kickXReach = 1.2f;
+        [SerializeField] private float _kickXReach = 2.2f;
         [SerializeField] private float _kickYReach = 0.9f;
         [SerializeField] private float _kickStrengthAtFullDistance = 0.6f;
 
