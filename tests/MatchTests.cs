@@ -7,6 +7,7 @@ using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Objects.Player;
+using Assets.Scripts.Objects.PowerUp;
 using Assets.Scripts.Screens.LevelScreen;
 using Assets.Scripts.SoccerMatchManager;
 using Host;
@@ -193,6 +194,34 @@ namespace Tests
             Assert.True(HostSetup.Release("TouchControls/Ability"));
             HostSetup.Wait(0.1f);
             Assert.Equal(1, manager.PowerUpManager.RightPlayerAbilityUsed);
+        }
+
+        [Fact]
+        public void ASpawnedPowerUpTakenByTheBallGivesItsEffectToThePlayerWhoKickedLast()
+        {
+            MatchManager manager = StartCampaignMatch();
+            PlayerController player = manager.PlayerRightController;
+            // Power-ups spawn once a match has been played.
+            manager.PowerUpManager.SpawningAllowed = true;
+            PowerUpController powerUp = null;
+            Assert.True(RunUntil(() => (powerUp = UnityEngine.Object.FindObjectOfType<PowerUpController>()) != null, 10f));
+            powerUp.Effect = manager.PowerUpManager.PowerUpPreset.Effects.First(e => e.Type == EffectType.SpeedUp);
+            float speed = player.PlayerStatsHolder.PlayerStats.StrideMaxVelocity;
+
+            // A kick of the right player, then the ball passes the pick-up.
+            var ball = manager.BallController.GetComponent<Rigidbody2D>();
+            ball.transform.position = player.transform.position + new Vector3(-0.7f, -0.3f, 0);
+            ball.velocity = Vector2.zero;
+            HostSetup.Wait(0.1f);
+            Assert.True(HostSetup.Press("TouchControls/Kick"));
+            Assert.True(HostSetup.Release("TouchControls/Kick"));
+            HostSetup.Wait(0.1f);
+            ball.transform.position = powerUp.transform.position;
+            Assert.True(RunUntil(() => powerUp == null, 1f));
+
+            Assert.Equal(1, manager.PowerUpManager.RightPlayerPowerUpsCollected);
+            Assert.Equal(EffectType.SpeedUp, player.ActiveEffect.Type);
+            Assert.True(player.PlayerStatsHolder.PlayerStats.StrideMaxVelocity > speed);
         }
 
         [Fact]

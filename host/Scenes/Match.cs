@@ -45,6 +45,7 @@ namespace Host.Scenes
     {
         public const string TutorialPrefabPath = "Match/TutorialLevel";
         public const string PowerUpPresetPath = "Match/PowerUpPreset";
+        public const string PowerUpPrefabPath = "Match/PowerUp";
         public const string SaveGoalTimerID = "saveGoalOffer";
 
         /// <summary>
@@ -55,6 +56,7 @@ namespace Host.Scenes
 
         private const int PowerUpLayer = 8;
         private const int PlayerLayer = 9;
+        private const int BallLayer = 10;
 
         #region Level scene
         [Scene("Level")]
@@ -215,6 +217,8 @@ namespace Host.Scenes
         {
             var ball = new GameObject("Ball");
             ball.tag = "Ball";
+            // Its own layer: of the moving objects, only the ball takes the pick-ups.
+            ball.layer = BallLayer;
             var body = ball.AddComponent<Rigidbody2D>();
             body.mass = 1f;
             var circle = ball.AddComponent<CircleCollider2D>();
@@ -271,16 +275,24 @@ namespace Host.Scenes
             powerUps.PlayerAbilityCharger2 = Child(managerObject, "AbilityCharger2").AddComponent<AbilityCharger>();
             powerUps.DefaultPowerUpPreset = LoadPowerUpPreset();
 
-            var pickup = Child(managerObject, "PowerUp");
+            Resources.RegisterPrefab(PowerUpPrefabPath, BuildPowerUp);
+            powerUps.PowerUpPrefab = Resources.Load<PowerUpController>(PowerUpPrefabPath);
+            return powerUps;
+        }
+
+        /// <summary>
+        /// The pick-up the manager copies for each spawn.
+        /// </summary>
+        private static GameObject BuildPowerUp()
+        {
+            var pickup = new GameObject("PowerUp");
             pickup.layer = PowerUpLayer;
             var pickupCollider = pickup.AddComponent<CircleCollider2D>();
             pickupCollider.isTrigger = true;
             pickupCollider.radius = 0.3f;
             var pickupController = pickup.AddComponent<PowerUpController>();
             pickupController.PowerUpIcon = Child(pickup, "Icon").AddComponent<SpriteRenderer>();
-            pickup.SetActive(false);
-            powerUps.PowerUpPrefab = pickupController;
-            return powerUps;
+            return pickup;
         }
 
         /// <summary>
