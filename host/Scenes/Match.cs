@@ -1,8 +1,8 @@
 // The match: the Level scene (field, goals, ball, players, match manager, touch controls) and the
 // windows around a match (after-level, save-goal offer, in-match settings, confirmation, tutorial
-// animation). Camera size 5 and FloorHeight 4.2 put the floor at y -0.8, so the players (their
-// position the centre of a 1.6 high body) stand at y 0, the height the AI's jump band is measured
-// from; FieldWidth 9.47 puts the goal lines at x ±4.735 and the walls 0.4 behind them.
+// animation). Camera size 5 and FloorHeight 5 put the floor at y 0, the height the AI's jump band
+// (ball heights -0.5 to 1.2) is measured from; FieldWidth 9.47 puts the goal lines at x ±4.735 and
+// the walls 0.4 behind them.
 using System;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.IDs;
 using Assets.Scripts.AI.Soccer;
@@ -74,7 +74,7 @@ namespace Host.Scenes
             screen.Camera = cameraObject.AddComponent<Camera>();
             screen.Camera.orthographic = true;
             screen.Camera.orthographicSize = 5;
-            screen.FloorHeight = 4.2f;
+            screen.FloorHeight = 5f;
 
             screen.Boundaries = BuildBoundaries(root);
             screen.LeftGoal = BuildGoal(root, "BrankaLeft", -1);
@@ -181,7 +181,8 @@ namespace Host.Scenes
         /// <summary>
         /// side -1 is the left goal. The crossbar and the goal trigger sit in the container, which
         /// the goal raises to its height; the trigger lies 0.2 behind the goal line, so a ball of
-        /// radius 0.25 reaches it only once its centre has crossed the line.
+        /// radius 0.25 reaches it only once its centre has crossed the line. The crossbar is round
+        /// and fills the 0.4 up to the wall, so a ball landing on the goal rolls back into play.
         /// </summary>
         private static BrankaController BuildGoal(GameObject root, string name, int side)
         {
@@ -193,9 +194,9 @@ namespace Host.Scenes
 
             var bar = Child(goal.ContainerTransform.gameObject, "Bar");
             bar.tag = "BrankaBar";
-            var barCollider = bar.AddComponent<BoxCollider2D>();
-            barCollider.size = new Vector2(0.4f, 0.1f);
-            barCollider.offset = new Vector2(side * 0.2f, 0.05f);
+            var barCollider = bar.AddComponent<CircleCollider2D>();
+            barCollider.radius = 0.2f;
+            barCollider.offset = new Vector2(side * 0.2f, -0.1f);
 
             var trigger = Child(goal.ContainerTransform.gameObject, "GoalTrigger");
             var triggerCollider = trigger.AddComponent<BoxCollider2D>();
