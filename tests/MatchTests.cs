@@ -7,6 +7,7 @@ using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Objects.Player;
+using Assets.Scripts.Objects.PowerUp;
 using Assets.Scripts.Screens.LevelScreen;
 using Assets.Scripts.SoccerMatchManager;
 using Host;
@@ -109,22 +110,8 @@ namespace Tests
             Assert.NotNull(HostSetup.Find("AIToggle/State/On"));
 
             // A tie goes on to a golden goal, so the end may come after the clock; a golden goal
-            // of the opponent opens the save-goal offer, declined here. An overtime that the two
-            // sides leave goalless for a minute is ended by a shot of the right player.
-            float overtimeStart = -1f;
-            Assert.True(RunUntil(() =>
-            {
-                if (manager.PlayingOvertime && overtimeStart < 0f)
-                {
-                    overtimeStart = Time.time;
-                }
-                if (overtimeStart >= 0f && Time.time - overtimeStart > 60f && !IsOpen(WindowID.SaveGoalOfferWindow))
-                {
-                    ShootInto(manager, true);
-                    overtimeStart = Time.time;
-                }
-                return HostSetup.Tap("SaveGoalOfferWindow(Clone)/Close") && false || IsOpen(WindowID.AfterLevelWindow);
-            }, 300f), "the match did not end");
+            // of the opponent opens the save-goal offer, declined here.
+            Assert.True(RunUntil(() => HostSetup.Tap("SaveGoalOfferWindow(Clone)/Close") && false || IsOpen(WindowID.AfterLevelWindow), 300f), "the match did not end");
             int left = manager.ScoreLeft;
             int right = manager.ScoreRight;
             Assert.NotEqual(left, right);
@@ -207,6 +194,34 @@ namespace Tests
             Assert.True(HostSetup.Release("TouchControls/Ability"));
             HostSetup.Wait(0.1f);
             Assert.Equal(1, manager.PowerUpManager.RightPlayerAbilityUsed);
+        }
+
+        [Fact]
+        public void ASpawnedPowerUpTakenByTheBallGivesItsEffectToThePlayerWhoKickedLast()
+        {
+            MatchManager manager = StartCampaignMatch();
+            PlayerController player = manager.PlayerRightController;
+            // Power-ups spawn once a match has been played.
+            manager.PowerUpManager.SpawningAllowed = true;
+            PowerUpController powerUp = null;
+            Assert.True(RunUntil(() => (powerUp = UnityEngine.Object.FindObjectOfType<PowerUpController>()) != null, 10f));
+            powerUp.Effect = manager.PowerUpManager.PowerUpPreset.Effects.First(e => e.Type == EffectType.SpeedUp);
+            float speed = player.PlayerStatsHolder.PlayerStats.StrideMaxVelocity;
+
+            // A kick of the right player, then the ball passes the pick-up.
+            var ball = manager.BallController.GetComponent<Rigidbody2D>();
+            ball.transform.position = player.transform.position + new Vector3(-0.7f, -0.3f, 0);
+            ball.velocity = Vector2.zero;
+            HostSetup.Wait(0.1f);
+            Assert.True(HostSetup.Press("TouchControls/Kick"));
+            Assert.True(HostSetup.Release("TouchControls/Kick"));
+            HostSetup.Wait(0.1f);
+            ball.transform.position = powerUp.transform.position;
+            Assert.True(RunUntil(() => powerUp == null, 1f));
+
+            Assert.Equal(1, manager.PowerUpManager.RightPlayerPowerUpsCollected);
+            Assert.Equal(EffectType.SpeedUp, player.ActiveEffect.Type);
+            Assert.True(player.PlayerStatsHolder.PlayerStats.StrideMaxVelocity > speed);
         }
 
         [Fact]

@@ -1,7 +1,8 @@
 // The match: the Level scene (field, goals, ball, players, match manager, touch controls) and the
 // windows around a match (after-level, save-goal offer, in-match settings, confirmation, tutorial
-// animation). Field sizes follow the code: camera size 5 and FloorHeight 1.7 put the floor at
-// y -3.3, FieldWidth 9.47 puts the goal lines at x ±4.735 and the walls 0.4 behind them.
+// animation). Camera size 5 and FloorHeight 5 put the floor at y 0, the height the AI's jump band
+// (ball heights -0.5 to 1.2) is measured from; FieldWidth 9.47 puts the goal lines at x ±4.735 and
+// the walls 0.4 behind them.
 using System;
 using Assets.ExternalAssets.DorlaVia.CampaignSystem.IDs;
 using Assets.Scripts.AI.Soccer;
@@ -44,6 +45,7 @@ namespace Host.Scenes
     {
         public const string TutorialPrefabPath = "Match/TutorialLevel";
         public const string PowerUpPresetPath = "Match/PowerUpPreset";
+        public const string PowerUpPrefabPath = "Match/PowerUp";
         public const string SaveGoalTimerID = "saveGoalOffer";
 
         /// <summary>
@@ -54,6 +56,7 @@ namespace Host.Scenes
 
         private const int PowerUpLayer = 8;
         private const int PlayerLayer = 9;
+        private const int BallLayer = 10;
 
         #region Level scene
         [Scene("Level")]
@@ -71,6 +74,7 @@ namespace Host.Scenes
             screen.Camera = cameraObject.AddComponent<Camera>();
             screen.Camera.orthographic = true;
             screen.Camera.orthographicSize = 5;
+            screen.FloorHeight = 5f;
 
             screen.Boundaries = BuildBoundaries(root);
             screen.LeftGoal = BuildGoal(root, "BrankaLeft", -1);
@@ -177,7 +181,8 @@ namespace Host.Scenes
         /// <summary>
         /// side -1 is the left goal. The crossbar and the goal trigger sit in the container, which
         /// the goal raises to its height; the trigger lies 0.2 behind the goal line, so a ball of
-        /// radius 0.25 reaches it only once its centre has crossed the line.
+        /// radius 0.25 reaches it only once its centre has crossed the line. The crossbar is round
+        /// and fills the 0.4 up to the wall, so a ball landing on the goal rolls back into play.
         /// </summary>
         private static BrankaController BuildGoal(GameObject root, string name, int side)
         {
@@ -189,9 +194,9 @@ namespace Host.Scenes
 
             var bar = Child(goal.ContainerTransform.gameObject, "Bar");
             bar.tag = "BrankaBar";
-            var barCollider = bar.AddComponent<BoxCollider2D>();
-            barCollider.size = new Vector2(0.4f, 0.1f);
-            barCollider.offset = new Vector2(side * 0.2f, 0.05f);
+            var barCollider = bar.AddComponent<CircleCollider2D>();
+            barCollider.radius = 0.2f;
+            barCollider.offset = new Vector2(side * 0.2f, -0.1f);
 
             var trigger = Child(goal.ContainerTransform.gameObject, "GoalTrigger");
             var triggerCollider = trigger.AddComponent<BoxCollider2D>();
@@ -213,6 +218,8 @@ namespace Host.Scenes
         {
             var ball = new GameObject("Ball");
             ball.tag = "Ball";
+            // Its own layer: of the moving objects, only the ball takes the pick-ups.
+            ball.layer = BallLayer;
             var body = ball.AddComponent<Rigidbody2D>();
             body.mass = 1f;
             var circle = ball.AddComponent<CircleCollider2D>();
@@ -269,16 +276,24 @@ namespace Host.Scenes
             powerUps.PlayerAbilityCharger2 = Child(managerObject, "AbilityCharger2").AddComponent<AbilityCharger>();
             powerUps.DefaultPowerUpPreset = LoadPowerUpPreset();
 
-            var pickup = Child(managerObject, "PowerUp");
+            Resources.RegisterPrefab(PowerUpPrefabPath, BuildPowerUp);
+            powerUps.PowerUpPrefab = Resources.Load<PowerUpController>(PowerUpPrefabPath);
+            return powerUps;
+        }
+
+        /// <summary>
+        /// The pick-up the manager copies for each spawn.
+        /// </summary>
+        private static GameObject BuildPowerUp()
+        {
+            var pickup = new GameObject("PowerUp");
             pickup.layer = PowerUpLayer;
             var pickupCollider = pickup.AddComponent<CircleCollider2D>();
             pickupCollider.isTrigger = true;
             pickupCollider.radius = 0.3f;
             var pickupController = pickup.AddComponent<PowerUpController>();
             pickupController.PowerUpIcon = Child(pickup, "Icon").AddComponent<SpriteRenderer>();
-            pickup.SetActive(false);
-            powerUps.PowerUpPrefab = pickupController;
-            return powerUps;
+            return pickup;
         }
 
         /// <summary>
