@@ -81,8 +81,8 @@ namespace Host.Scenes
             screen.RightGoal = BuildGoal(root, "BrankaRight", 1);
 
             GameObject ball = BuildBall();
-            var left = BuildPlayer("PlayerLeft", ball, true, new Vector2(-2.5f, 0.8f));
-            var right = BuildPlayer("PlayerRight", ball, false, new Vector2(2.5f, 0.8f));
+            var left = BuildPlayer("PlayerLeft", ball, true, new Vector2(-2.5f, 0.4f));
+            var right = BuildPlayer("PlayerRight", ball, false, new Vector2(2.5f, 0.4f));
 
             var managerObject = Child(root, "MatchManager");
             var manager = managerObject.AddComponent<MatchManager>();
@@ -232,7 +232,9 @@ namespace Host.Scenes
         }
 
         /// <summary>
-        /// The player's position is the centre of its 0.7 x 1.6 body.
+        /// The player's position is the centre of its 0.7 x 0.8 body: a ball resting on a player's
+        /// head (y 1.05) is still in the AI's jump band, and a player standing on the ball still
+        /// has it in kick reach.
         /// </summary>
         private static PlayerController BuildPlayer(string name, GameObject ball, bool left, Vector2 resetPosition)
         {
@@ -248,7 +250,7 @@ namespace Host.Scenes
             bodyCollider.tag = "Player";
             bodyCollider.layer = PlayerLayer;
             var box = bodyCollider.AddComponent<BoxCollider2D>();
-            box.size = new Vector2(0.7f, 1.6f);
+            box.size = new Vector2(0.7f, 0.8f);
 
             var kick = playerObject.AddComponent<KickCalculator>();
             kick.Ball = ball;
