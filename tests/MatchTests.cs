@@ -179,13 +179,7 @@ namespace Tests
 
             // The ball in front of the player's foot: a kick sends it away towards the left goal.
             HostSetup.Wait(1.5f);
-            var ball = manager.BallController.GetComponent<Rigidbody2D>();
-            ball.transform.position = player.transform.position + new Vector3(-0.7f, -0.3f, 0);
-            ball.velocity = Vector2.zero;
-            HostSetup.Wait(0.1f);
-            Assert.True(HostSetup.Press("TouchControls/Kick"));
-            Assert.True(HostSetup.Release("TouchControls/Kick"));
-            HostSetup.Wait(0.1f);
+            var ball = KickFromTheFoot(manager, player);
             Assert.True(ball.velocity.x < -2f);
 
             // The ability charges during play and fires once.
@@ -194,6 +188,19 @@ namespace Tests
             Assert.True(HostSetup.Release("TouchControls/Ability"));
             HostSetup.Wait(0.1f);
             Assert.Equal(1, manager.PowerUpManager.RightPlayerAbilityUsed);
+        }
+
+        /// <summary>Puts the ball in front of the right player's foot and kicks it.</summary>
+        private static Rigidbody2D KickFromTheFoot(MatchManager manager, PlayerController player)
+        {
+            var ball = manager.BallController.GetComponent<Rigidbody2D>();
+            ball.transform.position = player.transform.position + new Vector3(-0.7f, -0.3f, 0);
+            ball.velocity = Vector2.zero;
+            HostSetup.Wait(0.1f);
+            Assert.True(HostSetup.Press("TouchControls/Kick"));
+            Assert.True(HostSetup.Release("TouchControls/Kick"));
+            HostSetup.Wait(0.1f);
+            return ball;
         }
 
         [Fact]
@@ -209,13 +216,7 @@ namespace Tests
             float speed = player.PlayerStatsHolder.PlayerStats.StrideMaxVelocity;
 
             // A kick of the right player, then the ball passes the pick-up.
-            var ball = manager.BallController.GetComponent<Rigidbody2D>();
-            ball.transform.position = player.transform.position + new Vector3(-0.7f, -0.3f, 0);
-            ball.velocity = Vector2.zero;
-            HostSetup.Wait(0.1f);
-            Assert.True(HostSetup.Press("TouchControls/Kick"));
-            Assert.True(HostSetup.Release("TouchControls/Kick"));
-            HostSetup.Wait(0.1f);
+            var ball = KickFromTheFoot(manager, player);
             ball.transform.position = powerUp.transform.position;
             Assert.True(RunUntil(() => powerUp == null, 1f));
 
