@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Dough.View;
-using static Assets.Scripts.Core.Game;
+using Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.Helpers;
 using Assets.Scripts.Data;
 using Assets.Scripts.Graphic.Cards;
@@ -288,7 +288,7 @@ namespace Assets.Scripts.Windows
             {
                 SoundManager.PlaySFX(SoundModel.Instance.ButtonClick);
                 Singleton<GAWrapper>.Instance.LogShopScreenShow(NewShopWindowController.Tab.Coins.ToString(), GetOpenedWindowDetail().WindowId.ToString());
-                WindowExt.ShowShop(GetOpenedWindowDetail(), NewShopWindowController.Tab.Coins);
+                GetOpenedWindowDetail().ShowShop(NewShopWindowController.Tab.Coins);
             }
             else
             {

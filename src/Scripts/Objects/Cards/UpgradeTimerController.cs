@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.Dough.View;
-using static Assets.Scripts.Core.Game;
+using Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.Helpers;
 using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Window;
@@ -209,7 +209,7 @@ namespace Assets.Scripts.Objects.Cards
         WindowDetail windowDetail = WindowManager.GetParentWindowDetail(gameObject);
         Singleton<GAWrapper>.Instance.LogShopScreenShow(NewShopWindowController.Tab.Diamonds.ToString(), windowDetail.WindowId.ToString());
 
-        WindowExt.ShowShop(windowDetail, NewShopWindowController.Tab.Diamonds);
+        windowDetail.ShowShop(NewShopWindowController.Tab.Diamonds);
       }
     }
 
@@ -275,7 +275,7 @@ namespace Assets.Scripts.Objects.Cards
           {
             WindowDetail windowDetail = WindowManager.GetParentWindowDetail(gameObject);
             Singleton<GAWrapper>.Instance.LogShopScreenShow(NewShopWindowController.Tab.Coins.ToString(), windowDetail != null ? windowDetail.WindowId.ToString() : null);
-            WindowExt.ShowShop(windowDetail, NewShopWindowController.Tab.Coins);
+            windowDetail.ShowShop(NewShopWindowController.Tab.Coins);
           }
         }
         else if (BtnAction == UpgradeAction.DispatchSignal)

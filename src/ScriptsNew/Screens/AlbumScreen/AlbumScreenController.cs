@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Dough;
-using static Assets.Scripts.Core.Game;
+using Assets.Scripts.Core.Game;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Sound;
 using Assets.Scripts.Core.View.Window;
