@@ -9,8 +9,8 @@ namespace Assets.Scripts.Core.Helpers
     {
         /// <summary>
         /// A blurred capture of the screen, scaled to the given width with the screen's aspect
-        /// ratio. Headless there is nothing drawn to capture or blur, so the sprite is a blank
-        /// placeholder of that size; downsample, iterations and captureMethod change nothing.
+        /// ratio, as a sprite on a new texture of that size (the caller destroys both). No pixels
+        /// are read or blurred yet, so downsample, iterations and captureMethod change nothing.
         /// </summary>
         public static Sprite BlurredToSpriteWidth(int width, int downsample, int iterations, CaptureMethod captureMethod)
         {
@@ -21,7 +21,9 @@ namespace Assets.Scripts.Core.Helpers
                 height = Mathf.Max(1, Mathf.RoundToInt(width * (float)Screen.height / Screen.width));
             }
 
-            return Sprite.Placeholder("BlurredScreenshot", width, height);
+            var texture = new Texture2D(width, height, TextureFormat.RGB24, false);
+            texture.name = "BlurredScreenshot";
+            return Sprite.Create(texture, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
         }
     }
 }
