@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Random = System.Random;
+using Random = UnityEngine.Random;
 
 namespace Assets.Scripts.Core.Dough.Rewarding
 {
@@ -18,8 +18,6 @@ namespace Assets.Scripts.Core.Dough.Rewarding
 
         #endregion Serialized data
 
-        private static readonly Random Rng = new Random();
-
         #region General Methods
 
         /// <summary>
@@ -28,7 +26,7 @@ namespace Assets.Scripts.Core.Dough.Rewarding
         public void GetCurrencyAmount(out CurrencyID currencyID, out long amount)
         {
             currencyID = ID;
-            amount = Max > Min ? Min + (long)(Rng.NextDouble() * (Max - Min + 1)) : Min;
+            amount = Max > Min ? Min + (long)(Random.value * (Max - Min + 1)) : Min;
 
             if (amount > Max && Max > Min)
             {
