@@ -142,12 +142,12 @@ namespace Assets.Scripts.Timers
                 else
                 {
                     // This uses the elapsed time from before the restart below, so it has to run
-                    // before DisposeTimer and RunTimer.
+                    // before RemoveExpiredTimer and RunTimer.
                     timers[i].Completed += GetStartTimeInSeconds() - GetRemainingTimeInSeconds();
                 }
             }
 
-            DisposeTimer();
+            RemoveExpiredTimer();
             RunTimer();
         }
 

@@ -149,16 +149,12 @@ namespace Assets.Scripts.Core.Timer
         }
 
         /// <summary>
-        /// Removes the timer once it has expired, so it is no longer running; a running timer is
-        /// left alone.
+        /// Removes the timer, expired or still running (the stadium's income timer is restarted
+        /// this way while it runs).
         /// </summary>
         public void RemoveExpiredTimer()
         {
-            if (Manager.IsTimerExpired(_timerID))
-            {
-                Manager.RemoveTimer(_timerID);
-            }
-
+            Manager.RemoveTimer(_timerID);
             UpdateState();
         }
 
