@@ -29,20 +29,10 @@ namespace Tests
             Engine.Reset();
         }
 
-        /// <summary>
-        /// A start of the program from the save folder. GameInitialization grants the cards and then asks the
-        /// campaign manager for the first match; until that manager is on the boot objects no screen comes up,
-        /// which is all that this catch lets through (to be dropped then).
-        /// </summary>
+        /// <summary>A start of the program from the save folder.</summary>
         private void Start()
         {
-            try
-            {
-                HostSetup.Boot(_saveDir);
-            }
-            catch (InvalidOperationException e) when (e.Message == "no screen came up")
-            {
-            }
+            HostSetup.Boot(_saveDir);
         }
 
         private static CardData Data(CardID cardID)

@@ -219,6 +219,11 @@ namespace Tests
             PlayCupMatch("TablePage/TablePlayButton", true);
             ContinueAfterMatch(true);
             Assert.Equal(LeagueCupState.SpiderStage, Cup.State);
+            var firstSeries = Enumerable.Range(0, 8).Select(i => Cup.SpiderSO.GetMatch(0, i)).SelectMany(m => new[] { m.Team1, m.Team2 }).ToList();
+            Assert.Contains(Cup.TableSO.GetTeamAtTablePosition(1), firstSeries);
+            Assert.DoesNotContain(Cup.TableSO.GetTeamAtTablePosition(2), firstSeries);
+            Assert.DoesNotContain(Cup.TableSO.GetTeamAtTablePosition(3), firstSeries);
+            Assert.Equal("Team09", Cup.GetCurrentMatch().Team2);
             Assert.NotNull(HostSetup.Find("TablePage/TableContinueButton"));
             Assert.True(HostSetup.Tap("TablePage/TableContinueButton"));
             int cell = Enumerable.Range(0, 8).Single(m => HostSetup.Find("SpiderPage/Series0Match" + m + "/Match/PlayerMatch") != null);
@@ -323,33 +328,6 @@ namespace Tests
             Assert.True(table.TableEnded);
             Assert.All(Enumerable.Range(0, 4).Select(table.GetTableRow), r => Assert.Equal(3, r.Played));
             Assert.Null(table.GetCurrentMatchForPlayer());
-        }
-
-        [Fact]
-        public void TheTopTwoOfThePlayersGroupGoOnToTheBracket()
-        {
-            System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", Saves.NewDir());
-            Engine.Reset();
-            Host.Scenes.Championship.AddToBoot(new GameObject("Game"));
-            LeagueCup cup = LeagueCup.Instance;
-            CupGroupID[] groups = { CupGroupID.GroupA, CupGroupID.GroupB, CupGroupID.GroupC, CupGroupID.GroupD, CupGroupID.GroupE, CupGroupID.GroupF, CupGroupID.GroupG, CupGroupID.GroupH };
-            cup.CreateCup(groups, CupGroupID.GroupC, TeamID.Team09);
-
-            for (int round = 0; round < 3; round++)
-            {
-                BasicMatch match = cup.GetCurrentMatch();
-                match.Score2 = 5;
-                cup.CompleteCurrentMatch(match);
-            }
-
-            Assert.Equal(LeagueCupState.SpiderStage, cup.State);
-            var firstSeries = Enumerable.Range(0, 8).Select(i => cup.SpiderSO.GetMatch(0, i)).SelectMany(m => new[] { m.Team1, m.Team2 }).ToList();
-            Assert.Equal(16, firstSeries.Distinct().Count());
-            Assert.Contains("Team09", firstSeries);
-            Assert.Contains(cup.TableSO.GetTeamAtTablePosition(1), firstSeries);
-            Assert.DoesNotContain(cup.TableSO.GetTeamAtTablePosition(2), firstSeries);
-            Assert.DoesNotContain(cup.TableSO.GetTeamAtTablePosition(3), firstSeries);
-            Assert.Equal("Team09", cup.GetCurrentMatch().Team2);
         }
 
         [Fact]

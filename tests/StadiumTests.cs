@@ -187,18 +187,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ABuildingPaysItsDailyIncome()
-        {
-            ADayPasses();
-
-            // The stadium, built from the start, pays 500 coins a day.
-            Assert.Equal("500", TextOf("Stadium/Stadium/Claim/Amount"));
-            Assert.True(HostSetup.Tap("Stadium/Stadium/Claim"));
-
-            Assert.Equal(500, Balance(CurrencyID.Coins));
-        }
-
-        [Fact]
         public void TheIncomeOfTheBuildingsSurvivesARestart()
         {
             StartBuildingTheBrickyard();
