@@ -151,7 +151,7 @@ public class LuckyWheelReward : MonoBehaviour
         var currency = LuckyWheelController.GetCurrencyIDfromWheelCurrenci(_reward.reward);
 
         // Currency rewards are claimed first; cards and spins reach the checks below only when the
-        // mapping returns None for them.
+        // mapping returns Undefined for them.
         if (currency != CurrencyID.Undefined)
         {
             var reward = new CurrencyAmount(currency, _reward.count);

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Assets.Scripts.Localization
 {
     /// <summary>
-    /// Holds the I2 terms for the stadium tutorial prompts, assigned in the inspector.
+    /// Empty component; the stadium tutorial links it in the inspector (TutorialLocalization).
     /// </summary>
     public class StadiumTutorialLocalization : MonoBehaviour
     {

@@ -253,7 +253,7 @@ namespace Assets.Scripts.Screens.AlbumScreen
             }
 
             var card = Card.GetCachedCard(cardController.LinkedCardID);
-            // Only a card that is cached, not in the team and in its default state makes the slots
+            // Only a card that is cached, not in the team and in its Active state makes the slots
             // open for a change.
             if (card != null && !cardController.InTeam && cardController.State == CardState.Active)
             {
