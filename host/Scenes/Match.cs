@@ -155,9 +155,18 @@ namespace Host.Scenes
         {
             initialization.TutorialPowerUpPreset = LoadPowerUpPreset();
             string firstRunScreen = Environment.GetEnvironmentVariable(FirstRunScreenVariable);
-            if (!string.IsNullOrEmpty(firstRunScreen))
+            GameInitialization.ScreenType screenType;
+            if (string.IsNullOrEmpty(firstRunScreen))
             {
-                initialization.FirstRunInitialScreen = (GameInitialization.ScreenType)Enum.Parse(typeof(GameInitialization.ScreenType), firstRunScreen, true);
+                return;
+            }
+            if (Enum.TryParse(firstRunScreen, true, out screenType) && Enum.IsDefined(typeof(GameInitialization.ScreenType), screenType))
+            {
+                initialization.FirstRunInitialScreen = screenType;
+            }
+            else
+            {
+                Debug.LogWarning(FirstRunScreenVariable + "=" + firstRunScreen + " is no screen type (" + string.Join(", ", Enum.GetNames(typeof(GameInitialization.ScreenType))) + "); the scene's " + initialization.FirstRunInitialScreen + " stays");
             }
         }
 
