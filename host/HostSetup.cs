@@ -105,6 +105,14 @@ namespace Host
                     t.gameObject.SetActive(false);
                 }
             }
+            // The I2 stand-in's loaded table and language go too (read again at first use, the language from PlayerPrefs).
+            foreach (FieldInfo field in typeof(I2.Loc.LocalizationManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (!field.IsInitOnly && !field.IsLiteral)
+                {
+                    field.SetValue(null, null);
+                }
+            }
         }
 
         /// <summary>

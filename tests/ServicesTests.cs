@@ -108,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ChangingTheLanguageChangesTheTexts()
+        public void ChangingTheLanguageChangesTheTextsAndIsKeptAfterARestart()
         {
             BootOnCampaign();
             OpenSettings();
@@ -124,6 +124,11 @@ namespace Tests
 
             Tap(Language + "/Close");
             Assert.False(IsOpen(WindowID.LanguageWindow));
+            Assert.Equal("Nastavení", TextOf(Settings + "/Title"));
+
+            // Kept after a restart.
+            HostSetup.Boot(_saveDir);
+            OpenSettings();
             Assert.Equal("Nastavení", TextOf(Settings + "/Title"));
         }
 
@@ -254,7 +259,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SoundAndMusicMuteAndStayMutedAfterARestart()
+        public void SoundAndMusicMuteAndStayMutedAfterARestartWithTheTogglesOff()
         {
             BootOnCampaign();
             OpenSettings();
@@ -269,6 +274,11 @@ namespace Tests
             Assert.False(GlobalData.ApplicationData.SoundEnabled);
             Assert.True(SoundManager.IsSFXMuted);
             Assert.True(SoundManager.IsMusicMuted);
+
+            // The settings window shows them off.
+            OpenSettings();
+            Assert.False(HostSetup.Find(Settings + "/SoundToggle").GetComponent<Toggle>().isOn);
+            Assert.False(HostSetup.Find(Settings + "/MusicToggle").GetComponent<Toggle>().isOn);
         }
 
         [Fact]

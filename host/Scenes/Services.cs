@@ -179,7 +179,10 @@ namespace Host
 
         // ------------------------------------------------------------------ events set in the prefabs
 
-        /// <summary>The sound (or music) toggle's value event: SoundModel's SetIsSoundEnabled (SetIsMusicEnabled).</summary>
+        /// <summary>
+        /// The sound (or music) toggle's value event: SoundModel's SetIsSoundEnabled (SetIsMusicEnabled);
+        /// the toggle shows the saved value when the window shows it.
+        /// </summary>
         public class SoundToggleCalls : MonoBehaviour
         {
             public bool Music;
@@ -187,6 +190,11 @@ namespace Host
             private void Awake()
             {
                 GetComponent<Toggle>().onValueChanged.AddListener(OnValueChanged);
+            }
+
+            private void OnEnable()
+            {
+                GetComponent<Toggle>().isOn = Music ? GlobalData.ApplicationData.MusicEnabled : GlobalData.ApplicationData.SoundEnabled;
             }
 
             private void OnValueChanged(bool on)

@@ -1,4 +1,4 @@
-// Stand-in for I2 Localization's LocalizationManager (I2.Loc): terms and languages read from Resources/I2Languages.json; switching the language re-localizes every live Localize.
+// Stand-in for I2 Localization's LocalizationManager (I2.Loc): terms and languages read from Resources/I2Languages.json; switching the language re-localizes every live Localize and keeps it in PlayerPrefs for the next start.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +17,9 @@ namespace I2.Loc
     {
         private static readonly Regex ParameterPattern = new Regex(@"\{\[(.*?)\]\}", RegexOptions.Compiled);
 
+        /// <summary>The PlayerPrefs key the chosen language is kept under between runs.</summary>
+        private const string LanguagePref = "I2 Language";
+
         private static List<string> _languages;
         private static Dictionary<string, string[]> _terms;
         private static string _currentLanguage;
@@ -31,9 +34,10 @@ namespace I2.Loc
         }
 
         /// <summary>
-        /// The language texts are taken from; the first language of the file at start. Setting a
-        /// language the file lists (any letter case) switches to it and re-localizes every enabled
-        /// Localize on an active object; any other value is ignored.
+        /// The language texts are taken from; at start the one kept in PlayerPrefs, else the first
+        /// language of the file. Setting a language the file lists (any letter case) switches to it,
+        /// keeps it in PlayerPrefs and re-localizes every enabled Localize on an active object; any
+        /// other value is ignored.
         /// </summary>
         public static string CurrentLanguage
         {
@@ -52,6 +56,7 @@ namespace I2.Loc
                 }
 
                 _currentLanguage = language;
+                PlayerPrefs.SetString(LanguagePref, language);
                 LocalizeAll();
             }
         }
@@ -215,7 +220,7 @@ namespace I2.Loc
             }
 
             _languages = languages;
-            _currentLanguage = languages[0];
+            _currentLanguage = FindLanguage(PlayerPrefs.GetString(LanguagePref)) ?? languages[0];
             _terms = terms;
         }
     }
