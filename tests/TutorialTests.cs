@@ -2,12 +2,14 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Core;
+using Assets.Scripts.Core.Timer;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.Data.Cards;
 using Assets.Scripts.Objects.LeveledCards.Presets;
 using Assets.Scripts.SoccerMatchManager;
+using Assets.Scripts.Timers;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -86,6 +88,26 @@ namespace Tests
             }
             SoccerCampaignsManager.Instance.SaveIfNeeded();
             HostSetup.Boot(_saveDir);
+        }
+
+        /// <summary>A save past tutorial 5 whose first free chest has come (its timer expired).</summary>
+        private void BootWithFreeChestReady()
+        {
+            BootOnCampaign(() =>
+            {
+                var hints = GlobalData.HintsData;
+                hints.Tutorial1Played = hints.Tutorial2Played = hints.Tutorial3Played = hints.Tutorial3_1Played = hints.Tutorial4Played = hints.Tutorial5Played = true;
+                GlobalData.HintsDS.Save();
+                TimerManager.Instance.tm.CreateTimer(FreeChestTimer.Timer1ID, 0);
+                TimerManager.Instance.tm.Save();
+            });
+        }
+
+        [Fact]
+        public void AnExpiredFreeChestTimerStartsTutorial11()
+        {
+            BootWithFreeChestReady();
+            Assert.Equal("A free chest is waiting in the shop.", Guide());
         }
 
         [Fact]

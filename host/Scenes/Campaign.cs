@@ -25,6 +25,7 @@ using Assets.Scripts.Graphic.Rewards;
 using Assets.Scripts.Screens.CampaignScreen;
 using Assets.Scripts.Screens.CampaignScreen.Display;
 using Assets.Scripts.SoccerMatchManager;
+using Assets.Scripts.Timers;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -149,6 +150,8 @@ namespace Host
             root.SetActive(false);
             var screen = root.AddComponent<CampaignScreenController>();
             screen.ShowNavigation = true;
+            // After the screen, so its listener is in place when the checker sends an expired free chest.
+            root.AddComponent<ConsumedTimersChecker>();
 
             GameObject tabsGO = Ui.Obj("Seasons", root, typeof(RectTransform));
             GameObject map = Ui.Obj("Map", root, typeof(RectTransform));
