@@ -76,21 +76,14 @@ namespace Host
             target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
         }
 
-        /// <summary>A window prefab root: a RectTransform with a CanvasGroup and the controller.</summary>
-        public static T Window<T>(string name) where T : Component
-        {
-            var go = Obj(name, (Transform)null, typeof(RectTransform), typeof(CanvasGroup));
-            return go.AddComponent<T>();
-        }
-
         /// <summary>
-        /// A window prefab root whose opening takes its animation's time, for windows whose content
-        /// sets itself up in Start before the window is opened (the reward windows): an Animator with
-        /// its "isOpen" parameter, played by WindowClip.
+        /// A window prefab root: a RectTransform with a CanvasGroup and the controller, whose opening
+        /// and closing take their animation's time, as the game's windows each have their open and
+        /// close animation: an Animator with its "isOpen" parameter, played by WindowClip.
         /// </summary>
-        public static T AnimatedWindow<T>(string name) where T : ABaseWindowController
+        public static T Window<T>(string name) where T : ABaseWindowController
         {
-            T window = Window<T>(name);
+            var window = Obj(name, (Transform)null, typeof(RectTransform), typeof(CanvasGroup)).AddComponent<T>();
             GameObject animated = Obj("Animator", window.gameObject, typeof(RectTransform));
             var animator = animated.AddComponent<Animator>();
             animator.DeclareParameter("isOpen");

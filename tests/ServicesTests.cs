@@ -191,6 +191,7 @@ namespace Tests
         {
             Assert.True(Engine.RunUntil(() => HostSetup.Tap("Rewards/Chest"), 2f));
             Assert.True(Engine.RunUntil(() => IsOpen(WindowID.RateAppWindow) || HostSetup.Find("AfterLevelWindow(Clone)/CountDown") != null, 10f));
+            Engine.Frame(); // the window's open animation
         }
 
         /// <summary>From the 12th match on (RateAppUtils); the reward is Resources/Windows/RateAppWindow.</summary>
@@ -319,7 +320,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// The first screen and each window opened are logged as screens. (A later screen change is
+        /// The first screen and each window opened are logged as screens, once each. (A later screen change is
         /// logged the same way, through ScreenManager's OnScreenChangedSignal, once a second change
         /// completes in the host.)
         /// </summary>
@@ -333,7 +334,7 @@ namespace Tests
             OpenSettings();
             Tap(Settings + "/Language");
             Assert.Equal(new[] { ScreenIDs.CAMPAIGN_SCREEN, WindowID.GlobalSettingsWindow.ToString(), WindowID.LanguageWindow.ToString() },
-                GoogleAnalyticsV3.LoggedScreens.Distinct());
+                GoogleAnalyticsV3.LoggedScreens);
         }
     }
 }

@@ -246,7 +246,7 @@ namespace Host.Scenes
         [WindowPrefab(WindowID.AfterLevelChampionship)]
         public static GameObject BuildAfterLevel()
         {
-            var window = Ui.AnimatedWindow<AfterLevelChampionshipController>("AfterLevelChampionship");
+            var window = Ui.Window<AfterLevelChampionshipController>("AfterLevelChampionship");
             GameObject root = window.gameObject;
             // Built inactive, so the parts wake with their references set.
             root.SetActive(false);

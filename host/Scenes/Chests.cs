@@ -186,7 +186,7 @@ namespace Host.Scenes
         [WindowPrefab(WindowID.ClaimBriefcaseWindow)]
         public static GameObject BuildClaimBriefcase()
         {
-            var window = Ui.AnimatedWindow<ClaimChestController>("ClaimBriefcaseWindow");
+            var window = Ui.Window<ClaimChestController>("ClaimBriefcaseWindow");
             GameObject root = window.gameObject;
             root.SetActive(false);
             window.TapToOpenText = Ui.Text(root, "TapToOpen", "Tap to open");

@@ -544,7 +544,7 @@ namespace Host.Scenes
         [WindowPrefab(WindowID.AfterLevelWindow)]
         public static GameObject BuildAfterLevel()
         {
-            var controller = Ui.AnimatedWindow<AfterLevelController>("AfterLevelWindow");
+            var controller = Ui.Window<AfterLevelController>("AfterLevelWindow");
             GameObject window = controller.gameObject;
             // Built inactive, so the parts wake with their references set.
             window.SetActive(false);

@@ -282,9 +282,8 @@ namespace Assets.Scripts.Screens.CampaignScreen
         {
             string campaignID, matchID;
             SoccerCampaignsManager.Instance.GetCurrentMatch(out campaignID, out matchID);
-            // Set before the shop opens: the shop's tutorial 12 follows only a played 11.
-            GlobalData.HintsData.Tutorial11Played = true;
             WindowExt.ShowShop(NewShopWindowController.Tab.Chests);
+            GlobalData.HintsData.Tutorial11Played = true;
         }
     }
 }

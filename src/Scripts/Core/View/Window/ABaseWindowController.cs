@@ -231,7 +231,7 @@ namespace Assets.Scripts.Core.View.Window
 
         /// <summary>
         /// With an animation, the finish comes later through OnCloseAnimationFinished. Without one,
-        /// the callback and the finish step run at once.
+        /// only the callback runs, and OnWindowCloseAnimationFinished is not called.
         /// </summary>
         protected internal void WindowClosingHandler(Action closingFinishedCallback)
         {
@@ -244,7 +244,6 @@ namespace Assets.Scripts.Core.View.Window
             else
             {
                 closingFinishedCallback();
-                OnWindowCloseAnimationFinished();
             }
         }
 
