@@ -110,6 +110,21 @@ namespace Tests
             Assert.Equal("A free chest is waiting in the shop.", Guide());
         }
 
+        /// <summary>After tutorials 11 and 12, closing the claim window gives focus back to the shop, whose tutorial 13 shows once.</summary>
+        [Fact]
+        public void ClosingTheFreeChestShowsTutorial13Once()
+        {
+            BootWithFreeChestReady();
+            TapHole("A free chest is waiting in the shop.");
+            TapHole("Open your free chest.");
+            Assert.True(Engine.RunUntil(() => { HostSetup.Tap("Rewards/Chest"); return HostSetup.Tap("ClaimBriefcaseWindow(Clone)/Close"); }, 10f));
+            HostSetup.Wait(1f);
+            Assert.Single(HostSetup.OpenWindows(), w => w.WindowId == WindowID.TutorialMainWindow);
+            TapHole("Close the shop and play on.");
+            Assert.Empty(HostSetup.OpenWindows());
+            Assert.True(GlobalData.HintsData.Tutorial13Played);
+        }
+
         [Fact]
         public void TutorialsRunInOrderAsThePlayerReachesEachScreen()
         {

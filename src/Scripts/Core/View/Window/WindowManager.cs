@@ -608,13 +608,12 @@ namespace Assets.Scripts.Core.View.Window
 		}
 
 		/// <summary>
-		/// Focus is recalculated before removal from OpenedWindows; pooled windows are moved to the
+		/// Focus is recalculated after the window's close callback; pooled windows are moved to the
 		/// bottom of MainUI so they never count as top.
 		/// </summary>
 		private void CleanupClosedWindow(WindowDetail windowDetail)
 		{
 			RemoveWindowFromParent(windowDetail);
-			UpdateFocus();
 
 			OpenedWindows.Remove(windowDetail);
 
@@ -630,6 +629,10 @@ namespace Assets.Scripts.Core.View.Window
 			{
 				windowDetail.State = WindowDetail.WindowState.Closed;
 				DestroyWindow(windowDetail);
+			}
+			if (OpenedWindows.Count > 0)
+			{
+				UpdateFocus();
 			}
 
 			_windowEventSignal.Dispatch(WindowEventType.Closed, windowDetail);
