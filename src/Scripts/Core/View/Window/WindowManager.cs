@@ -608,8 +608,8 @@ namespace Assets.Scripts.Core.View.Window
 		}
 
 		/// <summary>
-		/// Focus is recalculated after the window's close callback; pooled windows are moved to the
-		/// bottom of MainUI so they never count as top.
+		/// Focus is recalculated once the window is at the bottom of MainUI, while other windows stay
+		/// open; pooled windows stay at the bottom so they never count as top.
 		/// </summary>
 		private void CleanupClosedWindow(WindowDetail windowDetail)
 		{
