@@ -125,6 +125,24 @@ namespace Tests
             Assert.True(GlobalData.HintsData.Tutorial13Played);
         }
 
+        /// <summary>With 12 played and 13 not (e.g. a restart during the claim window), opening the shop shows 13 once.</summary>
+        [Fact]
+        public void TheShopOpenedBetweenTutorials12And13ShowsTutorial13Once()
+        {
+            BootOnCampaign(() =>
+            {
+                var hints = GlobalData.HintsData;
+                hints.Tutorial1Played = hints.Tutorial2Played = hints.Tutorial3Played = hints.Tutorial3_1Played = hints.Tutorial4Played = hints.Tutorial5Played = true;
+                hints.Tutorial11Played = hints.Tutorial12Played = true;
+                GlobalData.HintsDS.Save();
+            });
+            Assert.True(HostSetup.Tap("Navigation/Shop"));
+            HostSetup.Wait(1f);
+            Assert.Single(HostSetup.OpenWindows(), w => w.WindowId == WindowID.TutorialMainWindow);
+            TapHole("Close the shop and play on.");
+            Assert.True(GlobalData.HintsData.Tutorial13Played);
+        }
+
         [Fact]
         public void TutorialsRunInOrderAsThePlayerReachesEachScreen()
         {

@@ -137,8 +137,8 @@ namespace Assets.Scripts.Windows
         protected internal  override void OnWindowFocusChange(bool hasFocus)
         {
             // Restarts the shop tutorial when focus returns between steps 12 and 13, for example
-            // after the reward window closes.
-            if (hasFocus)
+            // after the reward window closes; at the opening, OnWindowOpened starts it.
+            if (hasFocus && State == WindowDetail.WindowState.Opened)
             {
                 if (GlobalData.HintsData.Tutorial12Played && !GlobalData.HintsData.Tutorial13Played)
                 {
