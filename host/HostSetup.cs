@@ -83,7 +83,8 @@ namespace Host
         {
             // The run ends as the program's quit ends it.
             Engine.SendApplicationQuit();
-            // The outside libraries' static events go with the process too (UnityEngine's own stay).
+            // The outside libraries' static events go with the process too (UnityEngine's own stay), and so do
+            // the I2 stand-in's loaded table and language (read again at first use, the language from PlayerPrefs).
             foreach (Type type in typeof(Engine).Assembly.GetTypes())
             {
                 if (type.Namespace != null && type.Namespace.StartsWith("UnityEngine", StringComparison.Ordinal) && type.Namespace != "UnityEngine.Purchasing")
@@ -92,7 +93,7 @@ namespace Host
                 }
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly)
+                    if ((typeof(Delegate).IsAssignableFrom(field.FieldType) || type == typeof(I2.Loc.LocalizationManager)) && !field.IsInitOnly && !field.IsLiteral)
                     {
                         field.SetValue(null, null);
                     }
@@ -103,14 +104,6 @@ namespace Host
                 if (t && t.parent == null)
                 {
                     t.gameObject.SetActive(false);
-                }
-            }
-            // The I2 stand-in's loaded table and language go too (read again at first use, the language from PlayerPrefs).
-            foreach (FieldInfo field in typeof(I2.Loc.LocalizationManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                if (!field.IsInitOnly && !field.IsLiteral)
-                {
-                    field.SetValue(null, null);
                 }
             }
         }

@@ -220,6 +220,7 @@ namespace Tests
             ContinueAfterMatch(true);
             Assert.Equal(LeagueCupState.SpiderStage, Cup.State);
             var firstSeries = Enumerable.Range(0, 8).Select(i => Cup.SpiderSO.GetMatch(0, i)).SelectMany(m => new[] { m.Team1, m.Team2 }).ToList();
+            Assert.Equal(16, firstSeries.Distinct().Count());
             Assert.Contains(Cup.TableSO.GetTeamAtTablePosition(1), firstSeries);
             Assert.DoesNotContain(Cup.TableSO.GetTeamAtTablePosition(2), firstSeries);
             Assert.DoesNotContain(Cup.TableSO.GetTeamAtTablePosition(3), firstSeries);
