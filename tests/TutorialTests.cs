@@ -217,6 +217,35 @@ namespace Tests
             Assert.Null(Guide());
         }
 
+        /// <summary>The intro of match 3, opened after match 2's intro in the same session, is shown alone.</summary>
+        [Fact]
+        public void TheSecondMechanicIntroOfASessionIsShownAlone()
+        {
+            BootOnCampaign(() =>
+            {
+                Saves.TutorialsPlayed(_saveDir);
+                SoccerCampaignsManager.Instance.GetSeasonMatch("season1", "match1").SetNumberOfUnlockedStars(3);
+            });
+            Assert.True(HostSetup.Tap("Season1/Match2"));
+            HostSetup.Wait(1f);
+            Assert.True(HostSetup.Tap("PlayButton"));
+            Assert.True(Engine.RunUntil(() => HostSetup.Tap("TutorialAnimWindow(Clone)/Ok"), 5f));
+            MatchManager manager = UnityEngine.Object.FindObjectOfType<MatchManager>();
+            Assert.True(Engine.RunUntil(() => manager.CurrentState == MatchManager.MatchState.Playing, 5f));
+            manager.ScoreRight = 3;
+            manager.CurrentTime = manager.MatchLength;
+            Assert.True(Engine.RunUntil(() => HostSetup.Tap("AfterLevelWindow(Clone)/Rewards/Chest"), 10f));
+            Assert.True(Engine.RunUntil(() => HostSetup.Tap("AfterLevelWindow(Clone)/Next"), 10f));
+            HostSetup.Wait(1f);
+
+            Assert.True(HostSetup.Tap("Season1/Match3"));
+            HostSetup.Wait(1f);
+            Assert.True(HostSetup.Tap("PlayButton"));
+            Assert.True(Engine.RunUntil(() => HostSetup.Find("TutorialAnimWindow(Clone)") != null, 5f));
+            Transform intros = HostSetup.Find("TutorialAnimWindow(Clone)/Animation").transform;
+            Assert.Equal(new[] { "StrongKickIntro(Clone)" }, intros.Cast<Transform>().Select(t => t.name));
+        }
+
         [Fact]
         public void AFinishedTutorialDoesNotRunAgainAfterARestart()
         {

@@ -532,7 +532,7 @@ namespace Host.Scenes
             return window;
         }
 
-        [WindowPrefab(WindowID.TutorialAnimWindow)]
+        [WindowPrefab(WindowID.TutorialAnimWindow, Preload = WindowPreloadSetting.LoadAndDestroy)]
         public static GameObject BuildTutorialAnim()
         {
             var controller = Ui.Window<TutorialAnimWindow>("TutorialAnimWindow");
