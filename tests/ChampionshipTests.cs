@@ -11,6 +11,7 @@ using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
 using Assets.Scripts.SoccerMatchManager;
+using Assets.Scripts.Windows.BeforeLevel;
 using Host;
 using I2.Loc;
 using UnityEngine;
@@ -274,6 +275,29 @@ namespace Tests
             Assert.Same(Cup.GoldMedalSprite, HostSetup.Find("GroupA/Team1/Medals/Medal1").GetComponent<Image>().sprite);
             Assert.Null(HostSetup.Find("GroupA/Team1/Medals/Medal2"));
             Assert.Null(HostSetup.Find("GroupA/Team2/Medals/Medal1"));
+        }
+
+        /// <summary>From ShowFromMatch matches on, Boost in the window before a cup match spends coins and makes the player's team stronger.</summary>
+        [Fact]
+        public void BoostBeforeACupMatchSpendsCoinsAndRaisesThePlayersStrength()
+        {
+            OpenChampionship(Saves.NewDir(), () =>
+            {
+                GlobalData.StatsData.MatchesPlayed = 12;
+                GlobalData.StatsDS.Save();
+                Currency.Instance.Coins = 2000;
+            });
+            Assert.True(HostSetup.Tap("GroupB/Team3"));
+            Assert.True(HostSetup.Tap("TablePage/TablePlayButton"));
+            var window = HostSetup.Find("BeforeLevelChampionship(Clone)").GetComponent<BeforeLevelChampionshipController>();
+            int overall = int.Parse(TextOf("BeforeLevelChampionship(Clone)/PlayerTeam/TeamStats/Overall"));
+            float height = window.RightBrankaUIController.HeightRatio;
+
+            Assert.True(HostSetup.Tap("BeforeLevelChampionship(Clone)/Boost"));
+            Assert.Equal(1500, Currency.Instance.Coins);
+            Assert.Equal(overall + 10, int.Parse(TextOf("BeforeLevelChampionship(Clone)/PlayerTeam/TeamStats/Overall")));
+            // The stronger side's goal is the smaller one.
+            Assert.True(window.RightBrankaUIController.HeightRatio < height);
         }
 
         [Fact]

@@ -519,7 +519,7 @@ namespace Assets.Scripts.Windows.BeforeLevel {
                     Currency.Instance.Coins -= price;
                     BoostBought++;
 
-                    Singleton<GAWrapper>.Instance.LogBoostClicked(_campaignMatch.LevelNumber, CurrencyUtils.IDToSaveID(CurrencyID.Coins), price);
+                    Singleton<GAWrapper>.Instance.LogBoostClicked(_currentLevel, CurrencyUtils.IDToSaveID(CurrencyID.Coins), price);
 
                     RightBrankaUIController.BlinkGreen();
                     LeftBrankaUIController.BlinkRed();
@@ -556,7 +556,7 @@ namespace Assets.Scripts.Windows.BeforeLevel {
                     Currency.Instance.Diamonds -= price;
                     SabotageBought++;
 
-                    Singleton<GAWrapper>.Instance.LogSabotageClicked(_campaignMatch.LevelNumber, CurrencyUtils.IDToSaveID(CurrencyID.Diamonds), price);
+                    Singleton<GAWrapper>.Instance.LogSabotageClicked(_currentLevel, CurrencyUtils.IDToSaveID(CurrencyID.Diamonds), price);
 
                     RightBrankaUIController.BlinkGreen();
                     LeftBrankaUIController.BlinkRed();
@@ -597,7 +597,7 @@ namespace Assets.Scripts.Windows.BeforeLevel {
         void OnVideoClicked() {
             SoundManager.PlaySFX(SoundModel.Instance.ButtonClick);
 
-            Singleton<GAWrapper>.Instance.LogSabotageClicked(_campaignMatch.LevelNumber, "Video", 1);
+            Singleton<GAWrapper>.Instance.LogSabotageClicked(_currentLevel, "Video", 1);
             if (AAdsManager.Instance.IsRewardedVideoReady) {
                 AAdsManager.Instance.ShowRewardedVideoIfReady(SabotageVideoID);
             }
