@@ -154,6 +154,14 @@ namespace Assets.ExternalAssets.DorlaVia.CampaignSystem.SoccerSystem
         {
             InitializeWithSavedData(Matches.ConvertAll<ASeasonMatch>(x => x));
         }
+
+        private void OnDestroy()
+        {
+            if (_soccerSeasonSO != null)
+            {
+                _soccerSeasonSO.OnChangeEvent -= OnCampaignSOChange;
+            }
+        }
         #endregion
     }
 }
