@@ -9,7 +9,12 @@ public class PaticleSystemScaler : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		ScaleParticle(GetComponent<ParticleSystem>(), pScale);
+		ParticleSystem particle = GetComponent<ParticleSystem>();
+		ScaleParticle(particle, pScale);
+		if (particle.playOnAwake)
+		{
+			particle.Play();
+		}
 	}
 
 	/// <summary>
