@@ -24,9 +24,9 @@ namespace Assets.Scripts.Core.Graphic
             if (ChildObjects != null) {
                 for (int i = 0; i < ChildObjects.Length; i++) {
                     if (ChildObjects[i] != null) {
-                        // With a count of 2, child objects 0 to 2 are hidden and 3 onward shown; a
+                        // With a count of 2, child objects 0 and 1 are hidden and 2 onward shown; a
                         // negative count shows them all.
-                        ChildObjects[i].SetActive(i > numOfToggledDisplays);
+                        ChildObjects[i].SetActive(i >= numOfToggledDisplays);
                     }
                 }
             }
