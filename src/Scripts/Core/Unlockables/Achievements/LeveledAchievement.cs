@@ -30,7 +30,7 @@ namespace Assets.Scripts.Core.Unlockables.Achievements
 		/// <summary>
 		/// Picks the first tier that is unlocked but unclaimed (only when ForceRewardClaiming is
 		/// on), or else the first one not yet unlocked. If no tier fits, the current tier is left
-		/// as it was.
+		/// as it was, or the last tier is used when none was set.
 		/// </summary>
 		private void ResetCurrent()
 		{
@@ -53,6 +53,11 @@ namespace Assets.Scripts.Core.Unlockables.Achievements
 						_currentAchievement = a;
 						break;
 					}
+				}
+
+				if (_currentAchievement == null && Achievements.Length > 0)
+				{
+					_currentAchievement = Achievements[Achievements.Length - 1];
 				}
 			}
 		}
