@@ -70,7 +70,7 @@ namespace Assets.Scripts.Core.View.Screen
         {
             _isLoading = true;
             _loadOperation = SceneManager.LoadSceneAsync(Name, LoadSceneMode.Additive);
-            while (!_loadOperation.isDone)
+            while (_loadOperation != null && !_loadOperation.isDone)
             {
                 yield return null;
             }
