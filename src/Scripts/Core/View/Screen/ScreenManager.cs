@@ -209,7 +209,7 @@ namespace Assets.Scripts.Core.View.Screen
             // slower of the two.
             if (_activeScreen.Name == _nextScreenName)
             {
-                while (!_sceneLoadingOperation.isDone)
+                while (_sceneLoadingOperation != null && !_sceneLoadingOperation.isDone)
                 {
                     yield return null;
                     if (ProgressDisplay != null)
@@ -222,7 +222,7 @@ namespace Assets.Scripts.Core.View.Screen
             }
             else
             {
-                while (!_sceneLoadingOperation.isDone)
+                while (_sceneLoadingOperation != null && !_sceneLoadingOperation.isDone)
                 {
                     yield return null;
                     if (ProgressDisplay != null)
