@@ -167,13 +167,23 @@ namespace Assets.Scripts.Core.View.Screen.ScreenTransition
         private IEnumerator GetTexture1(Camera screenCamera)
         {
             yield return new WaitForEndOfFrame();
+            var previousTexture1 = Texture1;
             Texture1 = getScreenshotTexture(screenCamera);
+            if (previousTexture1 != null)
+            {
+                GameObject.Destroy(previousTexture1);
+            }
         }
 
         private IEnumerator GetTexture2(Camera screenCamera)
         {
             yield return new WaitForEndOfFrame();
+            var previousTexture2 = Texture2;
             Texture2 = getScreenshotTexture(screenCamera);
+            if (previousTexture2 != null)
+            {
+                GameObject.Destroy(previousTexture2);
+            }
         }
 
         Texture2D getScreenshotTexture() 
