@@ -76,7 +76,7 @@ namespace Assets.Scripts.Core.View.Screen.ScreenTransition.transitions
 
             // Swaps to the new screenshot at the moment _Progress is at its peak, so the swap
             // itself is hidden.
-            _meshRenderer.material.SetTexture("mainTexture", this.tex2);
+            _meshRenderer.material.mainTexture = this.tex2;
             yield return manager.StartCoroutine(tickProgressPropertyInMaterial(this.duration / 2, true));
         }
 
