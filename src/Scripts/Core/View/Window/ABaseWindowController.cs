@@ -146,6 +146,7 @@ namespace Assets.Scripts.Core.View.Window
         /// </summary>
         protected internal void WindowOpeningImmediatelyHandler(Action openingFinishedCallback)
         {
+            _openFinishedInternalCallback = delegate { };
             if (AnimationController != null)
             {
                 // While animating, the window blocks clicks to windows behind it but does not take
@@ -198,8 +199,8 @@ namespace Assets.Scripts.Core.View.Window
         }
 
         /// <summary>
-        /// Requires _openFinishedInternalCallback, which is set only by WindowOpeningHandler, so an
-        /// opening that did not go through it will throw here. The OpenFinishedCallback runs once
+        /// Requires _openFinishedInternalCallback, which is set by WindowOpeningHandler and
+        /// WindowOpeningImmediatelyHandler. The OpenFinishedCallback runs once
         /// and is then cleared.
         /// </summary>
         protected internal void WindowOpenedHandler()
@@ -231,7 +232,7 @@ namespace Assets.Scripts.Core.View.Window
 
         /// <summary>
         /// With an animation, the finish comes later through OnCloseAnimationFinished. Without one,
-        /// only the callback runs, and OnWindowCloseAnimationFinished is not called.
+        /// the callback runs and then OnWindowCloseAnimationFinished is called at once.
         /// </summary>
         protected internal void WindowClosingHandler(Action closingFinishedCallback)
         {
@@ -244,6 +245,7 @@ namespace Assets.Scripts.Core.View.Window
             else
             {
                 closingFinishedCallback();
+                OnWindowCloseAnimationFinished();
             }
         }
 
