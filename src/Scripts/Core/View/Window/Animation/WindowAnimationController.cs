@@ -125,6 +125,7 @@ namespace Assets.Scripts.Core.View.Window.Animation
 
 			if (wasAnimated) {
 				WindowAnimationState = WindowAnimationState.Opening;
+				Animating = true;
 			} 
 
 			// Take away the initial count of one; finishes now if no bridge is still animating.
@@ -161,6 +162,7 @@ namespace Assets.Scripts.Core.View.Window.Animation
 
 			if (wasAnimated) {
 				WindowAnimationState = WindowAnimationState.Closing;
+				Animating = true;
 			}
 
 			// Take away the initial count of one; finishes now if no bridge is still animating.
@@ -177,6 +179,7 @@ namespace Assets.Scripts.Core.View.Window.Animation
 				return;
 			}
 			WindowAnimationState = WindowAnimationState.Open;
+			Animating = false;
 
 			if (OpenFinishedCallback != null) {
 				OpenFinishedCallback();
@@ -196,6 +199,7 @@ namespace Assets.Scripts.Core.View.Window.Animation
 			}
 
 			WindowAnimationState = WindowAnimationState.Closed;
+			Animating = false;
 
 			if (CloseFinishedCallback != null) {
 				CloseFinishedCallback();
