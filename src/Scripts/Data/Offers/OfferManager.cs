@@ -69,7 +69,9 @@ namespace Assets.Scripts.Data.Offers
         /// Index into SpecialOffers, or -1 when no offer is active; the index is kept instead of
         /// the pack.
         /// </summary>
-        public int ActiveOfferIndex { get; private set; }
+        public int ActiveOfferIndex { get { return activeOfferIndex; } private set { activeOfferIndex = value; } }
+
+        private int activeOfferIndex = -1;
 
         public bool RewardActive;
 
