@@ -57,7 +57,7 @@ namespace Assets.Scripts.Graphic.Buttons
 
             // With no free spins left and no timer running, the countdown is started so a free
             // spin can be earned.
-            if (QUAROVIOTimerManager.LuckyWheelTimerRef.State != TimerController.TimerState.Running && CampaignGlobalData.LuckyWheelFreeSpins <= 0)
+            if (QUAROVIOTimerManager.LuckyWheelTimerRef != null && QUAROVIOTimerManager.LuckyWheelTimerRef.State != TimerController.TimerState.Running && CampaignGlobalData.LuckyWheelFreeSpins <= 0)
             {
                 QUAROVIOTimerManager.LuckyWheelTimerRef.StartFreeSpinTimer();
             }
