@@ -73,9 +73,10 @@ namespace Assets.Scripts.Graphic.Buttons
                 TriggerButton.onClick.AddListener(OnTriggerButtonClicked);
                 _triggerButtonRegistered = true;
 
-                // SetActive(false) inside OnEnable runs OnDisable, but the registration below
-                // still happens for the rest of this call.
+                // SetActive(false) inside OnEnable runs OnDisable, so the registration below
+                // is skipped for this call.
                 gameObject.SetActive(false);
+                return;
             }
 
             if (PigButton != null && !_listenerRegistered)
