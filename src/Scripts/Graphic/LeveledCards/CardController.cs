@@ -345,6 +345,7 @@ namespace Assets.Scripts.Graphic.LeveledCards
             // the team. If no AlbumCardsStack parent is found, State is left as it was.
             if (LegendaryCard && !IsInTeam() && InAlbum && !OpponentCard)
             {
+                InTeam = false;
                 _parentAlbumStack = GetComponentInParent<AlbumCardsStack>();
                 if (_parentAlbumStack != null)
                 {
@@ -374,7 +375,7 @@ namespace Assets.Scripts.Graphic.LeveledCards
             }
             else if (cardData.Unlocked && cardData.Owned)
             {
-                // InTeam is refreshed only on this path. SelectCard later reads it to choose
+                // InTeam is refreshed on this path and in the legendary branch. SelectCard later reads it to choose
                 // between the Use and Remove buttons.
                 InTeam = IsInTeam();
                 // Outside the album, or on an after-level screen, a team card is shown as plain
@@ -459,6 +460,11 @@ namespace Assets.Scripts.Graphic.LeveledCards
                 }
 
                 if (View.LockGO != null) View.LockGO.gameObject.SetActive(false);
+
+                if (View.InTeamImage != null)
+                {
+                    View.InTeamImage.gameObject.SetActive(false);
+                }
             }
             else if (State == CardState.NonActive)
             {
@@ -800,10 +806,10 @@ namespace Assets.Scripts.Graphic.LeveledCards
             }
             else
             {
-                // In the team, the legendary upgrade count passed is 0. Otherwise
+                // In the team, or without a parent album stack, the legendary upgrade count passed is 0. Otherwise
                 // _parentAlbumStack is read, which DetermineState sets only for legendary album
                 // cards that are not in the team.
-                Game.WindowMgr.OpenWindow(WindowID.UpgradeWindow, WindowManager.GetParentWindowDetail(gameObject), new UpgradeCardInfoWrapper(LinkedCardID, true, (InTeam) ? 0 : _parentAlbumStack.GetNumOfUpgrades()));
+                Game.WindowMgr.OpenWindow(WindowID.UpgradeWindow, WindowManager.GetParentWindowDetail(gameObject), new UpgradeCardInfoWrapper(LinkedCardID, true, (InTeam || _parentAlbumStack == null) ? 0 : _parentAlbumStack.GetNumOfUpgrades()));
             }
         }
     }
