@@ -135,6 +135,15 @@ namespace Assets.Scripts.Graphic.LeveledCards
                 CardDefinition cardDefinition = Singleton<LeveledCardPresets>.Instance.GetCardDefinition(CurrentCardID);
                 CardData cardData = CardData.GetCachedCardData(CurrentCardID);
 
+                // What a level-0 card hides or a level-0 legendary card shows is put back first,
+                // since the panel may have shown such a card before.
+                if (ProgressBar != null)
+                    ProgressBar.gameObject.SetActive(true);
+                if (ProgressBarLegendary != null)
+                    ProgressBarLegendary.gameObject.SetActive(false);
+                if (LegendaryDescription != null)
+                    LegendaryDescription.SetActive(false);
+
                 if (LevelText != null)
                 {
                     // Level 0 hides the whole level object instead of showing "0".
@@ -144,6 +153,7 @@ namespace Assets.Scripts.Graphic.LeveledCards
                     }
                     else
                     {
+                        LevelGO.SetActive(true);
                         LevelText.text = _currentLevel.ToString();
                     }
                 }
@@ -151,6 +161,9 @@ namespace Assets.Scripts.Graphic.LeveledCards
                 //no legendary
                 if (!_cardInfo.IsLegendary)
                 {
+                    if (LegendaryFrame != null)
+                        LegendaryFrame.SetActive(false);
+
                     if (ProgressBar != null)
                     {
                         if (_currentLevel == 0)
