@@ -92,6 +92,8 @@ namespace Assets.Scripts.Graphic.LeveledCards
                 {
                     GreenFill.gameObject.SetActive(false);
                 }
+                if (GreenArrow != null)
+                    GreenArrow.gameObject.SetActive(false);
 
                 if (BlueFill != null)
                 {
