@@ -82,7 +82,7 @@ namespace Assets.Scripts.Mobile
             }
             else
             {
-                ReInit();
+                Awake();
             }
         }
 
