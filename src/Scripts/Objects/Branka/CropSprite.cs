@@ -74,9 +74,10 @@ namespace Assets.Scripts.Objects.Branka
 		private void Awake()
 		{
 			Texture2D originalTexture = _sprite.texture;
-			// The rect height is scaled by VerticalCrop. _pivot is only set by UpdatePivot, so at
-			// runtime it stays at its default unless the alignment setter ran.
-			Sprite = Sprite.Create(originalTexture, new Rect(0, 0, originalTexture.width, originalTexture.height*VerticalCrop), _pivot);
+			// The rect covers the full texture height; VerticalCrop is applied by UpdateCropping.
+			// _pivot is set by UpdatePivot from the current alignment before the sprite is created.
+			UpdatePivot();
+			Sprite = Sprite.Create(originalTexture, new Rect(0, 0, originalTexture.width, originalTexture.height), _pivot);
 		}
 
 		private void UpdatePivot()
@@ -119,7 +120,7 @@ namespace Assets.Scripts.Objects.Branka
 			if (Sprite != null)
 			{
 				var originalRect = Sprite.rect;
-				_vertices[2].y = _vertices[3].y = originalRect.width * VerticalCrop;
+				_vertices[2].y = _vertices[3].y = originalRect.height * VerticalCrop;
 
 				// OverrideGeometry works in sprite pixel space, relative to the sprite rect.
 				Sprite.OverrideGeometry(_vertices, _indices);
