@@ -157,7 +157,10 @@ namespace Assets.Scripts.Objects.Cards
       _currentCardID = cardID;
       if (_currentCardID != null)
       {
-        CardData.GetCachedCardData(_currentCardID).OnDataChanged += OnCardDataChanged;
+        if (isActiveAndEnabled)
+        {
+          CardData.GetCachedCardData(_currentCardID).OnDataChanged += OnCardDataChanged;
+        }
         // Changing TimerID rebinds the base timer to this card's upgrade timer. A null card clears
         // it.
         TimerID = CardUpgradeUtils.GetTimerIDForCardID(_currentCardID); 
