@@ -349,7 +349,7 @@ namespace Assets.Scripts.Objects.LeveledCards
                 // The row index is (lvl + 2) / 5, so it advances every five levels: levels 2-4
                 // read row 0 and levels 5-9 read row 1. CoinIncrements has 8 rows. A zero entry
                 // adds nothing, so the price stops growing at that step.
-                int inc = (lvl + MinBaseCoinLevel) / 5;
+                int inc = Mathf.Min((lvl + MinBaseCoinLevel) / 5, CoinIncrements.Length - 1);
                 coinPrice += GetCoinClassIncrement(card.Definition.RarityTag, CoinIncrements[inc]);
             }
 
