@@ -326,6 +326,9 @@ namespace Assets.Scripts.Objects.Player
                     JumpAction = false;
                 }
             }
+
+            // A request that could not be applied this step is dropped rather than kept for later.
+            JumpAction = false;
         }
 
         public void ApplyPowerUpEffect(Effect effect)
