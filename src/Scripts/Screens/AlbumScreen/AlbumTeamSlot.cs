@@ -35,8 +35,8 @@ namespace Assets.Scripts.Screens.AlbumScreen
 
             if (ShineObject != null)
             {
-                // The animator is searched among all children, not only ShineObject.
-                _shineAnimator = GetComponentInChildren<Animator>();
+                // The animator is searched under ShineObject only, including while it is inactive.
+                _shineAnimator = ShineObject.GetComponentInChildren<Animator>(true);
                 if(_shineAnimator == null)
                     Debug.LogError("Card shine animator cannot be found!");
             }
