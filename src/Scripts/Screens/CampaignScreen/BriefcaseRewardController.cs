@@ -121,6 +121,7 @@ namespace Assets.Scripts.Screens.CampaignScreen
                     }
                     return;
                 }
+                RewardView.gameObject.SetActive(true);
                 RewardView.SetIcon(_currentReward.RewardIcon);
                 RewardView.SetUnlockState(_currentReward.CompletionSeasonRequirement.StarsToUnlock, _currentReward.CompletionSeasonRequirement.CurrentStarsCount);
                 RewardView.SetClaimable(_currentReward.IsRequirementCompleted && !_currentReward.IsClaimed());
