@@ -109,6 +109,10 @@ namespace Assets.Scripts.Screens.CampaignScreen.Display
 
         public float GetLocalX()
         {
+            if (_rectTransform == null)
+            {
+                _rectTransform = GetComponent<RectTransform>();
+            }
             return _rectTransform.anchoredPosition.x;
         }
     }
