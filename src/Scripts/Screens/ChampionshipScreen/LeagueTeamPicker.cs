@@ -96,7 +96,7 @@ namespace Assets.Scripts.Screens.ChampionshipScreen
 				_teamID = group.TeamIds[TeamIndex];
 
 				var teamDef = TeamPresets.GetTeamDefinition(TeamID);
-				if (teamDef != null)
+				if (teamDef != null && UpdateTeamImage && TeamImage != null)
 				{
 					TeamImage.sprite = teamDef.TeamSprite;
 				}
