@@ -84,7 +84,12 @@ namespace Assets.Scripts.Screens.LevelScreen
             Singleton<GAWrapper>.Instance.LogTutorialEnd(Singleton<GAWrapper>.Instance.Tutorial2String);
             if (_activeBubble != null)
             {
-                DestroyBubble(_activeBubble.GetComponent<Animator>());
+                var activeAnim = _activeBubble.GetComponent<Animator>();
+                if (activeAnim == null)
+                {
+                    activeAnim = _activeBubble.transform.GetChild(0).GetComponent<Animator>();
+                }
+                DestroyBubble(activeAnim);
             }
             GlobalData.CampaignGlobalData.Tutorial2Played = true;
             GlobalData.CampaignGlobalDS.Save();
