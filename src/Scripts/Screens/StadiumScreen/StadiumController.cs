@@ -339,9 +339,10 @@ namespace Assets.Scripts.Screens.StadiumScreen
         /// </summary>
         private void UpdateDoubleBtn(BuildingID build)
         {
-            // Throws if the daily reward timer reference is null, including the call made from
-            // OnEnable.
-            var somethingReady = QUAROVIOTimerManager.StadiumDailyRewardTimerRef.IsSomeBuildingReadyToClaim();
+            // Treats a null daily reward timer reference as nothing ready, including the call
+            // made from OnEnable.
+            var somethingReady = QUAROVIOTimerManager.StadiumDailyRewardTimerRef != null
+                && QUAROVIOTimerManager.StadiumDailyRewardTimerRef.IsSomeBuildingReadyToClaim();
             DoubleRewardButton.gameObject.SetActive(somethingReady);
         }
 
