@@ -62,14 +62,19 @@ namespace Tests
             Assert.True(RunUntil(() => manager.CurrentState == MatchManager.MatchState.Playing, 5f));
             if (idleOpponent)
             {
-                // Back to the kick-off places, the ball at rest.
-                manager.PlayerLeftInteligence.enabled = false;
-                manager.PlayerLeftInteligence.SetBrain(null);
-                manager.PlayerLeftController.ResetObject(new Vector2(0, manager.FloorY));
-                manager.ResetBallPosition();
-                manager.BallController.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+                IdleOpponent(manager);
             }
             return manager;
+        }
+
+        /// <summary>Back to the kick-off places, the ball at rest, the opponent standing still.</summary>
+        private static void IdleOpponent(MatchManager manager)
+        {
+            manager.PlayerLeftInteligence.enabled = false;
+            manager.PlayerLeftInteligence.SetBrain(null);
+            manager.PlayerLeftController.ResetObject(new Vector2(0, manager.FloorY));
+            manager.ResetBallPosition();
+            manager.BallController.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         }
 
         /// <summary>Runs the clock out at once (the next physics step ends regulation time).</summary>
@@ -248,6 +253,33 @@ namespace Tests
             Assert.Equal(0, SavedStars());
             Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow(Clone)/BigHome") != null, 10f));
             Assert.False(HostSetup.Find("Canvas/Options") != null && HostSetup.Find("Canvas/Options").GetComponent<Button>().interactable);
+        }
+
+        [Fact]
+        public void AWinAfterALossPaysItsCoinsOnce()
+        {
+            string dir = Saves.NewDir();
+            HostSetup.Boot(dir);
+            Saves.TutorialsPlayed(dir);
+            MatchManager lost = StartCampaignMatch(dir);
+            Assert.True(HostSetup.Tap("Canvas/Options"));
+            Assert.True(HostSetup.Tap("LevelSettingsWindow(Clone)/Surrender"));
+            Assert.True(HostSetup.Tap("ConfirmationWindow(Clone)/Right"));
+
+            // The window after the loss counts down to the window before the replay.
+            Assert.True(RunUntil(() => HostSetup.Tap("PreLevelWindow(Clone)/PlayButton"), 30f));
+            MatchManager manager = null;
+            Assert.True(RunUntil(() => (manager = Manager) != null && manager != lost && manager.CurrentState == MatchManager.MatchState.Playing, 10f));
+            IdleOpponent(manager);
+            ShootInto(manager, true);
+            Assert.True(RunUntil(() => manager.ScoreRight == 1, 5f));
+            EndRegulationTime(manager);
+            Assert.True(RunUntil(() => IsOpen(WindowID.AfterLevelWindow), 10f));
+
+            long coins = Currency.Instance.GetCurrency(CurrencyID.Coins);
+            Assert.True(RunUntil(() => HostSetup.Tap("Rewards/Chest"), 2f));
+            Assert.True(RunUntil(() => HostSetup.Find("AfterLevelWindow(Clone)/Next") != null, 10f));
+            Assert.Equal(coins + long.Parse(TextOf("Rewards/List/CurrencyReward(Clone)/Value")), Currency.Instance.GetCurrency(CurrencyID.Coins));
         }
 
         /// <summary>A tie at the end of time, then an opponent goal in the golden goal.</summary>

@@ -149,8 +149,10 @@ namespace Assets.Scripts.Windows
 		protected internal override void OnWindowOpened()
 		{
 			base.OnWindowOpened();
-			// The listener is added on each open and removed in OnRewardsAnimationComplete, so one
-			// animation gives one DoAfterAnimation call.
+			// The listener is added on each open and removed in OnRewardsAnimationComplete, or here
+			// when an opening without a victory left it, so one animation gives one
+			// DoAfterAnimation call.
+			RewardsDisplay.OnAnimationDoneSignal.RemoveListener(OnRewardsAnimationComplete);
 			RewardsDisplay.OnAnimationDoneSignal.AddListener(OnRewardsAnimationComplete);
 			RewardsDisplay.ChestInteractable = true;
 		}

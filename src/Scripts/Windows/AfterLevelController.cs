@@ -256,6 +256,7 @@ namespace Assets.Scripts.Windows
 
 			// This listener is removed in OnRewardsAnimationComplete. It is added again each time
 			// the window opens.
+			RewardsDisplay.OnAnimationDoneSignal.RemoveListener(OnRewardsAnimationComplete);
 			RewardsDisplay.OnAnimationDoneSignal.AddListener(OnRewardsAnimationComplete);
 			RewardsDisplay.ChestInteractable = true;
 
