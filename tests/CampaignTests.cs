@@ -197,14 +197,28 @@ namespace Tests
         [Fact]
         public void VideoSabotageWeakensTheOpponent()
         {
-            BeforeLevelController window = OpenPreLevel(12);
+            BeforeLevelController window = OpenPreLevel(12, () =>
+            {
+                Currency.Instance.Diamonds = 3;
+                Currency.Instance.Save();
+            });
             int opponent = window.OpponentTeamQuality;
+            int step = window.SabotageSubstraction;
 
             Assert.True(HostSetup.Tap("VideoSabotage"));
             HostSetup.Wait(2f);
 
             Assert.Equal(opponent - 25, window.OpponentTeamQuality);
             Assert.Null(HostSetup.Find("VideoSabotage"));
+
+            // At the next opening, a sabotage bought takes its usual step off again.
+            Assert.True(HostSetup.Tap("PreLevelWindow(Clone)/CloseButton"));
+            GlobalData.StatsData.MatchesPlayed = 13;
+            Assert.True(HostSetup.Tap("Season1/Match1"));
+            HostSetup.Wait(1f);
+            opponent = window.OpponentTeamQuality;
+            Assert.True(HostSetup.Tap("Sabotage"));
+            Assert.Equal(opponent - step, window.OpponentTeamQuality);
         }
 
         [Fact]

@@ -102,6 +102,8 @@ namespace Assets.Scripts.Windows.BeforeLevel {
 
         int _currentLevel;
 
+        int? _baseSabotageSubstraction;
+
         #endregion
 
         #region LifeCycle
@@ -123,6 +125,10 @@ namespace Assets.Scripts.Windows.BeforeLevel {
             // them to build both qualities.
             BoostBought = 0;
             SabotageBought = 0;
+            if (_baseSabotageSubstraction == null) {
+                _baseSabotageSubstraction = SabotageSubstraction;
+            }
+            SabotageSubstraction = _baseSabotageSubstraction.Value;
             _videoAdWatched = false;
             _selectedCard = null;
 
@@ -610,8 +616,8 @@ namespace Assets.Scripts.Windows.BeforeLevel {
                 Singleton<GAWrapper>.Instance.LogVideoAdWatched(GAWrapper.ActionContext.Sabotage, "level" + _currentLevel);
                 // The reward replaces any diamond sabotage count with a single step of 25. With
                 // the settings shown, opponent 150 becomes 125 instead of 140 after one diamond
-                // sabotage. The reset in PrepareToOpenWindow does not restore
-                // SabotageSubstraction.
+                // sabotage. PrepareToOpenWindow restores SabotageSubstraction for the next
+                // opening.
                 SabotageBought = 1;
                 SabotageSubstraction = 25;
                 RecalcQuality();

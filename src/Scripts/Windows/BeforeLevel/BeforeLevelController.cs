@@ -86,6 +86,7 @@ namespace Assets.Scripts.Windows.BeforeLevel
         private SoccerMatch _campaignMatch;
         private bool _videoAdWatched;
         private int _currentLevel;
+        private int? _baseSabotageSubstraction;
 
         private CardController _selectedCard;
         private CardController _selectedCardForGame;
@@ -152,14 +153,14 @@ namespace Assets.Scripts.Windows.BeforeLevel
                 {
                     List<GameObject> LastElementGO = new List<GameObject> { PlayButton.gameObject };
                     Singleton<WindowManager>.Instance.OpenWindow(WindowID.TutorialMainWindow, GetOpenedWindowDetail(),
-                        new TutorialContext(Tutorial5, TutorialMainWindow.GetObjectTransforms(LastElementGO)), OnTutorial3Callback);
+                        new TutorialContext(Tutorial5, TutorialMainWindow.GetObjectTransforms(LastElementGO)), OnTutorial5Callback);
                 }
                 else if (Tutorial6 != null && !GlobalData.HintsData.Tutorial6Played
                     && TutorialMainWindow.IsTimeToStart(Tutorial6.SeasonID, Tutorial6.MatchID))
                 {
                     List<GameObject> LastElementGO = new List<GameObject> { PlayButton.gameObject };
                     Singleton<WindowManager>.Instance.OpenWindow(WindowID.TutorialMainWindow, GetOpenedWindowDetail(),
-                        new TutorialContext(Tutorial6, TutorialMainWindow.GetObjectTransforms(LastElementGO)), OnTutorial3Callback);
+                        new TutorialContext(Tutorial6, TutorialMainWindow.GetObjectTransforms(LastElementGO)), OnTutorial6Callback);
                 }
             }
         }
@@ -172,6 +173,11 @@ namespace Assets.Scripts.Windows.BeforeLevel
             Settings = (CampaignLevelSettings)context;
             BoostBought = 0;
             SabotageBought = 0;
+            if (_baseSabotageSubstraction == null)
+            {
+                _baseSabotageSubstraction = SabotageSubstraction;
+            }
+            SabotageSubstraction = _baseSabotageSubstraction.Value;
             _videoAdWatched = false;
             _selectedCard = null;
 
@@ -690,8 +696,8 @@ namespace Assets.Scripts.Windows.BeforeLevel
 
                 // The video reward replaces any bought sabotage instead of adding to it: it
                 // becomes one step of 25. Example: three bought steps at 10 took 30 off, and after
-                // the video only 25 is taken off. SabotageSubstraction stays 25 for later
-                // recalculations on this instance.
+                // the video only 25 is taken off. SabotageSubstraction stays 25 until the window
+                // is next opened.
                 SabotageBought = 1;
                 SabotageSubstraction = 25;
                 RecalcQuality();
@@ -725,14 +731,14 @@ namespace Assets.Scripts.Windows.BeforeLevel
 
         private void OnTutorial5Callback(WindowDetail wd, object context)
         {
-            GlobalData.HintsData.Tutorial1Played = true;
+            GlobalData.HintsData.Tutorial5Played = true;
             GlobalData.HintsDS.Save();
             OnPlayClicked();
         }
 
         private void OnTutorial6Callback(WindowDetail wd, object context)
         {
-            GlobalData.HintsData.Tutorial1Played = true;
+            GlobalData.HintsData.Tutorial6Played = true;
             GlobalData.HintsDS.Save();
             OnPlayClicked();
         }
