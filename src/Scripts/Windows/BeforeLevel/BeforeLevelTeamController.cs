@@ -154,7 +154,7 @@ namespace Assets.Scripts.Windows.BeforeLevel
             // Example: totalQuality 10 gives quality 2 and mod 2, so the slots are 2, 2, 3, 3 and
             // sum to 10. Example: totalQuality 3 gives quality 0, so every slot is clamped to 1.
             int quality = totalQuality / 4;
-            int mod = Mathf.Max(1, totalQuality % 4);
+            int mod = totalQuality % 4;
             int slot4 = Mathf.Max(1, quality);
             // The remainder is handed out starting from slot4, one point per slot, and only when
             // quality is positive.
