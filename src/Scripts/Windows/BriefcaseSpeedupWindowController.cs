@@ -71,6 +71,7 @@ namespace Assets.Scripts.Windows
 		protected internal override void PrepareToOpenWindow(object context)
 		{
 			_windowAnimating = true;
+			_showingVideo = false;
 
 			// The context must be a ChestSlotSpeedupSetup, otherwise the cast throws.
 			_setup = (ChestSlotSpeedupSetup) context;
@@ -183,12 +184,11 @@ namespace Assets.Scripts.Windows
 		{
 			SoundManager.PlaySFX(SoundModel.Instance.ButtonClick);
 
-			// Set even when no ad is ready; while it is set, an expiring timer does not close the
+			// Set only when an ad is shown; while it is set, an expiring timer does not close the
 			// window.
-			_showingVideo = true;
-			
             if (Singleton<AAdsManager>.Instance.IsRewardedVideoReady)
 			{
+				_showingVideo = true;
 				Singleton<AAdsManager>.Instance.ShowRewardedVideoIfReady(BriefcaseVideoID);
 			}
 		}
@@ -197,6 +197,11 @@ namespace Assets.Scripts.Windows
 		{
 			// The ads signal is shared with other placements, so only completed briefcase videos
 			// cut time.
+			if (locationID == BriefcaseVideoID && !completed)
+			{
+				_showingVideo = false;
+				OnTimerStateChange(TimerController.State);
+			}
 			if (locationID == BriefcaseVideoID && completed)
 			{
 				var truhla = GlobalData.TruhlyData.GetTruhla(_setup.SlotIndex);
