@@ -32,8 +32,8 @@ namespace Assets.Scripts.Windows.Extensions
             {
                 if (WindowCurrencies == null || _activeFlyInAnimators == null)
                 {
-                    // Before Start runs, _activeFlyInAnimators is null and this getter throws.
-                    return CurrenciesWithActiveFlyInAnimation;
+                    // Before Start runs, _activeFlyInAnimators is null, so there are no temporary currencies yet.
+                    return _activeFlyInAnimators == null ? new CurrencyID[0] : CurrenciesWithActiveFlyInAnimation;
                 }
                 return CurrenciesWithActiveFlyInAnimation.Except(WindowCurrencies).Distinct().ToArray();
             }
@@ -142,7 +142,7 @@ namespace Assets.Scripts.Windows.Extensions
 
                     // Fly-ins are retargeted each refresh, because a currency's slot index can
                     // change when the set of currencies changes.
-                    foreach(CurrencyFlyInAnimator flyIn in _activeFlyInAnimators.Where(f => f.CurrencyID == currencies[i]))
+                    foreach(CurrencyFlyInAnimator flyIn in (_activeFlyInAnimators ?? new List<CurrencyFlyInAnimator>()).Where(f => f.CurrencyID == currencies[i]))
                     {
                         flyIn.TargetCurrencyOverlayItem = currencyOverlayItem;
                     }
