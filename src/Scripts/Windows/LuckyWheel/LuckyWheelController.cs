@@ -320,7 +320,7 @@ namespace Assets.Scripts.Windows.LuckyWheel {
                 {
                     SpinWatch.gameObject.SetActive(true);
                     // The watch button is shown but greyed out while no rewarded video is ready.
-                    if (MobileManager.Instance && AAdsManager.Instance.IsRewardedVideoReady)
+                    if (MobileManager.Instance && AAdsManager.Instance && AAdsManager.Instance.IsRewardedVideoReady)
                     {
                         SpinWatch.interactable = true;
                     }
