@@ -121,6 +121,7 @@ namespace Assets.Scripts.Windows
 				}
 
 				stopPropagation = true;
+				return;
 			}
 			stopPropagation = false;
 		}

@@ -201,10 +201,6 @@ namespace Assets.Scripts.Screens.StadiumScreen
             }
         }
 
-        /// <summary>
-        /// stopPropagation is always false on return, because the last assignment overrides the
-        /// ones inside the branches.
-        /// </summary>
         public override void OnGameEvent(string eventID, out bool stopPropagation, object param = null)
         {
             if (eventID == UpdateStadiumScreen.UpdateScreenID && param != null)
@@ -217,6 +213,7 @@ namespace Assets.Scripts.Screens.StadiumScreen
                     OnBuildModeButtonClick();
                 }
                 stopPropagation = true;
+                return;
             }
 
             if (eventID == BrickyardComplete.UpdateScreenID && param != null)
@@ -227,6 +224,7 @@ namespace Assets.Scripts.Screens.StadiumScreen
                     BrickyardBuilding.TutorialDoneButtonClicked();
                 }
                 stopPropagation = true;
+                return;
             }
             stopPropagation = false;
         }
