@@ -61,9 +61,10 @@ namespace Assets.Scripts.Windows
 
         private void OnDisable()
         {
-            // PrepareToOpenWindow may hide the video button, so it is shown again here and each
-            // opening starts with it visible.
+            // PrepareToOpenWindow may hide the video and buy buttons, so they are shown again here
+            // and each opening starts with them visible.
             VideoButton.gameObject.SetActive(true);
+            BuyButton.gameObject.SetActive(true);
             BuyButton.onClick.RemoveListener(OnBuyClicked);
             CloseButton.onClick.RemoveListener(OnCloseClicked);
             VideoButton.onClick.RemoveListener(OnVideoClicked);
@@ -109,6 +110,7 @@ namespace Assets.Scripts.Windows
             SoundManager.PlaySFX(SoundModel.Instance.ButtonClick, false);
 
             // use precomputed price
+            if (Price == null) return;
             if (Price.Value > Currency.Instance.GetCurrency(Price.ID))
             {
                 // open shop
