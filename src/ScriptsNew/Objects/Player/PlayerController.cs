@@ -144,6 +144,8 @@ namespace Assets.ScriptsNew.Objects.Player
 			PlayerStatsHolder = _cardPreset;
 
 			_helperForceVector = new Vector2();
+			if (_controlType == PlayerControlType.Channel2)
+				_inputChannel = 2;
 			UpdateActionNames();
 		}
 
