@@ -40,6 +40,7 @@ public class WheelControler : MonoBehaviour
             currentRotation = currentRotation / fieldAngle;
             int fileNumber = Mathf.FloorToInt(currentRotation);
             float result =  currentRotation - fileNumber;
+            fileNumber = fileNumber % fields.Length;
 
             // Below 60 deg/s, torque toward the tile centre (result 0.5) stops the wheel from
             // resting on a border.
