@@ -135,8 +135,8 @@ namespace Assets.Scripts.Data
             CardID card1ID = CardID.Lion;
             CardID card2ID = GlobalData.CampaignGlobalData.CurrentLeveledCardID;
 
-            int level1CardQuality = 10;
-            int level2CardQuality = CardQualityUtils.GetPlayerQuality(card2ID);
+            int card1Quality = 10;
+            int card2Quality = CardQualityUtils.GetPlayerQuality(card2ID);
 
             // A match time of 0 and zero power-ups mark the tutorial setup, with IsTutorial set
             // below.
@@ -146,8 +146,8 @@ namespace Assets.Scripts.Data
             levelSettings.Card2Setup.ControlType = PlayerControlType.Channel1;
             levelSettings.Card1Setup.CardID = card1ID;
             levelSettings.Card2Setup.CardID = card2ID;
-            levelSettings.Card1Setup.OriginalQuality = levelSettings.Card1Setup.Quality = level1CardQuality;
-            levelSettings.Card2Setup.OriginalQuality = levelSettings.Card2Setup.Quality = level2CardQuality;
+            levelSettings.Card1Setup.OriginalQuality = levelSettings.Card1Setup.Quality = card1Quality;
+            levelSettings.Card2Setup.OriginalQuality = levelSettings.Card2Setup.Quality = card2Quality;
             levelSettings.Card1Setup.ShieldProviderType = Objects.PowerUp.ShieldDataProvider.ProviderType.PresetValue;
             levelSettings.Card1Setup.ShieldPresetValue = 0;
             levelSettings.Card1Setup.MaxShields = 0;

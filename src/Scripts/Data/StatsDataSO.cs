@@ -51,7 +51,7 @@ namespace Assets.Scripts.Data
             set
             {
                 _matchesWon = value;
-                AddBriefcaseMatchWon();
+                DispatchChestWonMatches();
             }
         }
         public int MatchesWonLeague
@@ -87,7 +87,7 @@ namespace Assets.Scripts.Data
             ChestStars = 0;
         }
 
-        private void AddBriefcaseMatchWon()
+        private void DispatchChestWonMatches()
         {
             _signalChestWonMatches.Dispatch();
         }

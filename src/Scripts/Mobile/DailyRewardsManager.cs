@@ -75,14 +75,14 @@ namespace Assets.Scripts.Mobile
 
 	    public bool ClaimReward(bool doubleAmount = false)
 	    {
-	        int rewardID = GlobalData.ApplicationData.DailyRewardIndex;
-	        if (rewardID >= DailyRewards.Length)
+	        int rewardIndex = GlobalData.ApplicationData.DailyRewardIndex;
+	        if (rewardIndex >= DailyRewards.Length)
 	        {
-	            rewardID = 0;
+	            rewardIndex = 0;
 	        }
 	        if (Claimable)
 	        {
-	            CurrencyAmount dailyRewardAmount = DailyRewards[rewardID];
+	            CurrencyAmount dailyRewardAmount = DailyRewards[rewardIndex];
 	            if (dailyRewardAmount.ID == CurrencyID.Coins && GlobalData.ApplicationData.CoinsMultiplier > 1)
 	            {
 	                dailyRewardAmount = new CurrencyAmount(dailyRewardAmount.ID, dailyRewardAmount.Value * GlobalData.ApplicationData.CoinsMultiplier);
@@ -92,12 +92,12 @@ namespace Assets.Scripts.Mobile
                     Currency.Instance.AddCurrency(dailyRewardAmount, false);
                 }
                 Currency.Instance.AddCurrency(dailyRewardAmount);
-	            rewardID++;
-	            if (rewardID >= DailyRewards.Length)
+	            rewardIndex++;
+	            if (rewardIndex >= DailyRewards.Length)
 	            {
-                    rewardID = 0;
+                    rewardIndex = 0;
 	            }
-                GlobalData.ApplicationData.DailyRewardIndex = rewardID;
+                GlobalData.ApplicationData.DailyRewardIndex = rewardIndex;
                 GlobalData.ApplicationDS.Save();
 
 				RestartTimer();
@@ -107,9 +107,9 @@ namespace Assets.Scripts.Mobile
 
 				return true;
 	        }
-	        if (GlobalData.ApplicationData.DailyRewardIndex != rewardID)
+	        if (GlobalData.ApplicationData.DailyRewardIndex != rewardIndex)
 	        {
-	            GlobalData.ApplicationData.DailyRewardIndex = rewardID;
+	            GlobalData.ApplicationData.DailyRewardIndex = rewardIndex;
 	            GlobalData.ApplicationDS.Save();
 	        }
 

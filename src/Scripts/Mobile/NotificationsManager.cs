@@ -99,8 +99,7 @@ namespace Assets.Scripts.Mobile
             {
                 for (int i = 0; i < BaseNotifications.Length; i++)
                 {
-                    var identifier = GetNotificationParams(BaseNotifications[i]);
-                    NotificationManager.SendCustom(identifier);
+                    NotificationManager.SendCustom(GetNotificationParams(BaseNotifications[i]));
                 }
             }
 
@@ -163,10 +162,10 @@ namespace Assets.Scripts.Mobile
 				TimerInfoSO timerInfo = TimerManager.Instance.tm.GetRunningTimerInfo(ChestOpeningTimerID);
 				if (timerInfo != null)
 				{
-					NotificationParams freeShopCoinsNp = GetNotificationParams(ChestOpeningNotification);
-					freeShopCoinsNp.Delay = TimeSpan.FromSeconds(TimerManager.Instance.tm.GetTimerExpirationDuration(timerInfo));
+					NotificationParams chestOpeningNp = GetNotificationParams(ChestOpeningNotification);
+					chestOpeningNp.Delay = TimeSpan.FromSeconds(TimerManager.Instance.tm.GetTimerExpirationDuration(timerInfo));
 
-					NotificationManager.SendCustom(freeShopCoinsNp);
+					NotificationManager.SendCustom(chestOpeningNp);
 				}
 			}
 			if (GlobalData.ApplicationData.FreeShopCoinsNotifEnabled && !string.IsNullOrEmpty(FreeOfferTimerController.FreeOfferTimerID))
@@ -184,7 +183,7 @@ namespace Assets.Scripts.Mobile
         
         private NotificationParams GetNotificationParams(BaseNotification baseNotification)
         {
-            NotificationParams np = new NotificationParams
+            return new NotificationParams
             {
                 Id = baseNotification.UniqueID,
                 Delay = TimeSpan.FromSeconds(baseNotification.DelayInSeconds),
@@ -199,12 +198,11 @@ namespace Assets.Scripts.Mobile
                 ExecuteMode = baseNotification.ExecuteMode,
                 CallbackData = baseNotification.UniqueStringID,
             };
-            return np;
         }
 
         private NotificationParams GetNotificationParams(DynamicNotification dynamicNotification)
         {
-            NotificationParams np = new NotificationParams
+            return new NotificationParams
             {
                 Id = dynamicNotification.UniqueID,
                 Title = dynamicNotification.TitleTerm.GetTranslation(),
@@ -218,7 +216,6 @@ namespace Assets.Scripts.Mobile
                 ExecuteMode = dynamicNotification.ExecuteMode,
                 CallbackData = dynamicNotification.UniqueStringID,
             };
-            return np;
         }
 
         private static bool ButtonPressed(string message)

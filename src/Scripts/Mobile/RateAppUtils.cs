@@ -33,9 +33,9 @@ namespace Assets.Scripts.Mobile
 
             // A zero or missing last-shown value makes the difference huge, so the window opens on
             // first eligibility.
-            bool profoundlyShow = now - shown > hoursTicks;
+            bool intervalPassed = now - shown > hoursTicks;
 
-            if (!profoundlyShow)
+            if (!intervalPassed)
                 return false;
 
             Singleton<WindowManager>.Instance.OpenWindow(WindowID.RateAppWindow);

@@ -49,7 +49,7 @@ namespace Assets.Scripts.Timers
         /// One-based index into GlobalData.TruhlyData, and it also forms the "slot1" to "slot4"
         /// timer parameters.
         /// </summary>
-        [Range(1, 4)] public int SlotIndex = 1;
+        [Range(1, TruhlaSO.NumOfSlots)] public int SlotIndex = 1;
 
         void OnEnable()
         {

@@ -111,8 +111,7 @@ namespace Assets.Scripts.Data.AppData
 
 		private string GenerateCustomPlayerID()
 		{
-			string result = "P_" + UnityEngine.Random.Range(0, 10000).ToString();
-			return result;
+			return "P_" + UnityEngine.Random.Range(0, 10000).ToString();
 		}
 
 		/// <summary>

@@ -78,8 +78,7 @@ namespace Assets.Scripts.Data.Cards
 
         public void LoadCard(string cardFullID)
         {
-            CardsSO dataMan = GlobalData.LeveledCardsData;
-            PlData = dataMan.GetSO(cardFullID);
+            PlData = GlobalData.LeveledCardsData.GetSO(cardFullID);
 
             CardFullID = cardFullID;
 

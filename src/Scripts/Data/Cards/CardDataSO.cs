@@ -57,9 +57,7 @@ namespace Assets.Scripts.Data.Cards
         public CardDataSO GetSO(string cardID)
         {
             CardDataSO so;
-            bool isExits = _dataDictionary.TryGetValue(cardID, out so);
-
-            if (!isExits)
+            if (!_dataDictionary.TryGetValue(cardID, out so))
             {
                 so = new CardDataSO();
                 so.ID = cardID;

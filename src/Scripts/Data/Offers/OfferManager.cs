@@ -203,7 +203,7 @@ namespace Assets.Scripts.Data.Offers
         /// <summary>
         /// Refresh Actual Referenced Offer ID
         /// </summary>
-        private void SetActualOfferID()
+        private void SetActualOfferIndex()
         {
             // The timer parameter holds the running offer's ID, and it is matched here against the
             // list.
@@ -247,7 +247,7 @@ namespace Assets.Scripts.Data.Offers
                     ActiveOfferIndex = -1;
                     break;
                 case TimerController.TimerState.Running:
-                    SetActualOfferID();//if timer run, refresh id
+                    SetActualOfferIndex();//if timer run, refresh id
                     break;
                 default:
                     throw new System.ArgumentOutOfRangeException("newState");

@@ -119,8 +119,8 @@ namespace Assets.Scripts.Core.Unlockables.Achievements
 		private void InitGroups()
 		{
 			// AchievementGroup values are cast to int to index this array, so every group value
-			// must be below 11.
-			int count = 11;
+			// must be below N_OF_GROUPS.
+			int count = (int)AchievementGroup.N_OF_GROUPS;
 			// creates organized list that will contain grouped achievements
 			_groups = new List<AchievementBase>[count];
 			for (int i = 0; i < count; i++)
@@ -225,8 +225,7 @@ namespace Assets.Scripts.Core.Unlockables.Achievements
 		{
 			for (int i = 0; i < ach.Groups.Count; i++)
 			{
-				AchievementGroup grp = ach.Groups[i];
-				if (group == grp)
+				if (group == ach.Groups[i])
 				{
 					return true;
 				}
@@ -303,15 +302,15 @@ namespace Assets.Scripts.Core.Unlockables.Achievements
 
 			for (int i = 0; i < groupAch.Count; i++)
 			{
-				AchievementBase g = groupAch[i];
+				AchievementBase achievement = groupAch[i];
 
-				if (g.CheckUnlocked(true))
+				if (achievement.CheckUnlocked(true))
 				{
 					// The list is shortened here, so i-- stops the next element from being
 					// skipped. Because it is already removed, RemoveFromAllGroups finds nothing
 					// more to do in this list.
 					groupAch.RemoveAt(i);
-					OnAchievementUnlocked(g);
+					OnAchievementUnlocked(achievement);
 					i--;
 					count++;
 				}
@@ -319,7 +318,7 @@ namespace Assets.Scripts.Core.Unlockables.Achievements
 				// listener has created the signal through the property.
 				if (_onAchievementProgressCheckSignal != null)
 				{
-					_onAchievementProgressCheckSignal.Dispatch(g);
+					_onAchievementProgressCheckSignal.Dispatch(achievement);
 				}
 			}
 

@@ -351,9 +351,9 @@ namespace Assets.Scripts.Core.View.Screen
         /// </summary>
         private Camera GetSceneCamera()
         {
-            foreach (var camera1 in Camera.allCameras)
+            foreach (var sceneCamera in Camera.allCameras)
             {
-                if(!camera1.CompareTag("Transition")) return camera1;
+                if(!sceneCamera.CompareTag("Transition")) return sceneCamera;
             }
             return null;
         }

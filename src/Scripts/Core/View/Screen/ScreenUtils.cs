@@ -67,12 +67,12 @@ namespace Assets.Scripts.Core.View.Screen
         /// </summary>
         public static ScreenID ScreenIDToEnum(string screenStringID)
         {
-            int ii = Array.IndexOf(ScreenIDStrings, screenStringID);
-            if (ii < 0)
+            int index = Array.IndexOf(ScreenIDStrings, screenStringID);
+            if (index < 0)
             {
                 return ScreenID.Undefined;
             }
-            return (ScreenID)ii;
+            return (ScreenID)index;
         }
     }
 }

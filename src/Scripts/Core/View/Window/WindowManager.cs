@@ -179,10 +179,10 @@ namespace Assets.Scripts.Core.View.Window
 
 		public static WindowDetail GetParentWindowDetail(GameObject gameObject)
 		{
-			ABaseWindowController percentageController = gameObject.GetComponentInParent<ABaseWindowController>();
+			ABaseWindowController windowController = gameObject.GetComponentInParent<ABaseWindowController>();
 
-			if (percentageController != null)
-				return percentageController.GetOpenedWindowDetail();
+			if (windowController != null)
+				return windowController.GetOpenedWindowDetail();
 
 			return null;
 		}
@@ -569,20 +569,17 @@ namespace Assets.Scripts.Core.View.Window
 
 		private WindowDetail GetOpenedWindow(WindowID windowID)
 		{
-			var openedWindow = OpenedWindows.Find((ow) => ow.WindowId == windowID);
-			return openedWindow;
+			return OpenedWindows.Find((ow) => ow.WindowId == windowID);
 		}
 
 		private bool IsWindowOpened(WindowDetail windowDetail)
 		{
-			var openedWindow = OpenedWindows.Contains(windowDetail);
-			return openedWindow;
+			return OpenedWindows.Contains(windowDetail);
 		}
 
 		private void RemoveWindowFromParent(WindowDetail windowDetail)
 		{
-			ABaseWindowController windowController = windowDetail.WindowController;
-			windowController.RemoveFromParent();
+			windowDetail.WindowController.RemoveFromParent();
 		}
 
 		private ABaseWindowController GetLastSiblingController(ABaseWindowController controller)

@@ -106,7 +106,7 @@ namespace Assets.Scripts.Core.View.Screen.ScreenTransition.transitions
         {
             float ySize = 5f;
             float xSize = ySize * (UnityEngine.Screen.width / (float)UnityEngine.Screen.height); 
-            Mesh m = new Mesh
+            return new Mesh
             {
                 vertices = new Vector3[]
                 {
@@ -120,8 +120,6 @@ namespace Assets.Scripts.Core.View.Screen.ScreenTransition.transitions
                 },
                 triangles = new int[] { 0, 1, 2, 3, 2, 1 }
             };
-
-            return m;
         }
 
         // Uses screenshots before and after transition
