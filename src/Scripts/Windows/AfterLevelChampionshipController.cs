@@ -335,8 +335,8 @@ namespace Assets.Scripts.Windows
 
 		private void UpdateRewards(MatchResult result)
 		{
-			Chest freeChest = null;
-			Truhla chest = null;
+			Chest victoryChest = null;
+			Truhla freeSlot = null;
 
 			if (LeagueCup.Instance.State == LeagueCupState.LeagueEnded)
 			{
@@ -365,13 +365,13 @@ namespace Assets.Scripts.Windows
 				// chest slot exists. The display is told whether a slot was found.
 				if(place == 1)
 				{
-					freeChest = LeagueCup.Instance.VictoryChest;
-					chest = GlobalData.TruhlyData.GetFreeSlot();
+					victoryChest = LeagueCup.Instance.VictoryChest;
+					freeSlot = GlobalData.TruhlyData.GetFreeSlot();
 
-					if(freeChest != null && chest != null)
+					if(victoryChest != null && freeSlot != null)
 					{
-						chest.Set(freeChest.ChestID, freeChest.SecondaryID);
-						chest.NewFlag = true;
+						freeSlot.Set(victoryChest.ChestID, victoryChest.SecondaryID);
+						freeSlot.NewFlag = true;
 						GlobalData.TruhlyDS.Save();
 					}
 				}
@@ -383,7 +383,7 @@ namespace Assets.Scripts.Windows
 				RewardsDisplay.ClearRewards();
 				// Runs on every league match, not only the last, so the basic match reward is
 				// always shown.
-				RewardsDisplay.SetRewards(_currencyRewards, null, freeChest, (chest != null));
+				RewardsDisplay.SetRewards(_currencyRewards, null, victoryChest, (freeSlot != null));
 			}
 
 			if(RewardsText != null)

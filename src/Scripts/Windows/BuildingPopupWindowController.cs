@@ -80,8 +80,8 @@ namespace Assets.Scripts.Windows
       {
         // The param must be a boxed int or this cast throws; only the value 1 triggers the
         // tutorial build click.
-        int tagvalue = (int)param;
-        if (tagvalue == 1)
+        int step = (int)param;
+        if (step == 1)
         {
           BuildTimer.TutorialBuildClick();
         }

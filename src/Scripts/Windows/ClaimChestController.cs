@@ -50,9 +50,9 @@ namespace Assets.Scripts.Windows
         {
             // Any TutorialMainWindow in the scene marks a tutorial as active; the flag is never
             // reset to false here, so it stays set for later openings.
-            TutorialMainWindow[] active_tutorial_state = FindObjectsOfType(typeof(TutorialMainWindow)) as TutorialMainWindow[];
+            TutorialMainWindow[] tutorialWindows = FindObjectsOfType(typeof(TutorialMainWindow)) as TutorialMainWindow[];
 
-            if (active_tutorial_state.Length != 0)
+            if (tutorialWindows.Length != 0)
             {
                 ActiveTutorial = true;
             }

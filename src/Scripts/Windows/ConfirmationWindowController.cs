@@ -66,8 +66,6 @@ namespace Assets.Scripts.Windows
                     // result passed to CloseWindow.
                     _currentSetup = setup;
 
-                    var wndSetup = setup;
-
                     if (IconImage != null)
                     {
                         // A null sprite hides the icon instead of showing an empty image.
@@ -82,7 +80,7 @@ namespace Assets.Scripts.Windows
                         }
                     }
 
-                    var selectedTerm = wndSetup.TitleTerm;
+                    var selectedTerm = setup.TitleTerm;
 
                     if (TitleLocalize != null)
                     {
@@ -101,7 +99,7 @@ namespace Assets.Scripts.Windows
                         _titleTextOutline.effectColor = selectedTerm.SecondaryColor;
                     }
 
-                    selectedTerm = wndSetup.MainTextTerm;
+                    selectedTerm = setup.MainTextTerm;
                     if (MainTextLocalize != null)
                     {
                         MainTextLocalize.Term = selectedTerm.Term;
@@ -120,7 +118,7 @@ namespace Assets.Scripts.Windows
                         _mainTextOutline.effectColor = selectedTerm.SecondaryColor;
                     }
 
-                    SetupButtons(wndSetup);
+                    SetupButtons(setup);
                 }
                 else
                 {
@@ -207,15 +205,15 @@ namespace Assets.Scripts.Windows
 
         private void SetupButtons(ConfirmationWndSetup wndSetup)
         {
-            I2ColoredTermSelector selectedTerm;
-            I2ColoredTermSelector secondTerm;
+            I2ColoredTermSelector leftTerm;
+            I2ColoredTermSelector rightTerm;
 
             // Yes can sit on either side: the left button gets the Yes term and color when
             // YesButtonPosition is Left, otherwise the No ones, and the right button the other.
             if (wndSetup.YesButtonPosition == ConfirmationWndSetup.Position.Left)
             {
-                selectedTerm = wndSetup.YesTerm;
-                secondTerm = wndSetup.NoTerm;
+                leftTerm = wndSetup.YesTerm;
+                rightTerm = wndSetup.NoTerm;
 
                 if (_leftBkg != null)
                 {
@@ -232,8 +230,8 @@ namespace Assets.Scripts.Windows
             }
             else
             {
-                selectedTerm = wndSetup.NoTerm;
-                secondTerm = wndSetup.YesTerm;
+                leftTerm = wndSetup.NoTerm;
+                rightTerm = wndSetup.YesTerm;
 
                 if (_leftBkg != null)
                 {
@@ -250,32 +248,32 @@ namespace Assets.Scripts.Windows
 
             if (LeftLocalize != null)
             {
-                LeftLocalize.Term = selectedTerm.Term;
+                LeftLocalize.Term = leftTerm.Term;
             }
 
-            if (_leftText != null && selectedTerm.UseColor)
+            if (_leftText != null && leftTerm.UseColor)
             {
-                _leftText.color = selectedTerm.Color;
+                _leftText.color = leftTerm.Color;
             }
 
-            if (_leftTextOutline != null && selectedTerm.UseSecondaryColor)
+            if (_leftTextOutline != null && leftTerm.UseSecondaryColor)
             {
-                _leftTextOutline.effectColor = selectedTerm.SecondaryColor;
+                _leftTextOutline.effectColor = leftTerm.SecondaryColor;
             }
 
             if (RightLocalize != null)
             {
-                RightLocalize.Term = secondTerm.Term;
+                RightLocalize.Term = rightTerm.Term;
             }
 
-            if (_rightText != null && secondTerm.UseColor)
+            if (_rightText != null && rightTerm.UseColor)
             {
-                _rightText.color = secondTerm.Color;
+                _rightText.color = rightTerm.Color;
             }
 
-            if (_rightTextOutline != null && secondTerm.UseSecondaryColor)
+            if (_rightTextOutline != null && rightTerm.UseSecondaryColor)
             {
-                _rightTextOutline.effectColor = secondTerm.SecondaryColor;
+                _rightTextOutline.effectColor = rightTerm.SecondaryColor;
             }
         }
 

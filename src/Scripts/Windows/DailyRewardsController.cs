@@ -145,7 +145,7 @@ namespace Assets.Scripts.Windows
 
             int normalDayCounter = 0;
 
-            DailyRewardItemController todayTransform = null;
+            DailyRewardItemController todayItem = null;
 
             for (int i = 0; i < 5; i++)
             {
@@ -185,7 +185,7 @@ namespace Assets.Scripts.Windows
                         currentDayController.SetupReward(DailyRewardItemController.State.Claimed, currentDayReward, currentDayRewardIndex + 1);
                     }
 
-                    todayTransform = currentDayController;
+                    todayItem = currentDayController;
                 }
                 else
                 {
@@ -219,16 +219,16 @@ namespace Assets.Scripts.Windows
                     ThirtiethDayRewardItem.SetupReward(DailyRewardItemController.State.Claimed, DailyRewardsMgr.DailyRewards[29], 30);
                 }
 
-                todayTransform = ThirtiethDayRewardItem;
+                todayItem = ThirtiethDayRewardItem;
             }
 
             // Set the "TODAY" picker.
-            if (TodayRectTransform != null && todayTransform != null)
+            if (TodayRectTransform != null && todayItem != null)
             {
                 // The layout must be rebuilt first so the anchored positions read below are
                 // current for this frame.
                 LayoutRebuilder.ForceRebuildLayoutImmediate(DailyRewardsRootTransform);
-                TodayRectTransform.anchoredPosition = TodayRectTransform.anchoredPosition.WithX(((RectTransform)todayTransform.transform).anchoredPosition.x);
+                TodayRectTransform.anchoredPosition = TodayRectTransform.anchoredPosition.WithX(((RectTransform)todayItem.transform).anchoredPosition.x);
             }
 
             ClaimButton.gameObject.SetActive(DailyRewardsMgr.Claimable);

@@ -400,12 +400,12 @@ namespace Assets.Scripts.Windows
             // and not last frame's.
             Canvas.ForceUpdateCanvases();
             // Offset from the section to the content origin in the scroller's local space.
-            // Example: content at local y 0 and the section at y -450 give d2.y 450, which becomes
+            // Example: content at local y 0 and the section at y -450 give contentOffset.y 450, which becomes
             // the content's target anchored y. Only y is changed.
-            Vector2 d2 = (Vector2)Scroller.transform.InverseTransformPoint(ContentPanel.position)
-                         - (Vector2)Scroller.transform.InverseTransformPoint(selectedObject.position);
+            Vector2 contentOffset = (Vector2)Scroller.transform.InverseTransformPoint(ContentPanel.position)
+                                    - (Vector2)Scroller.transform.InverseTransformPoint(selectedObject.position);
 
-            StartCoroutine(ScrollTowardsTheCard(ContentPanel.anchoredPosition.WithY(d2.y)));
+            StartCoroutine(ScrollTowardsTheCard(ContentPanel.anchoredPosition.WithY(contentOffset.y)));
         }
 
         /// <summary>

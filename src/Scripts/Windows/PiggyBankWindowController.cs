@@ -106,9 +106,9 @@ namespace Assets.Scripts.Windows
 			if(eventID == DestroyPig.UpdateScreenID && param != null)
 			{
 				// param must be a boxed int; any other type throws InvalidCastException here.
-				int t = (int)param;
+				int step = (int)param;
 
-				if(t == 1)
+				if(step == 1)
 				{
 					OnBreakButtonClicked();
 
@@ -255,8 +255,8 @@ namespace Assets.Scripts.Windows
 					// The tutorial opens only when the bank is full and tutorial 14 has not been
 					// played. It is given the free-break and claim buttons' transforms, and on
 					// close it runs TutorialBtnDestroyCallback.
-					List<GameObject> g = new List<GameObject>() { BreakButtonFree.gameObject, ClaimButton.gameObject };
-					WindowManager.Instance.OpenWindow(WindowID.TutorialMainWindow, null, new TutorialContext(Tutorial14, TutorialMainWindow.GetObjectTransforms(g), this), TutorialBtnDestroyCallback, null);
+					List<GameObject> tutorialTargets = new List<GameObject>() { BreakButtonFree.gameObject, ClaimButton.gameObject };
+					WindowManager.Instance.OpenWindow(WindowID.TutorialMainWindow, null, new TutorialContext(Tutorial14, TutorialMainWindow.GetObjectTransforms(tutorialTargets), this), TutorialBtnDestroyCallback, null);
 				}
 			}
 

@@ -125,8 +125,7 @@ namespace Assets.Scripts.Windows
         private void OnSurrenderResult(WindowDetail windowDetail, object result)
         {
             // The confirmation window must return a bool; declining leaves this window open.
-            var resultValue = (bool)result;
-            if (resultValue)
+            if ((bool)result)
             {
                 // Notify the listeners that we have surrendered (used to quit out of tutorial)
                 CloseWindow("surrender");

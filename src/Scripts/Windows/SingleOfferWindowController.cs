@@ -254,13 +254,13 @@ namespace Assets.Scripts.Windows
         /// </summary>
         private string GetOfferAbbreviation(string currencyID)
         {
-            char c = currencyID[0];
+            char first = currencyID[0];
             char last = currencyID[currencyID.Length - 1];
             if (char.IsNumber(last))
             {
-                return string.Format("{0}{1}", c, last);
+                return string.Format("{0}{1}", first, last);
             }
-            return c.ToString();
+            return first.ToString();
         } 
 
         private void OnCloseClicked()

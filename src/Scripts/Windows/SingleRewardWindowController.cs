@@ -123,8 +123,8 @@ namespace Assets.Scripts.Windows
                 {
                     // The doubled amount replaces the plain claim: 100 coins gives 200 in all, and
                     // the window closes so no second claim is possible.
-                    var originalRewards = new CurrencyAmount(_currencyAmount.ID, _currencyAmount.Value * 2);
-                    Currency.Instance.AddCurrency(originalRewards, true);
+                    var doubledReward = new CurrencyAmount(_currencyAmount.ID, _currencyAmount.Value * 2);
+                    Currency.Instance.AddCurrency(doubledReward, true);
 
                     PropagateGameEvent(GameEventID, true);
 

@@ -110,12 +110,12 @@ namespace Assets.Scripts.Windows
             {
                 // The upgrade and close buttons are passed to the tutorial as the objects it
                 // points at.
-                var objectTransforms = new List<GameObject>()
+                var tutorialTargets = new List<GameObject>()
                 {
                     Upgradebutton.gameObject,
                     CloseButton.gameObject
                 };
-                var tutorialCtx = new TutorialContext(Tutorial1, TutorialMainWindow.GetObjectTransforms(objectTransforms));
+                var tutorialCtx = new TutorialContext(Tutorial1, TutorialMainWindow.GetObjectTransforms(tutorialTargets));
                 WindowManager.Instance.OpenWindow(WindowID.TutorialMainWindow, GetOpenedWindowDetail(),
                     tutorialCtx, OnTutorial1Callback);
             }

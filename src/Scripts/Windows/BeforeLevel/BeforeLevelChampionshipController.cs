@@ -281,20 +281,20 @@ namespace Assets.Scripts.Windows.BeforeLevel {
 
             // The opponent's first player is the one selected and the one written into Card1Setup.
             // Its level is always set to 1, whatever the team holds.
-            var playerQ = Singleton<LeagueCup>.Instance.GetTeamPlayersWithAutofill(Settings.MatchSetup.Team1);
+            var opponentPlayers = Singleton<LeagueCup>.Instance.GetTeamPlayersWithAutofill(Settings.MatchSetup.Team1);
             OpponentTeam.InitializeEnemySlots(
-               CardIDUtils.ToEnum(playerQ.Player1),
-               CardIDUtils.ToEnum(playerQ.Player2),
-               CardIDUtils.ToEnum(playerQ.Player3),
-               CardIDUtils.ToEnum(playerQ.Player4),
+               CardIDUtils.ToEnum(opponentPlayers.Player1),
+               CardIDUtils.ToEnum(opponentPlayers.Player2),
+               CardIDUtils.ToEnum(opponentPlayers.Player3),
+               CardIDUtils.ToEnum(opponentPlayers.Player4),
                 _artificialQuality
             );
 
             OpponentTeam.SelectEnemyCard(0);
 
-            Settings.Card1Setup.CardID = CardIDUtils.ToEnum(playerQ.Player1);
+            Settings.Card1Setup.CardID = CardIDUtils.ToEnum(opponentPlayers.Player1);
             Settings.Card1Setup.Level = 1;
-            Settings.Card1Setup.PlayedPosition = OpponentTeam.GetTeamCardPosition(CardIDUtils.ToEnum(playerQ.Player1));
+            Settings.Card1Setup.PlayedPosition = OpponentTeam.GetTeamCardPosition(CardIDUtils.ToEnum(opponentPlayers.Player1));
         }
 
         void UpdateQualityDisplay() {
@@ -590,7 +590,7 @@ namespace Assets.Scripts.Windows.BeforeLevel {
             // The particle is parented to the quality text and then re-zeroed in local and
             // anchored space, so it sits on the number. The scale of 50 is applied after
             // parenting.
-            var explosionParticle = Instantiate(ExplosionParticle, Vector3.zero, Quaternion.identity) as GameObject;
+            var explosionParticle = Instantiate(ExplosionParticle, Vector3.zero, Quaternion.identity);
             explosionParticle.transform.SetParent(qualityText.transform);
             var particleRT = explosionParticle.GetComponent<RectTransform>();
             particleRT.localPosition = new Vector3(0, 0, 0);

@@ -550,10 +550,10 @@ namespace Assets.Scripts.Windows.BeforeLevel
             // but only when the lead is strictly greater than ShieldPlus1At. Example: lead 45 with
             // ShieldPlus1At 20 adds 2. A lead of exactly 20 adds none. The result is still capped
             // at OpponentMaxShields.
-            int doff = OpponentTeamQuality - PlayerTeamQuality;
-            if (doff > ShieldPlus1At)
+            int opponentLead = OpponentTeamQuality - PlayerTeamQuality;
+            if (opponentLead > ShieldPlus1At)
             {
-                Settings.Card1Setup.ShieldPresetValue = Mathf.Min(Settings.Card1Setup.ShieldPresetValue + doff / ShieldPlus1At, CardUpgradeConstants.OpponentMaxShields);
+                Settings.Card1Setup.ShieldPresetValue = Mathf.Min(Settings.Card1Setup.ShieldPresetValue + opponentLead / ShieldPlus1At, CardUpgradeConstants.OpponentMaxShields);
             }
 
             // The match is started from the close callback, so it begins only after the window has

@@ -307,7 +307,7 @@ namespace Assets.Scripts.Windows.BeforeLevel
             if (TutorialArrowPrefab != null && parentCard != null)
             {
                 // The arrow is parented to the card, so it moves and is destroyed with the card.
-                _hintArrow = (GameObject)Instantiate(TutorialArrowPrefab.gameObject, parentCard.transform);
+                _hintArrow = Instantiate(TutorialArrowPrefab.gameObject, parentCard.transform);
                 var arrowController = _hintArrow.GetComponent<TutorialArrowController>();
                 if (arrowController != null)
                 {

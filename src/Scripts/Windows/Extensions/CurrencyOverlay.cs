@@ -232,8 +232,7 @@ namespace Assets.Scripts.Windows.Extensions
 
             // The fly-in is created under the item container's parent, so it is not part of the
             // items' layout.
-            Transform parent = ItemParentTransform.parent;
-            GameObject currencyFlyIn = Instantiate(CurrencyFlyInPrefab, parent, false);
+            GameObject currencyFlyIn = Instantiate(CurrencyFlyInPrefab, ItemParentTransform.parent, false);
 
             if (currencyFlyIn == null)
             {

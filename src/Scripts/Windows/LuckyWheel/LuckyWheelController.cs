@@ -363,9 +363,6 @@ namespace Assets.Scripts.Windows.LuckyWheel {
         public void GetReward(WheelTileInfo win)
         {
 
-            CurrencyAmount defaultCurrencyAmount = new CurrencyAmount();
-            defaultCurrencyAmount.ID = GetCurrencyIDfromWheelCurrenci(win.reward);
-
             reward.gameObject.SetActive(true);
             reward.SetUp(win, OnRewardClosed);
         }
