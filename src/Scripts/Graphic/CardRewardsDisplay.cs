@@ -149,9 +149,9 @@ namespace Assets.Scripts.Graphic
 			while (_cardRewardsList.Count < cardRewardAmount) {
 				var obj = Instantiate(CardRewardDisplayPrefab);
 				obj.SetActive(false);
-				var cardPrefab = obj.GetComponent<RewardedCardController>();
-				if (cardPrefab != null) {
-					_cardRewardsList.Add(cardPrefab);
+				var rewardedCard = obj.GetComponent<RewardedCardController>();
+				if (rewardedCard != null) {
+					_cardRewardsList.Add(rewardedCard);
 				} else {
 					Debug.LogError("[CardRewardsDisplay] CardRewardDisplayPrefab does not contain RewardedCardController");
 					throw new Exception("[CardRewardsDisplay] CardRewardDisplayPrefab does not contain RewardedCardController");

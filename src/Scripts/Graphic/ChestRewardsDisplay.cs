@@ -140,9 +140,9 @@ namespace Assets.Scripts.Graphic
 			while (_cardRewardsList.Count < cardRewardAmount) {
 				var obj = Instantiate(CardRewardDisplayPrefab);
 				obj.SetActive(false);
-				var cardPrefab = obj.GetComponent<RewardedCardController>();
-				if (cardPrefab != null) {
-					_cardRewardsList.Add(cardPrefab);
+				var rewardedCard = obj.GetComponent<RewardedCardController>();
+				if (rewardedCard != null) {
+					_cardRewardsList.Add(rewardedCard);
 				} else {
 					Debug.LogError("[CardRewardsDisplay] CardRewardDisplayPrefab does not contain RewardedCardController");
 					throw new Exception("[CardRewardsDisplay] CardRewardDisplayPrefab does not contain RewardedCardController");
@@ -261,8 +261,7 @@ namespace Assets.Scripts.Graphic
 				}
 			}
 
-			var hiddenCount = _rewardsToDisplay.Length - i - 1;
-			return hiddenCount;
+			return _rewardsToDisplay.Length - i - 1;
 		}
 
 		/// <summary>
@@ -280,8 +279,7 @@ namespace Assets.Scripts.Graphic
 				}
 			}
 
-			var hiddenCount = _rewardsToDisplay.Length - i;
-			return hiddenCount;
+			return _rewardsToDisplay.Length - i;
 		}
 
 		private void OnChestClick()

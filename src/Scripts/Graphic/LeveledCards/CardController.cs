@@ -306,11 +306,11 @@ namespace Assets.Scripts.Graphic.LeveledCards
                 {
                     var player = Card.GetCachedCard(LinkedCardID);
 
-                    View.QualityText.text = SetQualityText(CardUpgradeConstants.GetLevelStats(player, player.Data.Level), position).ToString();
+                    View.QualityText.text = GetQualityForPosition(CardUpgradeConstants.GetLevelStats(player, player.Data.Level), position).ToString();
                 }
                 else
                 {
-                    View.QualityText.text = SetQualityText(CardUpgradeConstants.GetLevelStats(LinkedCardID, _opponentLevel), position).ToString();
+                    View.QualityText.text = GetQualityForPosition(CardUpgradeConstants.GetLevelStats(LinkedCardID, _opponentLevel), position).ToString();
                 }
 
                 View.QualityText.gameObject.SetActive(true);
@@ -416,7 +416,7 @@ namespace Assets.Scripts.Graphic.LeveledCards
 
                 if (View.QualityText != null)
                 {
-                    View.QualityText.text = SetQualityText(CardUpgradeConstants.GetLevelStats(player, player.Data.Level), player.Definition.ClassTag).ToString();
+                    View.QualityText.text = GetQualityForPosition(CardUpgradeConstants.GetLevelStats(player, player.Data.Level), player.Definition.ClassTag).ToString();
                     View.QualityText.gameObject.SetActive(true);
                 }
                 if (View.LevelTextGO != null)
@@ -573,7 +573,7 @@ namespace Assets.Scripts.Graphic.LeveledCards
 
                 if (View.QualityText != null)
                 {
-                    View.QualityText.text = SetQualityText(CardUpgradeConstants.GetLevelStats(player, player.Data.Level), player.Definition.ClassTag).ToString();
+                    View.QualityText.text = GetQualityForPosition(CardUpgradeConstants.GetLevelStats(player, player.Data.Level), player.Definition.ClassTag).ToString();
                     View.QualityText.gameObject.SetActive(true);
                 }
                 if (View.LevelTextGO != null)
@@ -641,7 +641,7 @@ namespace Assets.Scripts.Graphic.LeveledCards
         /// Returns the single stat that matches the player's position, and the caller shows it as
         /// text. Midfielders show Speed. Any other tag throws.
         /// </summary>
-        int SetQualityText(CardUpgradeConstants.LevelStats stats, PlayerClassTag position)
+        int GetQualityForPosition(CardUpgradeConstants.LevelStats stats, PlayerClassTag position)
         {
             switch (position)
             {

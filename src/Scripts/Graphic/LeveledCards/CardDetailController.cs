@@ -326,8 +326,7 @@ namespace Assets.Scripts.Graphic.LeveledCards
 
                 if (AbilityIcon != null)
                 {
-                    Sprite abilitySprite = Singleton<LeveledCardPresets>.Instance.GetAbilitySprite(cardDefinition.DefaultAbility);
-                    AbilityIcon.sprite = abilitySprite;
+                    AbilityIcon.sprite = Singleton<LeveledCardPresets>.Instance.GetAbilitySprite(cardDefinition.DefaultAbility);
                 }
 
                 // Must run after the stats are set. It only turns a highlighter on, so a highlight

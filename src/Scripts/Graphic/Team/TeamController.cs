@@ -333,12 +333,12 @@ namespace Assets.Scripts.Graphic.Team
         }
 
         /// <summary>
-        /// AttachedCard must already be assigned. CardID.None empties the slot by hiding the card
+        /// AttachedCard must already be assigned. CardID.Undefined empties the slot by hiding the card
         /// and clearing Occupied, without unlinking it.
         /// </summary>
-        protected void SetCard(CardID positionID)
+        protected void SetCard(CardID cardID)
         {
-            if (positionID == CardID.Undefined)
+            if (cardID == CardID.Undefined)
             {
                 AttachedCard.gameObject.SetActive(false);
                 Occupied = false;
@@ -351,7 +351,7 @@ namespace Assets.Scripts.Graphic.Team
             AttachedCard.InTeam = true;
             AttachedCard.MaxLevel = false;
             AttachedCard.ReadyToUpgrade = false;
-            AttachedCard.LinkCard(positionID);
+            AttachedCard.LinkCard(cardID);
             AttachedCard.DeSelectCard();
             // Quality info is overridden after LinkCard, so this slot's Position takes effect over
             // what linking set for the card.

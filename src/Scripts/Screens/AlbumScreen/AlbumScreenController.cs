@@ -146,13 +146,13 @@ namespace Assets.Scripts.Screens.AlbumScreen
         {
             if (eventID == UpgradeCardController.PropagationEventName && param != null)
             {
-                var cardName = (CardID)param;
-                var controller = GetCardFromStacks(cardName);
+                var cardID = (CardID)param;
+                var controller = GetCardFromStacks(cardID);
 
                 // After an upgrade the card, its team slot, the team stats and the Legendary views
                 // are all refreshed because level and ownership may have changed.
                 UpdateCardState(controller);
-                TeamController.UpdateSlot(cardName);
+                TeamController.UpdateSlot(cardID);
                 TeamController.UpdateTeamStats();
                 for (int i = 0; i < CardStacks.Count; i++)
                 {
@@ -179,7 +179,7 @@ namespace Assets.Scripts.Screens.AlbumScreen
             else if (eventID == UpgradePlayerTutorial.UpgradePlayerTutID && param != null)
             {
                 int step = (int)param;
-                if (step == 1)
+                if (step == (int)TutorialStatus.ActionPressed)
                 {
                     var playerTeam = TeamController.GetCardFromTeam(CardIDUtils.ToEnum(CardIDUtils.Default));
                     if (playerTeam == null)

@@ -59,16 +59,14 @@ namespace Assets.Scripts.Screens.CampaignScreen
                 return;
             }
             _season = season;
-            SeasonStarRequirement seasonStarRequirement = _season.CompletionSeasonRequirement;
-            seasonStarRequirement.OnProgressEvent += OnProgressChange;
+            _season.CompletionSeasonRequirement.OnProgressEvent += OnProgressChange;
         }
 
         private void Unlink()
         {
             if(_season != null)
             {
-                SeasonStarRequirement seasonStarRequirement = _season.CompletionSeasonRequirement;
-                seasonStarRequirement.OnProgressEvent -= OnProgressChange;
+                _season.CompletionSeasonRequirement.OnProgressEvent -= OnProgressChange;
                 _season = null;
             }
         }

@@ -511,7 +511,7 @@ namespace Assets.Scripts.Screens.LevelScreen
             {
                 // Height from the sky's bottom edge up to the top of the view; size 5 gives 5 -
                 // (-3.3 + 1.7) = 6.6.
-                float skyTargetwidht = cameraOrthoSize - (FloorY + SkyBottomYOffsetFromFloor);
+                float skyTargetHeight = cameraOrthoSize - (FloorY + SkyBottomYOffsetFromFloor);
                 Transform SkyTransform = Sky.transform;
                 Vector2 SkyInitialSize = Sky.bounds.size;
 
@@ -521,7 +521,7 @@ namespace Assets.Scripts.Screens.LevelScreen
                 SkyInitialSize.y /= SkyTransform.localScale.y;
 
                 SkyTransform.localPosition = new Vector3(-width, cameraOrthoSize);
-                SkyTransform.localScale = new Vector3((width * 2) / SkyInitialSize.x, skyTargetwidht / SkyInitialSize.y);
+                SkyTransform.localScale = new Vector3((width * 2) / SkyInitialSize.x, skyTargetHeight / SkyInitialSize.y);
             }
         }
         #endregion

@@ -229,19 +229,19 @@ namespace Assets.Scripts.Screens.LevelScreen
             _activeBubbleLocalize = null;
         }
 
-        private void CreateUIBubble(Button buttonName)
+        private void CreateUIBubble(Button button)
         {
             _activeBubble = Instantiate(UIHintBubblePrefab);
             // SetParent keeps the world transform by default, so local scale is reset to 1 just
             // after.
-            _activeBubble.transform.SetParent(buttonName.transform);
+            _activeBubble.transform.SetParent(button.transform);
             _activeBubble.transform.localScale = new Vector3(1, 1, 1);
 
             _activeBubbleLocalize = _activeBubble.transform.Find("Text").GetComponent<Localize>();
             SetBubbleLocalization();
 
             RectTransform bubbleTransform = _activeBubble.GetComponent<RectTransform>();
-            RectTransform iconTransform = buttonName.transform.Find("Icon").GetComponent<RectTransform>();
+            RectTransform iconTransform = button.transform.Find("Icon").GetComponent<RectTransform>();
             bubbleTransform.anchorMin = iconTransform.anchorMin;
             bubbleTransform.anchorMax = iconTransform.anchorMax;
             bubbleTransform.pivot = iconTransform.pivot;
@@ -252,16 +252,16 @@ namespace Assets.Scripts.Screens.LevelScreen
             _activeBubble.GetComponent<Animator>().SetBool("Created", true);
         }
 
-        private void CreateSelector(Button buttonName)
+        private void CreateSelector(Button button)
         {
             var selector = Instantiate(ButtonSelectorPrefab);
-            selector.transform.SetParent(buttonName.transform);
+            selector.transform.SetParent(button.transform);
             // As first sibling the selector is drawn behind the button's other children.
             selector.transform.SetAsFirstSibling();
             selector.transform.localScale = new Vector3(1, 1, 1);
 
             RectTransform selectorTransform = selector.GetComponent<RectTransform>();
-            RectTransform iconTransform = buttonName.transform.Find("Icon").GetComponent<RectTransform>();
+            RectTransform iconTransform = button.transform.Find("Icon").GetComponent<RectTransform>();
 
             // Copying the icon's anchors and pivot centres the highlight on the icon.
             selectorTransform.anchorMin = iconTransform.anchorMin;

@@ -89,40 +89,39 @@ namespace Assets.Scripts.Screens.LevelScreen
 			_tutorialStarted = true;
 		}
 
-		private void SetBubblePosition(Button buttonName)
+		private void SetBubblePosition(Button button)
 		{
 			//Bubble location
 			_activeBubble = Object.Instantiate(HintBubblePrefab);
 			// The bubble is a child of the button and is placed from the button's Icon, so the
 			// button must have a child named "Icon".
-			_activeBubble.transform.SetParent(buttonName.transform);
+			_activeBubble.transform.SetParent(button.transform);
 			_activeBubble.transform.localScale = new Vector3(1, 1, 1);
 			_activeBubbleLocalize = _activeBubble.transform.Find("Text").GetComponent<Localize>();
 
 			var bubbleTransform = _activeBubble.GetComponent<RectTransform>();
-			var buttonTransform = buttonName.transform.Find("Icon").GetComponent<RectTransform>();
-			bubbleTransform.anchorMin = buttonTransform.anchorMin;
-			bubbleTransform.anchorMax = buttonTransform.anchorMax;
-			bubbleTransform.pivot = buttonTransform.pivot;
+			var iconTransform = button.transform.Find("Icon").GetComponent<RectTransform>();
+			bubbleTransform.anchorMin = iconTransform.anchorMin;
+			bubbleTransform.anchorMax = iconTransform.anchorMax;
+			bubbleTransform.pivot = iconTransform.pivot;
 			// Lifted above the icon by 1.2 icon heights; a 100-unit-tall icon puts the bubble 120
 			// units higher.
-			bubbleTransform.anchoredPosition = new Vector2(buttonTransform.anchoredPosition.x, buttonTransform.anchoredPosition.y + buttonTransform.sizeDelta.y*1.2f);
+			bubbleTransform.anchoredPosition = new Vector2(iconTransform.anchoredPosition.x, iconTransform.anchoredPosition.y + iconTransform.sizeDelta.y*1.2f);
 
 			//Small arrow location
 			_activeSelector = Object.Instantiate(SelectorButtonPrefab);
-			_activeSelector.transform.SetParent(buttonName.transform);
+			_activeSelector.transform.SetParent(button.transform);
 			// First sibling, so the arrow draws behind the button's own graphics.
 			_activeSelector.transform.SetAsFirstSibling();
 			_activeSelector.transform.localScale = new Vector3(1, 1, 1);
 
 			var selectorTransform = _activeSelector.GetComponent<RectTransform>();
-			selectorTransform.anchorMin = buttonTransform.anchorMin;
-			selectorTransform.anchorMax = buttonTransform.anchorMax;
-			selectorTransform.pivot = buttonTransform.pivot;
-			selectorTransform.anchoredPosition = new Vector2(buttonTransform.anchoredPosition.x, buttonTransform.anchoredPosition.y);
+			selectorTransform.anchorMin = iconTransform.anchorMin;
+			selectorTransform.anchorMax = iconTransform.anchorMax;
+			selectorTransform.pivot = iconTransform.pivot;
+			selectorTransform.anchoredPosition = new Vector2(iconTransform.anchoredPosition.x, iconTransform.anchoredPosition.y);
 
-			var animator = _activeBubble.GetComponent<Animator>();
-			animator.SetBool("Created", true);
+			_activeBubble.GetComponent<Animator>().SetBool("Created", true);
 		}
 
 		/// <summary>
@@ -133,8 +132,7 @@ namespace Assets.Scripts.Screens.LevelScreen
 		{
 			if (_activeBubble != null)
 			{
-				var animator = _activeBubble.GetComponent<Animator>();
-				animator.SetTrigger("Destroy");
+				_activeBubble.GetComponent<Animator>().SetTrigger("Destroy");
 				_activeSelector.SetActive(false);
 				_activeSelector = null;
 				_activeBubble = null;

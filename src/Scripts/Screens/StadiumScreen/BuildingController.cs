@@ -228,8 +228,7 @@ namespace Assets.Scripts.Screens.StadiumScreen
                 return;
             }
 
-            CurrencyAmount dailyReward = CurrentDailyReward;
-            Currency.Instance.AddCurrency(new CurrencyAmount(dailyReward.ID, amount * multiplier));
+            Currency.Instance.AddCurrency(new CurrencyAmount(CurrentDailyReward.ID, amount * multiplier));
             Currency.Instance.Save();
 
             StadiumDailyRewardTimer dailyTimer = QUAROVIOTimerManager.StadiumDailyRewardTimerRef;

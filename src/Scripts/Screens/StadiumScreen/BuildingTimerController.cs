@@ -193,7 +193,7 @@ namespace Assets.Scripts.Screens.StadiumScreen
 					// later step throws.
 					UseItems(itemRequirements);
 
-					Currency.Instance.Coins -= (int)price;
+					Currency.Instance.Coins -= price;
 					Currency.Instance.Save();
 
 					StartTimer((float)BuildingData.CurrentUpgradeTime, BuildingUtils.ToStringID(BuildingData.BuildingID));

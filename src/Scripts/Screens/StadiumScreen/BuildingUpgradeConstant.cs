@@ -99,35 +99,28 @@ namespace Assets.Scripts.Screens.StadiumScreen
 
 			// Runs after SetBasePrice so _usedTimeMultiplier holds this building's multiplier;
 			// ComputeTime may overwrite it with 1 for level 1.
-			int time = ComputeTime(newLevel);
-
-			return time;
+			return ComputeTime(newLevel);
 		}
 
 		public static int GetUpgradePrice(BuildingID buildingID, int newLevel)
 		{
 			SetBasePrice(buildingID, PriceMode.CoinPrice);
 
-			int price = ComputePrice(newLevel);
-
-			return price;
+			return ComputePrice(newLevel);
 		}
 
 		public static int GetBrickPrice(BuildingID buildingID, int newLevel)
 		{
 			SetBasePrice(buildingID, PriceMode.BrickPrice);
 
-			int price = ComputePrice(newLevel);
-
-			return price;
+			return ComputePrice(newLevel);
 		}
 
 		public static int GetDailyRevenue(BuildingID buildingID, int newLevel)
 		{
 			SetBaseRevenue(buildingID);
 
-			int revenue = ComputeDailyRevenue(newLevel);
-			return revenue;
+			return ComputeDailyRevenue(newLevel);
 		}
 		#endregion
 
@@ -275,8 +268,7 @@ namespace Assets.Scripts.Screens.StadiumScreen
 				// multiplier.
 				_usedTimeMultiplier = 1;	// the initial upgrade takes only the base time
 			}
-			int time = level * _usedBaseVal * _usedTimeMultiplier;
-			return time;
+			return level * _usedBaseVal * _usedTimeMultiplier;
 		}
 
 		/// <summary>

@@ -207,8 +207,8 @@ namespace Assets.Scripts.Screens.StadiumScreen
             {
                 // A non-null param is unboxed as int, so any other boxed type throws
                 // InvalidCastException here.
-                int tutorialId = (int) param;
-                if (tutorialId == 1)
+                int step = (int) param;
+                if (step == 1)
                 {
                     OnBuildModeButtonClick();
                 }
@@ -218,8 +218,8 @@ namespace Assets.Scripts.Screens.StadiumScreen
 
             if (eventID == BrickyardComplete.UpdateScreenID && param != null)
             {
-                int tutorialId = (int) param;
-                if (tutorialId == 1)
+                int step = (int) param;
+                if (step == 1)
                 {
                     BrickyardBuilding.TutorialDoneButtonClicked();
                 }
@@ -355,21 +355,21 @@ namespace Assets.Scripts.Screens.StadiumScreen
             if (building != null && building.CurrentLevel > 0)
             {
                 CurrencyAmount currency = building.CurrentDailyReward;
-                int totalDependent = Mathf.FloorToInt((float)(currency.Value * currencyPortion));
-                if (totalDependent >= 1)
+                int buildingShare = Mathf.FloorToInt((float)(currency.Value * currencyPortion));
+                if (buildingShare >= 1)
                 {
                     for (int i = 0; i < currencies.Count; i++)
                     {
-                        CurrencyAmount currency2 = currencies[i];
-                        if (currency2.ID == currency.ID)
+                        CurrencyAmount existingAmount = currencies[i];
+                        if (existingAmount.ID == currency.ID)
                         {
-                            currencies[i] = new CurrencyAmount(currency.ID, currency2.Value + totalDependent);
-                            building.UpdateClaimBtn(totalDependent);
+                            currencies[i] = new CurrencyAmount(currency.ID, existingAmount.Value + buildingShare);
+                            building.UpdateClaimBtn(buildingShare);
                             return;
                         }
                     }
-                    building.UpdateClaimBtn(totalDependent);
-                    currencies.Add(new CurrencyAmount(currency.ID, totalDependent));
+                    building.UpdateClaimBtn(buildingShare);
+                    currencies.Add(new CurrencyAmount(currency.ID, buildingShare));
                 }
             }
         }
