@@ -38,9 +38,9 @@ public class WheelControler : MonoBehaviour
             float currentRotation = transform.rotation.eulerAngles.z + (fieldAngle / 2.0f);
             currentRotation = (currentRotation > 360.0f) ? currentRotation - 360.0f : currentRotation;
             currentRotation = currentRotation / fieldAngle;
-            int fileNumber = Mathf.FloorToInt(currentRotation);
-            float result =  currentRotation - fileNumber;
-            fileNumber = fileNumber % fields.Length;
+            int tileIndex = Mathf.FloorToInt(currentRotation);
+            float result =  currentRotation - tileIndex;
+            tileIndex = tileIndex % fields.Length;
 
             // Below 60 deg/s, torque toward the tile centre (result 0.5) stops the wheel from
             // resting on a border.
@@ -59,17 +59,17 @@ public class WheelControler : MonoBehaviour
             {
               // The pointer tilts only when outside the centre band of ±PointerSpace. The tilt
               // reaches PointerMaxAngle at a tile edge.
-              float morbdir = Mathf.Max(0, Mathf.Abs(result - 0.5f) - PointerSpace);
-              float angle = Mathf.Lerp(0, PointerMaxAngle, (morbdir / (0.5f-PointerSpace) ));
+              float distanceOutsideBand = Mathf.Max(0, Mathf.Abs(result - 0.5f) - PointerSpace);
+              float angle = Mathf.Lerp(0, PointerMaxAngle, (distanceOutsideBand / (0.5f-PointerSpace) ));
               if(angle == 0)
-                singpointer = -1.0f*Mathf.Sign(rigidbody2d.angularVelocity);
-              Pointer.rotation = Quaternion.Euler(0,0,angle*singpointer);
+                pointerSign = -1.0f*Mathf.Sign(rigidbody2d.angularVelocity);
+              Pointer.rotation = Quaternion.Euler(0,0,angle*pointerSign);
             }
 
             // The reward is paid once, because _start is cleared in the same step.
             if(Mathf.Abs(rigidbody2d.angularVelocity) < 0.2f)
             {
-              controller.GetReward(tiles[fileNumber]);
+              controller.GetReward(tiles[tileIndex]);
               _start = false;
             }
         }
@@ -170,7 +170,7 @@ public class WheelControler : MonoBehaviour
     float PointerSpace = 0.1f;
     [RangeAttribute(0.0f, 180f)]
     float PointerMaxAngle = 30;
-    float singpointer = -1.0f;
+    float pointerSign = -1.0f;
     public void SetUp()
     {
         ClearDebug();

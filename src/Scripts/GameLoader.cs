@@ -38,7 +38,7 @@ namespace Assets.Scripts
 			// Keep running and keep the screen awake while loading; the configured background
 			// setting is applied only after all scenes are loaded.
 			Application.runInBackground = true;
-			Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 			StartCoroutine(LoadScenes());
 		}

@@ -265,11 +265,11 @@ namespace Assets.Scripts.SoccerMatchManager
                 TimeDisplay.text = MatchLength.ToString();
             }
 
-            CardID player2CardID = settings.Card1Setup.CardID;
-            CardID player1CardID = settings.Card2Setup.CardID;
+            CardID leftCardID = settings.Card1Setup.CardID;
+            CardID rightCardID = settings.Card2Setup.CardID;
 
-            CardDefinition player1CardDefinition = Singleton<LeveledCardPresets>.Instance.GetCardDefinition(player2CardID);
-            CardDefinition player2CardDefinition = Singleton<LeveledCardPresets>.Instance.GetCardDefinition(player1CardID);
+            CardDefinition leftCardDefinition = Singleton<LeveledCardPresets>.Instance.GetCardDefinition(leftCardID);
+            CardDefinition rightCardDefinition = Singleton<LeveledCardPresets>.Instance.GetCardDefinition(rightCardID);
 
             // The scale multiplies the current x and y instead of replacing them, and z is forced
             // to 1. A scale of 1 is skipped because it would change nothing.
@@ -282,17 +282,17 @@ namespace Assets.Scripts.SoccerMatchManager
                 PlayerLeftController.transform.localScale = new Vector3(leagueLevelSettings.OpponentScale * PlayerLeftController.transform.localScale.x, leagueLevelSettings.OpponentScale * PlayerLeftController.transform.localScale.y, 1);
             }
 
-            PlayerLeftController.CardID = player2CardID;
-            PlayerRightController.CardID = player1CardID;
+            PlayerLeftController.CardID = leftCardID;
+            PlayerRightController.CardID = rightCardID;
 
-            PlayerLeftController.AvatarController.SetPlayer(player1CardDefinition.AvatarDefinition);
-            PlayerRightController.AvatarController.SetPlayer(player2CardDefinition.AvatarDefinition);
+            PlayerLeftController.AvatarController.SetPlayer(leftCardDefinition.AvatarDefinition);
+            PlayerRightController.AvatarController.SetPlayer(rightCardDefinition.AvatarDefinition);
 
             if (settings.Card1Setup.MainBrain != null)
             {
-                PlayerLeftInteligence.Initialize(player2CardID, Instantiate(settings.Card1Setup.MainBrain), settings.Card1Setup.AIPreset);
+                PlayerLeftInteligence.Initialize(leftCardID, Instantiate(settings.Card1Setup.MainBrain), settings.Card1Setup.AIPreset);
             }
-            PlayerRightInteligence.Initialize(player1CardID, ManualBrain);
+            PlayerRightInteligence.Initialize(rightCardID, ManualBrain);
             PlayerLeftInteligence.enabled = true;
             PlayerRightInteligence.enabled = true;
 
@@ -313,12 +313,12 @@ namespace Assets.Scripts.SoccerMatchManager
 
             if (PlayerLeftNameText != null)
             {
-                PlayerLeftNameText.text = player1CardDefinition.GetLocalizedName();
+                PlayerLeftNameText.text = leftCardDefinition.GetLocalizedName();
             }
 
             if (PlayerRightNameText != null)
             {
-                PlayerRightNameText.text = player2CardDefinition.GetLocalizedName();
+                PlayerRightNameText.text = rightCardDefinition.GetLocalizedName();
             }
             ResetShieldData();
             PowerUpManager.MaxActivePowerUps = Settings.MaxActivePowerUps;
@@ -335,14 +335,14 @@ namespace Assets.Scripts.SoccerMatchManager
 
             ResetBallPosition();
 
-            if (player1CardDefinition != null && ScoreDisplay.Player1HeadImage != null)
+            if (leftCardDefinition != null && ScoreDisplay.Player1HeadImage != null)
             {
-                ScoreDisplay.Player1HeadImage.sprite = player1CardDefinition.AvatarDefinition.HeadSprite;
+                ScoreDisplay.Player1HeadImage.sprite = leftCardDefinition.AvatarDefinition.HeadSprite;
             }
 
-            if (player2CardDefinition != null && ScoreDisplay.Player2HeadImage != null)
+            if (rightCardDefinition != null && ScoreDisplay.Player2HeadImage != null)
             {
-                ScoreDisplay.Player2HeadImage.sprite = player2CardDefinition.AvatarDefinition.HeadSprite;
+                ScoreDisplay.Player2HeadImage.sprite = rightCardDefinition.AvatarDefinition.HeadSprite;
             }
 
             RecalculateBonusRect();

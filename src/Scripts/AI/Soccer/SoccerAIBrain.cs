@@ -691,10 +691,10 @@ namespace Assets.Scripts.AI.Soccer
                         // centred on x = 0. For example, width 20 with ball x 8 gives 2.
                         var fieldHalf = manager.FieldWidth / 2f;
 
-                        var temp1 = fieldHalf - ballPos.x;
-                        var temp2 = fieldHalf + ballPos.x;
+                        var distToPositiveGoalLine = fieldHalf - ballPos.x;
+                        var distToNegativeGoalLine = fieldHalf + ballPos.x;
 
-                        var ballDistFromNet = Mathf.Min(temp1, temp2);
+                        var ballDistFromNet = Mathf.Min(distToPositiveGoalLine, distToNegativeGoalLine);
 
 
                         var playerOpponentDist = Vector3.Distance(playerPos, opponent.LocalPosition);

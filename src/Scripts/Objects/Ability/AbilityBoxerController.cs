@@ -68,11 +68,11 @@ namespace Assets.Scripts.Objects.Ability
         {
             if (other.gameObject.CompareTag("Player"))
             {
-                var emmeter = other.gameObject.GetComponent<Player.PlayerController>();
-                if (emmeter != Origin)
+                var hitPlayer = other.gameObject.GetComponent<Player.PlayerController>();
+                if (hitPlayer != Origin)
                 {
-                    emmeter.PlayHitAnimation();
-                    emmeter.ApplyAbility(AbilitySetup);
+                    hitPlayer.PlayHitAnimation();
+                    hitPlayer.ApplyAbility(AbilitySetup);
                 }
             }
             SoundManager.PlaySFX(SoundModel.Instance.EffectAffectedByPunch);

@@ -123,16 +123,16 @@ namespace Assets.Scripts.Objects.Ability
 			// The stop point sits FinalDistanceFromPlayer in front of the player, toward the
 			// opponent, then is offset by the grab point's local X depending on which side the
 			// ball is on.
-			Vector3 posX = Origin.transform.position.WithX(Origin.transform.position.x + (RightPlayer ? -FinalDistanceFromPlayer : FinalDistanceFromPlayer));
+			Vector3 grabPosition = Origin.transform.position.WithX(Origin.transform.position.x + (RightPlayer ? -FinalDistanceFromPlayer : FinalDistanceFromPlayer));
 
 			bool ballIsOnRightSide = MatchManager.BallController.transform.position.x > Origin.transform.position.x;
 
 			if (RightPlayer)
 			{
-				return ballIsOnRightSide ? posX.WithX(posX.x + GrabPoint.localPosition.x) : posX.WithX(posX.x - GrabPoint.localPosition.x);
+				return ballIsOnRightSide ? grabPosition.WithX(grabPosition.x + GrabPoint.localPosition.x) : grabPosition.WithX(grabPosition.x - GrabPoint.localPosition.x);
 			}
 
-			return ballIsOnRightSide ? posX.WithX(posX.x - GrabPoint.localPosition.x) : posX.WithX(posX.x + GrabPoint.localPosition.x);
+			return ballIsOnRightSide ? grabPosition.WithX(grabPosition.x - GrabPoint.localPosition.x) : grabPosition.WithX(grabPosition.x + GrabPoint.localPosition.x);
 		}
 
 		#endregion

@@ -422,20 +422,20 @@ namespace Assets.Scripts.Objects.LeveledCards
 
 		public static bool IsUpgradable(CardID cardID)
 		{
-            var cData = Card.GetCachedCard(cardID);
-            if (cData == null) return false;
+            var card = Card.GetCachedCard(cardID);
+            if (card == null) return false;
 
-			return IsUpgradable(cData);
+			return IsUpgradable(card);
 		}
 
 		public static bool IsReadyToUprgrade(CardID cardID)
 		{
-            var cData = Card.GetCachedCard(cardID);
-            if (cData != null && cData.Data.Owned && IsUpgradable(cData))
+            var card = Card.GetCachedCard(cardID);
+            if (card != null && card.Data.Owned && IsUpgradable(card))
 			{
-				int curNumCards = cData.Data.NumOfCardsOwned;
+				int curNumCards = card.Data.NumOfCardsOwned;
 				// The requirement is checked against the next level, not the current one.
-				int neededNum = GetNeededCardsForLevelUpgrade(cData.Data.Level + 1);
+				int neededNum = GetNeededCardsForLevelUpgrade(card.Data.Level + 1);
 
 				if (curNumCards >= neededNum)
 					return true;

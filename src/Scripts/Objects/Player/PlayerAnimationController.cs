@@ -170,10 +170,8 @@ namespace Assets.Scripts.Objects.Player
         {
             if (LookAt2DController != null)
             {
-                // Despite the name, this is true while an emote is playing, and it turns head
-                // tracking off so the emote is not overridden.
-                var allowHeadTracking = _isAnimating && (_isSad || _isWaving || _isWavingHappy);
-                LookAt2DController.enabled = _isHeadTracking && !allowHeadTracking;
+                var isEmoting = _isAnimating && (_isSad || _isWaving || _isWavingHappy);
+                LookAt2DController.enabled = _isHeadTracking && !isEmoting;
             }
 
             if (_animator != null)

@@ -129,9 +129,9 @@ namespace Assets.ExternalAssets.DorlaVia.CampaignSystem.UnlockRequirement
         /// Example: 7 of 10 stars gives Progress 0.7 and stays locked; 12 of 10 unlocks with
         /// Progress 1.
         /// </summary>
-        void OnSeasonChange(ASeason season, ChangeType globalChangeType)
+        void OnSeasonChange(ASeason season, ChangeType changeType)
         {
-            if (globalChangeType == ChangeType.Stars || globalChangeType == ChangeType.Explicit)
+            if (changeType == ChangeType.Stars || changeType == ChangeType.Explicit)
             {
                 CurrentStarsCount = season.GetNumberOfUnlockedStars();
                 Unlocked = CurrentStarsCount >= StarsToUnlock;

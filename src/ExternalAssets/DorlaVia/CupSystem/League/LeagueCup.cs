@@ -224,7 +224,7 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League
                             return GetLeagueLevelSetings(SpiderLevelPresetSecond, GetCurrentMatch());
                         case 2:
                             return GetLeagueLevelSetings(SpiderLevelPresetThird, GetCurrentMatch());
-                        case 3:
+                        case SpiderSO.FinalSeries:
                             return GetLeagueLevelSetings(SpiderLevelPresetFinal, GetCurrentMatch());
                     }
                     break;
@@ -258,9 +258,7 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League
             lvlSettings.OpponentQualityDifference.Set(levelPreset.OpponentQualityDifference);
             
             CardID userCardID = CampaignGlobalData.CurrentLeveledCardID;
-            // Despite the variable name, this is the preset's opponent quality and is applied to
-            // Card1, the AI side.
-            int userQualityRaw = levelPreset.OpponentQuality;
+            int opponentQuality = levelPreset.OpponentQuality;
 
             int userQuality = CardQualityUtils.GetPlayerQuality(userCardID);
 
@@ -277,7 +275,7 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League
             lvlSettings.Card1Setup.ControlType = PlayerControlType.AI;
             lvlSettings.Card2Setup.ControlType = PlayerControlType.Channel1;
 
-            lvlSettings.Card1Setup.OriginalQuality = lvlSettings.Card1Setup.Quality = userQualityRaw;
+            lvlSettings.Card1Setup.OriginalQuality = lvlSettings.Card1Setup.Quality = opponentQuality;
             lvlSettings.Card2Setup.OriginalQuality = lvlSettings.Card2Setup.Quality = userQuality;
             
             // The opponent starts with a fixed preset number of shields, while the player's
@@ -362,7 +360,7 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League
                             return SpiderSecondBrain;
                         case 2:
                             return SpiderThirdBrain;
-                        case 3:
+                        case SpiderSO.FinalSeries:
                             return SpiderFinalBrain;
                     }
                     break;
@@ -505,16 +503,16 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League
         /// </summary>
         public PlayerFillerSO.TeamPlayers GetTeamPlayersWithAutofill(string teamID)
         {
-            var p = Singleton<LeagueCup>.Instance.PlayerFillerSO.GetTeamPlayers(teamID);
-            if (p == null)
+            var teamPlayers = Singleton<LeagueCup>.Instance.PlayerFillerSO.GetTeamPlayers(teamID);
+            if (teamPlayers == null)
             {
-                CardID[] cId = new CardID[4];
+                CardID[] cardIDs = new CardID[4];
                 
-                Assets.Scripts.Objects.LeveledCards.CardUtils.GetRandomCards(ref cId);
+                Assets.Scripts.Objects.LeveledCards.CardUtils.GetRandomCards(ref cardIDs);
                 
-                p = Singleton<LeagueCup>.Instance.PlayerFillerSO.SaveCouple(teamID, CardIDUtils.ToStringID(cId[0]), CardIDUtils.ToStringID(cId[1]), CardIDUtils.ToStringID(cId[2]), CardIDUtils.ToStringID(cId[3]), true);
+                teamPlayers = Singleton<LeagueCup>.Instance.PlayerFillerSO.SaveCouple(teamID, CardIDUtils.ToStringID(cardIDs[0]), CardIDUtils.ToStringID(cardIDs[1]), CardIDUtils.ToStringID(cardIDs[2]), CardIDUtils.ToStringID(cardIDs[3]), true);
             }
-            return p;
+            return teamPlayers;
         }
 
         protected override void Initialize()
@@ -685,7 +683,7 @@ namespace Assets.ExternalAssets.DorlaVia.CupSystem.League
                     }
                 }
                 
-                SpiderSO.InitializeSpider("16players", spiderTeams, SelectedTeamID.ToStringID());
+                SpiderSO.InitializeSpider(SpiderSO.Layout16Players, spiderTeams, SelectedTeamID.ToStringID());
                 // If the player's team is not in any current bracket match, the whole bracket is
                 // finished straight away.
                 if (SpiderSO.GetCurrentSeriesMatchForTeam(SelectedTeamID.ToStringID()) == null)

@@ -155,17 +155,11 @@ namespace Assets.Main.src.app.components
         /// </summary>
         public void Update()
         {
-            // Always true, so the branch below always runs.
-            bool b = true;
-
-            if (b)
+            if (_AutoDestroy)
             {
-                if (_AutoDestroy)
+                if (!m_ParticleSystem.IsAlive())
                 {
-                    if (!m_ParticleSystem.IsAlive())
-                    {
-                        UnityEngine.Object.Destroy(gameObject);
-                    }
+                    UnityEngine.Object.Destroy(gameObject);
                 }
             }
         }

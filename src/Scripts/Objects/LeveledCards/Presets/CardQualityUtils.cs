@@ -9,9 +9,7 @@ namespace Assets.Scripts.Objects.LeveledCards.Presets
         {
             Card card = Card.GetCachedCard(cardID);
 
-            int quality = card.GetQuality();
-
-            return quality;
+            return card.GetQuality();
         }
 
         /// <summary>
@@ -55,8 +53,6 @@ namespace Assets.Scripts.Objects.LeveledCards.Presets
         {
             var qualityHeights = new UnityEngine.Vector2();
 
-            int forceDifference = forceClippingLimit;
-
             int difference = force1 - force2;
 
             // Equal forces get a sign of -1, but the normalised gap is then 0, so both heights
@@ -65,12 +61,12 @@ namespace Assets.Scripts.Objects.LeveledCards.Presets
 
             int absoluteDifference = UnityEngine.Mathf.Abs(difference);
 
-            if (absoluteDifference > forceDifference)
+            if (absoluteDifference > forceClippingLimit)
             {
-                absoluteDifference = forceDifference;
+                absoluteDifference = forceClippingLimit;
             }
 
-            float forceDifferenceNormalized = (float)absoluteDifference / forceDifference;
+            float forceDifferenceNormalized = (float)absoluteDifference / forceClippingLimit;
 
             float totalAvailableHeight = maxHeight - minHeight;
 
