@@ -21,7 +21,7 @@ namespace Assets.Scripts.Windows.Extensions
         public Transform ItemParentTransform;
         public List<CurrencyOverlayItem> CurrencyItems;
         public CurrencyID[] WindowCurrencies = new CurrencyID[0];
-        private List<CurrencyFlyInAnimator> _activeFlyInAnimators;
+        private List<CurrencyFlyInAnimator> _activeFlyInAnimators = new List<CurrencyFlyInAnimator>();
 
         /// <summary>
         /// Currencies that are animating but not part of the window, each listed once.
@@ -30,10 +30,10 @@ namespace Assets.Scripts.Windows.Extensions
         {
             get
             {
-                if (WindowCurrencies == null || _activeFlyInAnimators == null)
+                if (WindowCurrencies == null)
                 {
-                    // Before Start runs, _activeFlyInAnimators is null, so there are no temporary currencies yet.
-                    return _activeFlyInAnimators == null ? new CurrencyID[0] : CurrenciesWithActiveFlyInAnimation;
+                    // Without window currencies, every animating currency is temporary.
+                    return CurrenciesWithActiveFlyInAnimation;
                 }
                 return CurrenciesWithActiveFlyInAnimation.Except(WindowCurrencies).Distinct().ToArray();
             }
@@ -48,8 +48,6 @@ namespace Assets.Scripts.Windows.Extensions
         {
             CurrencyItems = new List<CurrencyOverlayItem>();
             AddCurrencyOverlayItem();
-
-            _activeFlyInAnimators = new List<CurrencyFlyInAnimator>();
         }
 
         private void OnEnable()
@@ -142,7 +140,7 @@ namespace Assets.Scripts.Windows.Extensions
 
                     // Fly-ins are retargeted each refresh, because a currency's slot index can
                     // change when the set of currencies changes.
-                    foreach(CurrencyFlyInAnimator flyIn in (_activeFlyInAnimators ?? new List<CurrencyFlyInAnimator>()).Where(f => f.CurrencyID == currencies[i]))
+                    foreach(CurrencyFlyInAnimator flyIn in _activeFlyInAnimators.Where(f => f.CurrencyID == currencies[i]))
                     {
                         flyIn.TargetCurrencyOverlayItem = currencyOverlayItem;
                     }
