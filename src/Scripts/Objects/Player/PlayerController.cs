@@ -322,12 +322,11 @@ namespace Assets.Scripts.Objects.Player
                     _rigidBody.velocity = _rigidBody.velocity.WithY(0);
                     _helperForceVector.Set(0, PlayerStatsHolder.PlayerStats.JumpHeight);
                     _rigidBody.AddForce(_helperForceVector);
-                    // Clears the request latched in Update so one press yields one jump.
-                    JumpAction = false;
                 }
             }
 
-            // A request that could not be applied this step is dropped rather than kept for later.
+            // Clears the request latched in Update, so one press yields one jump, and a request
+            // that could not be applied this step is dropped rather than kept for later.
             JumpAction = false;
         }
 
