@@ -149,11 +149,12 @@ namespace Assets.Scripts.Windows
 		protected internal override void OnWindowOpened()
 		{
 			base.OnWindowOpened();
-			// The listener is added on each open and removed in OnRewardsAnimationComplete, or here
-			// when an opening without a victory left it, so one animation gives one
-			// DoAfterAnimation call.
+			// The listener is added on each open after a victory and removed in
+			// OnRewardsAnimationComplete, or here when an opening left it, so one animation gives one
+			// DoAfterAnimation call; a tie or defeat has already called it in SetupWindow.
 			RewardsDisplay.OnAnimationDoneSignal.RemoveListener(OnRewardsAnimationComplete);
-			RewardsDisplay.OnAnimationDoneSignal.AddListener(OnRewardsAnimationComplete);
+			if (_result == MatchResult.Victory)
+				RewardsDisplay.OnAnimationDoneSignal.AddListener(OnRewardsAnimationComplete);
 			RewardsDisplay.ChestInteractable = true;
 		}
 
@@ -298,10 +299,12 @@ namespace Assets.Scripts.Windows
 		{
 			CurrencyAmount reward = LeagueCup.Instance.GetCurrentMatchReward(result);
 
-			// When there is no match reward the rewards area is hidden and _currencyRewards keeps
-			// its old value.
+			// When there is no match reward the rewards area is hidden and the list is emptied, so
+			// UpdateRewards shows no earlier match's rewards.
 			if (reward == null)
 			{
+				_currencyRewards = new List<CurrencyAmount>();
+
 				if(RewardsText != null)
 					RewardsText.enabled = false;
 
