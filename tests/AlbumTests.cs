@@ -5,6 +5,7 @@ using Assets.Scripts.Core.Dough;
 using Assets.Scripts.Core.View.Screen;
 using Assets.Scripts.Core.View.Window;
 using Assets.Scripts.Data;
+using Assets.Scripts.Data.Cards;
 using Assets.Scripts.Objects.LeveledCards;
 using Assets.Scripts.Objects.LeveledCards.Presets;
 using Host;
@@ -172,6 +173,21 @@ namespace Tests
             OpenAlbum();
             Assert.Equal(CardID.Fox, GlobalData.CampaignGlobalData.AttackerEnumID);
             Assert.Equal(CardID.Fox, HostSetup.Find("Attacker/Card").GetComponent<Assets.Scripts.Graphic.LeveledCards.CardController>().LinkedCardID);
+        }
+
+        [Fact]
+        public void TheNewCardArrowGoesToACardStillNewAfterAnotherIsSeen()
+        {
+            CardUtils.UnlockAndAddCards(new System.Collections.Generic.List<CardAmount> { new CardAmount(CardID.Dog, 1), new CardAmount(CardID.Fox, 1) });
+            OpenAlbum();
+
+            Tap("Stack/Fox");
+            Assert.False(CardData.GetCachedCardData(CardID.Fox).NewCard);
+            Tap("NewCardArrow");
+            HostSetup.Wait(1f);
+
+            Assert.False(CardData.GetCachedCardData(CardID.Dog).NewCard);
+            Assert.False(Shown("NewCardArrow"));
         }
 
         [Fact]

@@ -18,8 +18,8 @@ namespace Assets.Scripts.Screens.AlbumScreen
         public RectTransform ContentPanel;
         public CardController CardToScrollTo;
         /// <summary>
-        /// Queue of cards still marked new; index 0 is the next scroll target and is dropped when a
-        /// new state is cancelled.
+        /// Queue of cards still marked new; index 0 is the next scroll target, and a card is dropped
+        /// when its new state is cancelled.
         /// </summary>
         public List<CardController> NewCards;
         public float ScrollSpeed = 80f;
@@ -115,11 +115,11 @@ namespace Assets.Scripts.Screens.AlbumScreen
         }
 
         /// <summary>
-        /// Assumes the cancelled card is the head of the queue; the payload is not checked.
+        /// Drops the card whose new state was cancelled, wherever it stands in the queue.
         /// </summary>
         private void OnNewStateCancle(CardData data)
         {
-            NewCards.RemoveAt(0);
+            NewCards.RemoveAll(card => CardData.GetCachedCardData(card.LinkedCardID) == data);
             if (NewCards.Count == 0)
                 gameObject.SetActive(false);
         }

@@ -89,8 +89,7 @@ namespace Assets.ScriptsNew.Screens.AlbumScreen
 
         private void OnNewStateCancle(CardData data)
         {
-            // Always drops the first entry; the data argument is not consulted.
-            NewCards.RemoveAt(0);
+            NewCards.RemoveAll(card => CardData.GetCachedCardData(card.LinkedCardID) == data);
             if (NewCards.Count == 0)
                 gameObject.SetActive(false);
         }
