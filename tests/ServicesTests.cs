@@ -132,6 +132,32 @@ namespace Tests
             Assert.Equal("Nastavení", TextOf(Settings + "/Title"));
         }
 
+        /// <summary>
+        /// Two child windows of the settings: the later one opens on top. A second copy of a window
+        /// opened while its kept instance is busy is destroyed on close; the kept instance is reused.
+        /// </summary>
+        [Fact]
+        public void ChildWindowsStackInOpeningOrderAndAnExtraCopyIsDestroyedOnClose()
+        {
+            BootOnCampaign();
+            OpenSettings();
+            WindowDetail settings = HostSetup.OpenWindows().Single(w => w.WindowId == WindowID.GlobalSettingsWindow);
+
+            WindowDetail language = Game.WindowMgr.OpenWindow(WindowID.LanguageWindow, settings);
+            Game.WindowMgr.OpenWindow(WindowID.ControlsWindow, settings);
+            HostSetup.Wait(1f);
+            Assert.Equal(WindowID.ControlsWindow, Game.WindowMgr.GetTopWindow(new WindowID[0]).WindowId);
+
+            WindowDetail copy = Game.WindowMgr.OpenWindow(WindowID.LanguageWindow);
+            HostSetup.Wait(1f);
+            Assert.NotSame(language, copy);
+            Game.WindowMgr.CloseWindow(copy);
+            Game.WindowMgr.CloseWindow(language);
+            HostSetup.Wait(1f);
+            Assert.True(copy.RootGameObject == null);
+            Assert.Same(language, Game.WindowMgr.OpenWindow(WindowID.LanguageWindow));
+        }
+
         /// <summary>A touch button of the match (found also while a window covers it).</summary>
         private static RectTransform TouchButton(string name)
         {

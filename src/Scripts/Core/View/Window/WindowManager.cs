@@ -288,8 +288,8 @@ namespace Assets.Scripts.Core.View.Window
 		}
 
 		/// <summary>
-		/// A root window goes on top of everything; a child window is placed directly above its
-		/// parent in MainUI.
+		/// A root window goes on top of everything; a child window is placed in MainUI directly
+		/// above its parent and the parent's other descendant windows.
 		/// </summary>
 		private void AddWindowToParent(WindowDetail windowDetail, [CanBeNull] WindowDetail parent)
 		{
@@ -302,8 +302,6 @@ namespace Assets.Scripts.Core.View.Window
 			}
 			else
 			{
-				parent.WindowController.AddChildView(windowDetail.WindowController);
-
 				ABaseWindowController viewController = parent.WindowController;
 				ABaseWindowController last;
 				while ((last = GetLastSiblingController(viewController)) != null)
@@ -311,9 +309,9 @@ namespace Assets.Scripts.Core.View.Window
 					viewController = last;
 				}
 
-				// The sibling index used is the parent's plus one, regardless of the descendant
-				// found by the loop above.
-				windowDetail.WindowRectTransform.SetSiblingIndex(parent.WindowRectTransform.GetSiblingIndex() + 1);
+				parent.WindowController.AddChildView(windowDetail.WindowController);
+
+				windowDetail.WindowRectTransform.SetSiblingIndex(viewController.transform.GetSiblingIndex() + 1);
 			}
 		}
 
@@ -616,8 +614,9 @@ namespace Assets.Scripts.Core.View.Window
 
 			windowDetail.WindowRectTransform.SetAsFirstSibling();
 
-			// Tests only whether the ID has a pool entry, not whether this is that instance.
-			if (_preloadedWindows.ContainsKey(windowDetail.WindowId))
+			// Only the pooled instance goes back to the pool; a copy opened while it was busy is
+			// destroyed.
+			if (_preloadedWindows.ContainsValue(windowDetail))
 			{
 				windowDetail.Hide();
 				windowDetail.State = WindowDetail.WindowState.Pooled;
