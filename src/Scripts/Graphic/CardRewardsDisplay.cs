@@ -323,12 +323,11 @@ namespace Assets.Scripts.Graphic
 			if (ChestAnimator != null) {
 				SoundManager.PlaySFX(SoundModel.Instance.PlayerUpgradeComplete);
 				ChestAnimator.SetBool("open", true);
-				if (ChestButton != null)
-					ChestButton.interactable = false;
 			}
+			if (ChestButton != null)
+				ChestButton.interactable = false;
 
-			// Starts the reveal even without an animator, but then the button stays interactable
-			// and a second click starts a parallel coroutine.
+			// Starts the reveal even without an animator; the button is off, so it starts once.
 			_animateCoroutine = StartCoroutine(AnimateRewards());
 		}
 

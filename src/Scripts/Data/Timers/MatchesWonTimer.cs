@@ -179,12 +179,11 @@ namespace Assets.Scripts.Data.Timers
 			}
 			else
 			{
-				// Example: 24 hours needed and 10 elapsed starts a 14-hour countdown, and the
-				// briefcase is still granted now.
+				// Example: 24 hours needed and 10 elapsed starts a 14-hour countdown; the
+				// briefcase waits for it to end.
 				var timeToWait = TimeSpan.FromTicks(timeNeeded - timeElapsed);
 
 				StartTimer(timeToWait.TotalSeconds);
-				ClaimBriefcase();
 			}
 		}
 

@@ -46,8 +46,8 @@ namespace Assets.Scripts.Core.View.Window.Animation
 				// Jumps straight to the idle state without sending a finished signal. The state
 				// names must exist in the controller.
 				Animator.Play("OpenIdle");
-				this.WindowAnimationState = WindowAnimationState.Open;
 			}
+			this.WindowAnimationState = WindowAnimationState.Open;
 		}
 
 		public void SetToClosedState()
@@ -55,8 +55,8 @@ namespace Assets.Scripts.Core.View.Window.Animation
 			if (Animator != null) {
 				Animator.SetBool(AnimatorOpenParam, false);
 				Animator.Play("ClosedIdle");
-				this.WindowAnimationState = WindowAnimationState.Closed;
 			}
+			this.WindowAnimationState = WindowAnimationState.Closed;
 		}
 
 		public bool BeginOpenAnimation()
